@@ -1,0 +1,144 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Holds fixed pools of long bullets, short bullets and gun flashes, each pollSize long.
+/// </summary>
+public class BulletManager : MonoBehaviour {
+	static BulletManager instance; 
+	
+	public Bullet shortBulletRef;
+    public Bullet longBulletRef;
+    public int pollSize = 10;
+
+    private Bullet[] longBulletArr;
+    private Bullet[] shortBulletArr;
+
+
+	public SpriteRenderer gunFireRef,bulletExploPref;
+	SpriteRenderer[] gunFireArr;
+	
+	/// <summary>
+	/// Uses the scene instance, or creates an empty one; a created one has no prefab references, so
+	/// its Awake cannot fill the pools.
+	/// </summary>
+	public static BulletManager Instance
+	{
+		get {
+			if(!instance)
+			{
+				instance = FindObjectOfType(typeof(BulletManager)) as BulletManager;
+				if (!instance)
+				{
+					var obj = new GameObject("BulletManager");
+					instance = obj.AddComponent<BulletManager>();
+				}
+			}
+			
+			return instance;
+		}
+	}
+
+	void Awake()
+    {
+        longBulletArr = new Bullet[pollSize];
+        shortBulletArr = new Bullet[pollSize];
+        gunFireArr = new SpriteRenderer[pollSize];
+
+        Bullet go = null;
+        for (int i = 0; i < pollSize; i++)
+		{
+			go = Instantiate<Bullet>(longBulletRef);
+			go.transform.parent = transform;
+			go.transform.localPosition = Vector3.zero;
+			go.gameObject.SetActive(false);
+            longBulletArr[i] = go;
+
+		}
+        for (int i = 0; i < pollSize; i++)
+        {
+            go = Instantiate<Bullet>(shortBulletRef);
+            go.transform.parent = transform;
+            go.transform.localPosition = Vector3.zero;
+            go.gameObject.SetActive(false);
+            shortBulletArr[i] = go;
+
+        }
+		SpriteRenderer sprt = null;
+		for (int i = 0; i < pollSize; i++)
+		{
+			sprt = Instantiate<SpriteRenderer>(gunFireRef);
+			sprt.transform.parent = transform;
+			sprt.transform.localPosition = Vector3.zero;
+			sprt.gameObject.SetActive(false);
+			gunFireArr[i] = sprt;
+		}
+	}
+	void OnDestroy()
+	{
+		longBulletArr = null;
+        shortBulletArr = null;
+		longBulletRef = null;
+        shortBulletRef = null;
+		instance = null;
+	}
+	
+	public void SparkMany(bool _ifShortBullet, GameObject _owner, GameObject _target, Vector3 _startPos, Vector3 _endPos, Quaternion _quat,int n, int _power)
+	{
+		StartCoroutine(SparkManyBullet(_ifShortBullet, _owner, _target, _startPos, _endPos, _quat, n, _power));
+	}
+
+    IEnumerator SparkManyBullet(bool _ifShortBullet, GameObject _owner, GameObject _target, Vector3 _startPos, Vector3 _endPos, Quaternion _quat, int n, int _power)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			SparkOne(_ifShortBullet, _owner, _target, _startPos, _endPos, _quat, _power);
+			yield return new WaitForSeconds(Random.Range(0.1f,0.15f));
+		}
+	}
+
+	public void SparkOne(bool _ifShortBullet, GameObject _owner, GameObject _target, Vector3 _startPos, Vector3 _endPos, Quaternion _quat, int _power)
+	{
+        Bullet[] p = null;
+	    if (_ifShortBullet)
+	    {
+	        p = shortBulletArr;
+	    }
+	    else
+	    {
+	        p = longBulletArr;
+	    }
+		Bullet go = null;
+		// Takes the first inactive bullet. When all are in use the shot is dropped silently.
+		for (int i = 0; i < pollSize; i++)
+		{
+			if(!p[i].gameObject.activeSelf){
+			    go = p[i];
+				go.Init(_owner, _target, _startPos, _endPos, _quat, _power);
+			    // ifShortBullet is set after Init, but the value is first read in DestroyBullet
+			    // later, so it is in place when needed.
+			    go.ifShortBullet = _ifShortBullet;
+				return;
+			}
+		}
+	}
+
+	public void MakeGunFire(Vector3 exploPosition, Quaternion quat, float scale, int dir)
+	{
+		for (int i = 0; i < gunFireArr.Length; i++)
+		{
+			// Flash is put one unit toward the camera; scale and dir are not used. Nothing here
+			// turns the flash off again.
+			if(!gunFireArr[i].gameObject.activeSelf){
+				gunFireArr[i].gameObject.SetActive(true);
+				gunFireArr[i].transform.position = exploPosition-Vector3.forward;
+				gunFireArr[i].transform.rotation = quat;
+				return;
+			}
+		}
+	}
+	void RecycleSprite(SpriteRenderer sprt)
+	{
+		sprt.gameObject.SetActive(false);
+	}
+}

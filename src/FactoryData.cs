@@ -1,0 +1,146 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// One army's production queue; time is tracked as total seconds for the whole remaining batch from
+/// startTime.
+/// </summary>
+[Serializable]
+public class FactoryData 
+{
+	public string armyCode;
+	public int totalCount;
+	public int secondsTotal;	//建造完所需的总时间
+	public DateTime startTime;
+	public DateTime createTime;		//开始建造时的时间 
+	
+	public FactoryData( string _armyCode, int _startCount )
+	{
+		armyCode = _armyCode;
+		totalCount = _startCount;
+		startTime = DateTime.Now;
+
+        // Total time is count times the per-unit build time, e.g. 3 units at 20 s gives 60 s.
+        secondsTotal = _startCount * GameController.Factory.GetSecondsForOne(armyCode);
+    }
+
+	public FactoryData( string _armyCode, int _totalCount, DateTime _startTime, int totalSeconds )
+	{
+		armyCode = _armyCode;
+		totalCount = _totalCount;
+		startTime = _startTime;
+		secondsTotal = totalSeconds;
+	}
+
+	//添加一个创建数
+	public void AddCount( int count )
+	{
+		totalCount += count;
+        secondsTotal += count * GameController.Factory.GetSecondsForOne(armyCode);
+    }
+
+	public bool IsComplete()
+	{
+		if( IsBuilding() )
+		{
+			return false;
+		}
+		
+		return true;
+	}
+
+	public bool IsBuilding()
+	{
+		if (totalCount > 0 && secondsTotal > 0)
+		{
+			return true;
+		}
+        
+		return false;
+	}
+
+	//刷新兵營, 已完成的兵传送回GameController.Data
+	public void RefreshFactory()
+	{
+		
+		int timeLeft;
+        
+		DateTime now = DateTime.Now;
+		TimeSpan tsRange = now.Subtract(startTime);
+		// Adds one second to the elapsed time before counting finished units.
+		timeLeft = (int)(tsRange.TotalSeconds) + 1;	//誤差修正
+        int finishWithTime = Mathf.FloorToInt((float)timeLeft / GameController.Factory.GetSecondsForOne(armyCode) );
+        Debug.Log(timeLeft + " / " + GameController.Factory.GetSecondsForOne(armyCode));
+		//训练的部队已经超过总部队数
+		if(finishWithTime >= totalCount)
+		{
+			//传送
+			GameController.Data.AddTeamData(armyCode, totalCount);
+			totalCount = 0;
+			secondsTotal = 0;
+			//移除工厂
+			GameController.Factory.RemoveFactoryData(armyCode);
+		}
+		else
+		{
+			// Otherwise finished units are delivered and the remaining time shrinks by the elapsed
+			// seconds.
+			totalCount -= finishWithTime;
+			secondsTotal -= timeLeft;
+			GameController.Data.AddTeamData(armyCode, finishWithTime);
+		}
+	}//RefreshFactory
+
+	//刷新兵營, 已完成的兵传送回GameController.Data, 处理时间过剩的情况
+	public int RefreshFactory(int seconds)
+	{
+		int timeLeft = seconds;
+        
+		int finishWithTime = Mathf.FloorToInt((float)timeLeft / GameController.Factory.GetSecondsForOne(armyCode));
+		int remainSeconds = 0;
+        
+		//训练的部队已经超过总部队数
+		if(finishWithTime > totalCount)
+		{
+			//传送
+			GameController.Data.AddTeamData(armyCode, totalCount);
+			//余余下来的时间
+			remainSeconds = timeLeft - secondsTotal;
+
+			totalCount = 0;
+			secondsTotal = 0;
+			//移除工厂
+			GameController.Factory.RemoveFactoryData(armyCode);
+		}
+		else
+		{
+			totalCount -= finishWithTime;
+			secondsTotal -= timeLeft;
+			GameController.Data.AddTeamData(armyCode, finishWithTime);
+            remainSeconds = 0;
+		}
+        
+		return remainSeconds;
+	}//RefreshFactory
+
+	public int GetSpeedUpCost()
+	{
+		DateTime now = DateTime.Now;
+		// Remaining time is the end of the batch minus now, negative once it is overdue.
+		DateTime completeTime_formDate = startTime.AddSeconds((double)secondsTotal);
+		TimeSpan tsRange = completeTime_formDate - now;
+        
+		float buildMin = (float)tsRange.TotalMinutes;
+        
+		return Utils.GetSpeedUpGems(buildMin);
+	}
+
+	public int GetTimeLeftSeconds()
+	{
+		DateTime now = DateTime.Now;
+		DateTime completeTime_formDate = startTime.AddSeconds((double)secondsTotal);
+		TimeSpan tsRange = completeTime_formDate - now;
+		
+		return (int)tsRange.TotalSeconds;
+	}
+}
