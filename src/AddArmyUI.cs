@@ -126,7 +126,7 @@ public class AddArmyUI : MonoBehaviour
         {
             count--;
             TeamA.Instance.AddMember(m_Data.armyCode,m_Data.armyCode,level);
-            So.und.playSound(Resources.Load("Sound/1_Build/Building") as AudioClip);
+            SoundManager.Instance.playSound(Resources.Load("Sound/1_Build/Building") as AudioClip);
 
             StartFreeze();
         }

@@ -122,7 +122,7 @@ public class AddSuperUI : MonoBehaviour
         // ended.
         InGameUIManager.Instance.PopSpawnWeapon(SuperWeapon.M1);
 
-        So.und.playSound(Resources.Load("Sound/Game/RadarOn") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/Game/RadarOn") as AudioClip);
     }
 
     public void RestartFreeze()

@@ -234,7 +234,7 @@ public class ArmyItemUI : MonoBehaviour {
         OutGameUIManager.Instance.armyUI.OnTapBuildingTab();
         OutGameUIManager.Instance.PushNotification(Utils.GetColorString( LocalizationManager.GetTermTranslation(itemCode), "yellow" ) + LocalizationManager.GetTermTranslation("BUILDING_COMPLETE"));
 
-        So.und.playSound( Resources.Load("Sound/1_Build/Complete") as AudioClip);
+        SoundManager.Instance.playSound( Resources.Load("Sound/1_Build/Complete") as AudioClip);
 
         if (_onArmyItemComplete != null) _onArmyItemComplete(itemCode);
 

@@ -186,7 +186,7 @@ public class BaseCamp : MonoBehaviour
             // call made before Init.
             if (visibleRange > 0)
             {
-                So.und.playSound(Resources.Load("Sound/8_Kill/Lost_Base") as AudioClip);
+                SoundManager.Instance.playSound(Resources.Load("Sound/8_Kill/Lost_Base") as AudioClip);
                 MessageManager.Instance.Message(I2.Loc.LocalizationManager.GetTermTranslation("TEAMA_NEW_BASECAMP"), MessageManager.greenColor);
                 if (OnCampTaken != null)
                 {
@@ -206,7 +206,7 @@ public class BaseCamp : MonoBehaviour
         {
             if (visibleRange > 0)
             {
-                So.und.playSound(Resources.Load("Sound/7_Lost/Lost_Base") as AudioClip);
+                SoundManager.Instance.playSound(Resources.Load("Sound/7_Lost/Lost_Base") as AudioClip);
                 MessageManager.Instance.Message(I2.Loc.LocalizationManager.GetTermTranslation("TEAMB_NEW_BASECAMP"), MessageManager.redColor);
                 if (OnCampTaken != null)
                 {
@@ -548,7 +548,7 @@ public class BaseCamp : MonoBehaviour
                     {
                         if (bodys[i] != null)
                         {
-                            int chance = Random.Range(0, 100);
+                            chance = Random.Range(0, 100);
                             if (chance < 50)
                             {
                                 if (IsTheNearestCamp(-1))

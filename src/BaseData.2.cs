@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// Core combat tuning values shared by every battle.
 /// </summary>
-public class BaseData {
+public partial class BaseData {
 
     //游戏内核心数据
     public static byte ATTACK_TYPE_X = 0;

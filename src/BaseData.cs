@@ -288,32 +288,10 @@ public enum GameLevel
     SUPER_LEVEL = 4,
 }
 /// <summary>
-/// 伤害参数
-/// </summary>
-public struct BeHitInfo
-{
-    public bool isKill;//! 是否杀死对方
-    public int exp;//! 对方死亡 获得的经验值
-    public int gold;//! 对方死亡 获得的金币
-    public Vector3 hitPos; // 对方死亡位置
-    /// <summary>
-    /// One instance is reused across hits, so clear it before each use. Otherwise a previous kill's
-    /// flag, exp and gold carry over.
-    /// </summary>
-    public void ResetInfo()
-    {
-        isKill = false;
-        exp = 0;
-        gold = 0;
-        hitPos = Vector3.zero;
-    }
-}
-
-/// <summary>
 /// Const members are fixed at compile time. Static fields can be changed at run time, and every
 /// reader sees the new value.
 /// </summary>
-class BaseData {
+public partial class BaseData {
     public const int GRID_SIZE = 10;
     public const int AREA_WIDTH = 20;
     public const int AREA_HEIGHT = 12;
@@ -379,11 +357,6 @@ class BaseData {
     public static int SCORE_DESTROY_BASE = 10000;
     public static int SCORE_KILL_BOSS = 8000;
 
-    /// <summary>
-    /// Upgrade stops raising a unit's level once it reaches this value.
-    /// </summary>
-    public static int MAX_ARMY_LEVEL_INGAME = 3;
-
     //////////////////////////////////// update for tank 
     public static int A_VS_B = 200; // S_world map / 2
     public static int TIME_GAP = 20; // make molecule bigger
@@ -391,20 +364,6 @@ class BaseData {
 
     public static int FORCE_BACK = 200;
     public static int FORCE      = 100;
-
-    /// <summary>
-    /// Indexed by attack type plus armour type, so only the sum matters. LIGHT attack (1) on HEAVY
-    /// armour (3) is index 4, ratio 0.1. HEAVY attack (2) on FULL armour (6) is index 8, ratio
-    /// 0.15. Twenty entries cover indexes 0 to 19.
-    /// </summary>
-    public static float[] REAL_ATTACK_RATIO = { 
-                                                0.1f, 0.1f, 0.1f, 0.1f ,
-                                                0.1f, 0.1f, 0.1f, 0.1f ,      
-                                                0.15f, 0.15f, 0.15f, 0.15f, 0.15f ,     
-                                                0.18f, 0.18f, 0.18f, 0.18f, 0.18f, 0.1f ,     
-                                                1.0f
-                                                };
-
 
     public const int ADV_AI_CHANGE_FORCE_TIME = 60;
 
@@ -479,13 +438,6 @@ class BaseData {
     public const int TOTAL_PROP_TYPE = 3;
 
     public const int MELEE_COOL_TIME = 3;
-
-    /// <summary>
-    /// Compared with a colliding object's layer in BaseBody.OnCollisionEnter2D. Side A units react
-    /// to layer B and the reverse.
-    /// </summary>
-    public static int LAYER_VALUE_A = 11;
-    public static int LAYER_VALUE_B = 12;
 
     public static int LAYER_B_TOWER = 15;
 

@@ -190,12 +190,12 @@ public class BuildArmyUI : MonoBehaviour {
             return;
         }
 
-        So.und.playSound(Resources.Load("Sound/1_Build/Training") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/1_Build/Training") as AudioClip);
 
         GameController.Factory.AddBuild(m_ArmyCode, m_count);
         OutGameUIManager.Instance.GotoArmyUI(false);
 
-        So.und.playSound(Resources.Load("Sound/Game/GameStart") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/Game/GameStart") as AudioClip);
 
         string eventSendString = "TIME_ARMY_UIBUTTON_BUILDING";
         var customData = new Dictionary<string, object>() {

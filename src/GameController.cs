@@ -1,6 +1,6 @@
 using UnityEngine;
 using LeanCloud;
-using YIRC;
+using yIRC;
 using FullSerializer;
 using SimpleJSON;
 

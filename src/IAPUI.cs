@@ -72,6 +72,11 @@ public class IAPUI : BaseUI
         featureObj.GetComponent<RectTransform>().offsetMax = new Vector2(0f, -116f);
     }
 
+    public void OnTapBuy()
+    {
+        GameController.IAP.BuyProductID(Constant.IAP_ITEM[int.Parse(featureObj.name)]);
+    }
+
     public void OnTapClose()
     {
         OutGameUIManager.Instance.GotoMainUI();

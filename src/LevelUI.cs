@@ -76,7 +76,7 @@ public class LevelUI : BaseUI
         ClearUI();
         UpdateUI();
         ShowUI(true);
-        So.und.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
     }
 
     public override void OnDismiss(){
@@ -173,7 +173,7 @@ public class LevelUI : BaseUI
             }
             else
             {
-                if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * (i + 1)) {
+                if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * (i + 1) && rewardData == i) {
                     textBoxStars [i].transform.parent.GetComponent<Image>().sprite = spriteBoxReady;
                     textBoxStars[i].transform.parent.GetComponent<Image>().color = Color.white;
                 } else {
@@ -300,7 +300,7 @@ public class LevelUI : BaseUI
         }
         else
         {
-            if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * 2)
+            if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * 2 && rewardData == 1)
             {
                 state = RewardPopup.REWARD_STATE.READY;
             }
@@ -333,7 +333,7 @@ public class LevelUI : BaseUI
         }
         else
         {
-            if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * 3)
+            if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * 3 && rewardData == 2)
             {
                 state = RewardPopup.REWARD_STATE.READY;
             }

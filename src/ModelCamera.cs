@@ -38,7 +38,7 @@ public class ModelCamera : MonoBehaviour
     private Transform m_Transform;
     int limitY = 100;
 
-    public string armyName = "all";
+    public string armyName = "All";
     public int direction = -1;
     private GameObject m_TerrainObj;
     private Vector2 preTouchPos;
@@ -167,7 +167,7 @@ public class ModelCamera : MonoBehaviour
         }
        // The int Random.Range excludes its upper bound, so only Allright1 and Allright2 are ever
        // played.
-       So.und.playSound(Resources.Load("Sound/9_Order/Allright" + Random.Range(1, 3)) as AudioClip);
+       SoundManager.Instance.playSound(Resources.Load("Sound/9_Order/Allright" + Random.Range(1, 3)) as AudioClip);
          dragTarget.ResetDirection(_dir);
         dragTarget.SetControl(false);
         dragTarget.ForceStop(false);
@@ -343,7 +343,7 @@ public class ModelCamera : MonoBehaviour
     public void SelectAllWithType(string _typeName)
     {       
         armyName = _typeName;
-        So.und.playSound(Resources.Load("Sound/10_Other/Select_Unit") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/10_Other/Select_Unit") as AudioClip);
         List<BaseBody> bodyList = TeamA.Instance.GetBodys();
 
         for (int i = 0; i < bodyList.Count; ++i)
@@ -390,8 +390,6 @@ public class ModelCamera : MonoBehaviour
                 }
             }
         }
-        // This sets "All" with a capital A, while the field's initial value is "all". SetEnemyName
-        // maps only the exact string "All" to BaseBody.
         armyName = "All";
     }
     /// <summary>
@@ -518,7 +516,7 @@ public class ModelCamera : MonoBehaviour
                 }
             }
         }
-        So.und.playSound(Resources.Load("Sound/9_Order/Allright" + Random.Range(1, 3)) as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/9_Order/Allright" + Random.Range(1, 3)) as AudioClip);
     }
 
     void HandleOn_TouchDown(Gesture gesture)

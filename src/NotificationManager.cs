@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using I2.Loc;
 using LeanCloud;
+using UnityEngine.iOS;
 
 public class NewsManager : MonoBehaviour
 {
@@ -145,8 +146,18 @@ public class NotificationManager : MonoBehaviour
         NetdataManager.OnUserLoginSucceed -= RefreshParseId;
     }
 
+    void OnApplicationPause(bool pauseStatus)
+    {
+        if (pauseStatus)
+            this.RefreshHungeryNotification();
+        else
+            this.CancelAllNotification();
+    }
+
     public void CancelAllNotification()
     {
+        NotificationServices.CancelAllLocalNotifications();
+        NotificationServices.ClearLocalNotifications();
     }
 
     /// <summary>
@@ -199,9 +210,22 @@ public class NotificationManager : MonoBehaviour
 
     public void ScheduleLocalNotification(string title, string content, int seconds)
     {
+        LocalNotification notification = new LocalNotification();
+        notification.fireDate = DateTime.Now.AddSeconds(seconds);
+        notification.alertAction = title;
+        notification.alertBody = content;
+        notification.applicationIconBadgeNumber = 1;
+        NotificationServices.ScheduleLocalNotification(notification);
     }
 
+    /// <summary>
+    /// A notification firing now with badge number -1 clears the app icon's badge.
+    /// </summary>
     void ResetBudge()
     {
+        LocalNotification notification = new LocalNotification();
+        notification.fireDate = DateTime.Now;
+        notification.applicationIconBadgeNumber = -1;
+        NotificationServices.ScheduleLocalNotification(notification);
     }
 }

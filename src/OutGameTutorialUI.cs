@@ -115,7 +115,7 @@ public class OutGameTutorialUI : MonoBehaviour
 		
 		OutGameUIManager.Instance.BlockUI(OutGameUIManager.Instance.mainUI, true);
 		
-		OutGameUIManager.Instance.terrainUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.BlockAll(true);
 		
 		ShowMsg(toturialIndex.ToString(), -240);
 	}
@@ -131,7 +131,7 @@ public class OutGameTutorialUI : MonoBehaviour
 		OutGameUIManager.Instance.BlockUI(OutGameUIManager.Instance.mainUI, true);
 
 		OutGameUIManager.Instance.PopupNameUI();
-		OutGameUIManager.Instance.terrainUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.BlockAll(true);
 		
 		ShowMsg(toturialIndex.ToString(), -240);
 	}
@@ -149,7 +149,7 @@ public class OutGameTutorialUI : MonoBehaviour
 		SetMaskClick();
 		
 		OutGameUIManager.Instance.BlockUI(OutGameUIManager.Instance.mainUI, true);
-		OutGameUIManager.Instance.terrainUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.BlockAll(true);
 		
 		UICamera.Instance.CanDrag = false;
 		UICamera.Instance.Move(3.5f, -1.8f);
@@ -164,15 +164,15 @@ public class OutGameTutorialUI : MonoBehaviour
 		toturialIndex = TUTORIAL.TUT_GET_PETROL1;
 		
 		// Fills the resource so there is something to collect when the player taps it.
-		OutGameUIManager.Instance.terrainUI.transResource2.GetComponent<ResourceUI>().FillCollect();
+		OutGameUIManager.Instance.buildingUI.transResource2.GetComponent<ResourceUI>().FillCollect();
 		
-		arrowMask.ShowArrow(OutGameUIManager.Instance.terrainUI.transResource2, true);
+		arrowMask.ShowArrow(OutGameUIManager.Instance.buildingUI.transResource2, true);
 		SetArrowClick();
 		
 		OutGameUIManager.Instance.BlockUI(OutGameUIManager.Instance.mainUI, true);
 		
-		OutGameUIManager.Instance.terrainUI.BlockAll(true);
-		OutGameUIManager.Instance.terrainUI.BlockButton(OutGameUIManager.Instance.terrainUI.transResource2, false);
+		OutGameUIManager.Instance.buildingUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.BlockButton(OutGameUIManager.Instance.buildingUI.transResource2, false);
 		
 		ShowMsg(toturialIndex.ToString(), -240);
 	}
@@ -181,7 +181,7 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		toturialIndex = TUTORIAL.TUT_GET_PETROL2;
 		
-		arrowMask.ShowArrow(OutGameUIManager.Instance.terrainUI.transResource2, true);
+		arrowMask.ShowArrow(OutGameUIManager.Instance.buildingUI.transResource2, true);
 		SetArrowClick();
 		
 		ShowMsg(toturialIndex.ToString(), -240);
@@ -191,9 +191,9 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		toturialIndex = TUTORIAL.TUT_GET_PETROL3;
 		
-		OutGameUIManager.Instance.terrainUI.BlockAll(true);
-		OutGameUIManager.Instance.terrainUI.buildBarUI.BlockAll(true);
-		OutGameUIManager.Instance.terrainUI.buildBarUI.BlockButton(OutGameUIManager.Instance.terrainUI.buildBarUI.speedCollectButtonObj, false);
+		OutGameUIManager.Instance.buildingUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.buildBarUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.buildBarUI.BlockButton(OutGameUIManager.Instance.buildingUI.buildBarUI.speedCollectButtonObj, false);
 		
 		// Short delay lets the build bar appear before the arrow is placed on its button.
 		StartCoroutine(TUT_GET_PETROL3_1());
@@ -205,7 +205,7 @@ public class OutGameTutorialUI : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		arrowMask.ShowArrow(OutGameUIManager.Instance.terrainUI.buildBarUI.speedCollectButtonObj.transform, true);
+		arrowMask.ShowArrow(OutGameUIManager.Instance.buildingUI.buildBarUI.speedCollectButtonObj.transform, true);
 		SetArrowClick();
 		
 		ShowMsg(toturialIndex.ToString(), -240);
@@ -215,8 +215,8 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		toturialIndex = TUTORIAL.TUT_UPGRADE_ARMY1;
 		
-		OutGameUIManager.Instance.terrainUI.BlockAll(true);
-		OutGameUIManager.Instance.terrainUI.BlockButton(OutGameUIManager.Instance.terrainUI.transArmy, false);
+		OutGameUIManager.Instance.buildingUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.BlockButton(OutGameUIManager.Instance.buildingUI.transArmy, false);
 		
 		StartCoroutine(TUT_UPGRADE_ARMY1_1());
 	}
@@ -233,7 +233,7 @@ public class OutGameTutorialUI : MonoBehaviour
 		
 		yield return new WaitForSeconds(1.0f);
 		
-		arrowMask.ShowArrow(OutGameUIManager.Instance.terrainUI.transArmy, true);
+		arrowMask.ShowArrow(OutGameUIManager.Instance.buildingUI.transArmy, true);
 		SetArrowClick();
 		
 		ShowMsg(toturialIndex.ToString(), 240);
@@ -243,9 +243,9 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		toturialIndex = TUTORIAL.TUT_UPGRADE_ARMY2;
 		
-		OutGameUIManager.Instance.terrainUI.BlockAll(true);
-		OutGameUIManager.Instance.terrainUI.buildBarUI.BlockAll(true);
-		OutGameUIManager.Instance.terrainUI.buildBarUI.BlockButton(OutGameUIManager.Instance.terrainUI.buildBarUI.upgradeButtonObj, false);
+		OutGameUIManager.Instance.buildingUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.buildBarUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.buildBarUI.BlockButton(OutGameUIManager.Instance.buildingUI.buildBarUI.upgradeButtonObj, false);
 		
 		StartCoroutine(TUT_UPGRADE_ARMY2_1());
 	}
@@ -256,7 +256,7 @@ public class OutGameTutorialUI : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		arrowMask.ShowArrow(OutGameUIManager.Instance.terrainUI.buildBarUI.upgradeButtonObj.transform, true);
+		arrowMask.ShowArrow(OutGameUIManager.Instance.buildingUI.buildBarUI.upgradeButtonObj.transform, true);
 		SetArrowClick();
 		
 		ShowMsg(toturialIndex.ToString(), 240);
@@ -302,8 +302,8 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		toturialIndex = TUTORIAL.TUT_UPGRADE_ARMY5;
 		
-		OutGameUIManager.Instance.terrainUI.buildBarUI.BlockAll(true);
-		OutGameUIManager.Instance.terrainUI.buildBarUI.BlockButton(OutGameUIManager.Instance.terrainUI.buildBarUI.speedBuildButtonObj, false);
+		OutGameUIManager.Instance.buildingUI.buildBarUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.buildBarUI.BlockButton(OutGameUIManager.Instance.buildingUI.buildBarUI.speedBuildButtonObj, false);
 		
 		StartCoroutine(TUT_UPGRADE_ARMY5_1());
 	}
@@ -314,8 +314,7 @@ public class OutGameTutorialUI : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		// Arrow targets buildingUI's build bar, while blocking above uses terrainUI's; the
-		// completion is reported through OnBuildingUpgraded rather than this tap.
+		// The completion is reported through OnBuildingUpgraded rather than this tap.
 		arrowMask.ShowArrow(OutGameUIManager.Instance.buildingUI.buildBarUI.speedBuildButtonObj.transform, true);
 		
 		SetArrowClick();
@@ -338,7 +337,7 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1.0f);
 		
-		arrowMask.ShowArrow(OutGameUIManager.Instance.terrainUI.transArmy, true);
+		arrowMask.ShowArrow(OutGameUIManager.Instance.buildingUI.transArmy, true);
 		SetArrowClick();
 		
 		ShowMsg(toturialIndex.ToString(), 240);
@@ -348,9 +347,9 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		toturialIndex = TUTORIAL.TUT_BUILDING_ARMY2;
 		
-		OutGameUIManager.Instance.terrainUI.BlockAll(true);
-		OutGameUIManager.Instance.terrainUI.buildBarUI.BlockAll(true);
-		OutGameUIManager.Instance.terrainUI.buildBarUI.BlockButton(OutGameUIManager.Instance.terrainUI.buildBarUI.armyButtonObj, false);
+		OutGameUIManager.Instance.buildingUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.buildBarUI.BlockAll(true);
+		OutGameUIManager.Instance.buildingUI.buildBarUI.BlockButton(OutGameUIManager.Instance.buildingUI.buildBarUI.armyButtonObj, false);
 		
 		StartCoroutine(TUT_BUILDING_ARMY2_1());
 	}
@@ -359,7 +358,7 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1.0f);
 
-		arrowMask.ShowArrow(OutGameUIManager.Instance.terrainUI.buildBarUI.armyButtonObj.transform, true);
+		arrowMask.ShowArrow(OutGameUIManager.Instance.buildingUI.buildBarUI.armyButtonObj.transform, true);
 		SetArrowClick();
 		ShowMsg(toturialIndex.ToString(), 240);
 	}
@@ -662,13 +661,13 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		Debug.Log ("BuildingUI_OnTapBuildingButton : " + obj + " -- " + toturialIndex);
 
-		if(obj == OutGameUIManager.Instance.terrainUI.transResource2 && toturialIndex == TUTORIAL.TUT_GET_PETROL2)
+		if(obj == OutGameUIManager.Instance.buildingUI.transResource2 && toturialIndex == TUTORIAL.TUT_GET_PETROL2)
 			TUT_GET_PETROL3();
-		else if(obj == OutGameUIManager.Instance.terrainUI.transArmy && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY1)
+		else if(obj == OutGameUIManager.Instance.buildingUI.transArmy && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY1)
 			TUT_UPGRADE_ARMY2();
-		else if(obj == OutGameUIManager.Instance.terrainUI.transArmy && toturialIndex == TUTORIAL.TUT_BUILDING_ARMY1)
+		else if(obj == OutGameUIManager.Instance.buildingUI.transArmy && toturialIndex == TUTORIAL.TUT_BUILDING_ARMY1)
 			TUT_BUILDING_ARMY2();
-		else if(obj == OutGameUIManager.Instance.terrainUI.transArmy && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY4)
+		else if(obj == OutGameUIManager.Instance.buildingUI.transArmy && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY4)
 			TUT_UPGRADE_ARMY5();
 	}
 	
@@ -676,22 +675,22 @@ public class OutGameTutorialUI : MonoBehaviour
 	{
 		Debug.Log ("BuildBarUI_OnTapBuildBar : " + obj + " -- " + toturialIndex);
 
-		if(obj == OutGameUIManager.Instance.terrainUI.buildBarUI.speedCollectButtonObj && toturialIndex == TUTORIAL.TUT_GET_PETROL3)
+		if(obj == OutGameUIManager.Instance.buildingUI.buildBarUI.speedCollectButtonObj && toturialIndex == TUTORIAL.TUT_GET_PETROL3)
 			TUT_UPGRADE_ARMY1();
-		else if(obj == OutGameUIManager.Instance.terrainUI.buildBarUI.upgradeButtonObj && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY2)
+		else if(obj == OutGameUIManager.Instance.buildingUI.buildBarUI.upgradeButtonObj && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY2)
 			TUT_UPGRADE_ARMY3();
-		else if(obj == OutGameUIManager.Instance.terrainUI.buildBarUI.armyButtonObj && toturialIndex == TUTORIAL.TUT_BUILDING_ARMY2)
+		else if(obj == OutGameUIManager.Instance.buildingUI.buildBarUI.armyButtonObj && toturialIndex == TUTORIAL.TUT_BUILDING_ARMY2)
 			TUT_BUILDING_ARMY3();
 		else if(obj == OutGameUIManager.Instance.buildingUI.buildBarUI.speedBuildButtonObj && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY5)
 		{
-			arrowMask.SetMaskTrans(OutGameUIManager.Instance.terrainUI.transArmy);
+			arrowMask.SetMaskTrans(OutGameUIManager.Instance.buildingUI.transArmy);
 			arrowMask.HideArrow();
 		}
 	}
 
 	private void ResourceUI_OnPetrolCollected(Transform obj)
 	{
-		if(obj == OutGameUIManager.Instance.terrainUI.transResource2 && toturialIndex == TUTORIAL.TUT_GET_PETROL1)
+		if(obj == OutGameUIManager.Instance.buildingUI.transResource2 && toturialIndex == TUTORIAL.TUT_GET_PETROL1)
 			TUT_GET_PETROL2();
 	}
 

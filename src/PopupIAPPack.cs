@@ -78,6 +78,8 @@ public class PopupIAPPack : BaseUI {
 	}
 
 	public void OnTapBuy(){
+		// The feature's name is its IAP_ITEM index.
+		GameController.IAP.BuyProductID (Constant.IAP_ITEM [int.Parse (featureObj.name)]);
 	}
 
 	public void OnTapClose(){

@@ -149,7 +149,7 @@ public class ProgressBarUI : MonoBehaviour
             // to the pool.
             OnBuildingProgressComplete(m_BuildingSaveData.buildingCode);
         }
-        So.und.playSound(Resources.Load("Sound/1_Build/Complete") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/1_Build/Complete") as AudioClip);
         OutGameUIManager.Instance.PushNotification("<color=lime>" + I2.Loc.LocalizationManager.GetTermTranslation(Utils.GetBuildingLangCode(m_BuildingSaveData.buildingCode)) + "</color> " + I2.Loc.LocalizationManager.GetTermTranslation("BUILDING_COMPLETE"));
         ObjectPoolManager.destroyPooled(this.gameObject);
     }
@@ -159,7 +159,7 @@ public class ProgressBarUI : MonoBehaviour
         CancelInvoke("RefreshFactoryUI");
         progress.localScale = Vector3.one;
 
-        So.und.playSound(Resources.Load("Sound/1_Build/Complete") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/1_Build/Complete") as AudioClip);
         // The bar returns to the pool before the event fires and the notice is pushed. Those steps
         // only read m_FactoryData, which is still set.
         ObjectPoolManager.destroyPooled(this.gameObject);
@@ -181,7 +181,7 @@ public class ProgressBarUI : MonoBehaviour
             OnTechProgressComplete(m_TechSaveData.techCode);
         }
         OutGameUIManager.Instance.PushNotification("<color=lime>" + I2.Loc.LocalizationManager.GetTermTranslation(m_TechSaveData.techCode) + "</color> " + I2.Loc.LocalizationManager.GetTermTranslation("TECH_COMPLETE"));
-        So.und.playSound(Resources.Load("Sound/1_Build/Complete") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/1_Build/Complete") as AudioClip);
         ObjectPoolManager.destroyPooled(this.gameObject);
     }
 }

@@ -141,15 +141,15 @@ public class ResourceUI : MonoBehaviour
         AudioClip getItemClip = Resources.Load("Sound/11_UI/GetItem") as AudioClip;
         // Three sounds at 0.2, 0.6 and 1.0 s, in step with part of the icon stream.
         yield return new WaitForSeconds(0.2f);
-        So.und.playSound(getItemClip);
+        SoundManager.Instance.playSound(getItemClip);
 
         yield return new WaitForSeconds(0.4f);
 
-        So.und.playSound(getItemClip);
+        SoundManager.Instance.playSound(getItemClip);
 
         yield return new WaitForSeconds(0.4f);
 
-        So.und.playSound(getItemClip);
+        SoundManager.Instance.playSound(getItemClip);
     }
 
     public bool IsGemsEnoughForCollect()

@@ -73,7 +73,7 @@ public class RewardFxItem : MonoBehaviour
         GetComponent<RectTransform>().DOAnchorPos(toPos, 1.25f);
         image.DOColor(Color.clear, 1f).SetDelay(0.75f).SetEase(Ease.OutCirc).OnComplete(OnMoveComplete);
         text.DOColor(Color.clear, 1f).SetDelay(0.75f).SetEase(Ease.OutCirc);
-        So.und.playSound(Resources.Load("Sound/11_UI/GetItem") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/GetItem") as AudioClip);
     }
 
     void OnMoveComplete()

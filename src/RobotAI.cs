@@ -192,7 +192,7 @@ public class RobotAI : MonoBehaviour
 		{
 			// The last column of the level row plus 5 percent per extra camp. At level 30 with two
 			// extra camps: 13 + 10 = 23 percent chance of 5 units.
-			int fixedProb = amountProb[Mathf.CeilToInt(cmdLevel / 25f) - 1][amountProb[Mathf.CeilToInt(cmdLevel / 25f)].Length - 1] + (campAAmount - campBAmount) * amountAddProb1Camp;
+			int fixedProb = amountProb[Mathf.FloorToInt(cmdLevel / 25f)][amountProb[Mathf.FloorToInt(cmdLevel / 25f)].Length - 1] + (campAAmount - campBAmount) * amountAddProb1Camp;
 			prob = Random.Range(0, 100);
 			if (prob < fixedProb)
 			{

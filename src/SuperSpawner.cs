@@ -84,7 +84,7 @@ public class SuperSpawner : MonoBehaviour
 			_m1.Init(_level, _direction, tarPos);
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0.25f, 0.5f));
 		}
-		So.und.playSound(Resources.Load("Sound/4_Fire/M1_M2_Fall") as AudioClip);
+		SoundManager.Instance.playSound(Resources.Load("Sound/4_Fire/M1_M2_Fall") as AudioClip);
 		SelfDestroy();
 	}
 

@@ -20,6 +20,7 @@ public class T3Missle : BaseMissle {
 		if (_owner == null)
 		{
 			ObjectPoolManager.destroyPooled(this.gameObject);
+			return;
 		}
 		
 		__attack = attack;

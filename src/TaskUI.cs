@@ -32,7 +32,7 @@ public class TaskUI : BaseUI {
         // Subscribed here and removed in OnDismiss, so each bring-in must be paired with one
         // dismiss or the handler runs more than once per level-up.
         PlayData.OnLevelUp += PlayData_OnLevelUp;
-        So.und.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
     }
 
     private void PlayData_OnLevelUp(int obj)

@@ -147,8 +147,8 @@ public class TechItemUI : MonoBehaviour {
 			OutGameUIManager.Instance.techUI.OnTapUpgradeTechTab();
 
 			// Play SFX
-			So.und.playSound (Resources.Load ("Sound/1_Build/Training") as AudioClip);
-			So.und.playSound (Resources.Load ("Sound/Game/RadarOn") as AudioClip);
+			SoundManager.Instance.playSound (Resources.Load ("Sound/1_Build/Training") as AudioClip);
+			SoundManager.Instance.playSound (Resources.Load ("Sound/Game/RadarOn") as AudioClip);
 
 			//Analytics
 			var sEvent = "TIME_TECH_UIBUTTON_BUILDING";
@@ -201,7 +201,7 @@ public class TechItemUI : MonoBehaviour {
 				tech.DoSpeedUp ();
 				OutGameUIManager.Instance.techUI.OnTapUpgradeTechTab ();
 				OutGameUIManager.Instance.PushNotification (Utils.GetColorString(LocalizationManager.GetTermTranslation (itemCode),"yellow") + LocalizationManager.GetTermTranslation ("BUILDING_COMPLETE"));
-				So.und.playSound (Resources.Load ("Sound/1_Build/Complete") as AudioClip);
+				SoundManager.Instance.playSound (Resources.Load ("Sound/1_Build/Complete") as AudioClip);
 			}
 		} else {
 			OutGameUIManager.Instance.PushNotification (string.Format (LocalizationManager.GetTermTranslation ("NOT_ENOUGH"), LocalizationManager.GetTermTranslation ("GEMS")));

@@ -21,7 +21,7 @@ public class TechUI : BaseUI
     public override void OnBringIn()
     {
         gameObject.SetActive(true);
-        So.und.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
     }
 
     public override void OnDismiss()
@@ -55,7 +55,7 @@ public class TechUI : BaseUI
             temptech.GetComponent<RectTransform>().localScale = Vector3.one;
             // Pooled items may come back with a stale depth; zeroing z keeps them in the canvas
             // plane.
-            temptech.GetComponent<RectTransform>().SetPositionZ(0);
+            Utils.SetPositionZ(temptech.GetComponent<RectTransform>(), 0);
             temptech.GetComponent<TechItemUI>().Init(techCodeList[i]);
             m_armyList.Add(temptech);
         }

@@ -461,11 +461,11 @@ public class UpgradeUI : BaseUI
         PlayData.AddPetrol(-buildData.petrolRequired[build.buildingLevel - 1]);
         GameController.Building.StartUpgrade(m_BuildingCode);
 
-        So.und.playSound(Resources.Load("Sound/1_Build/Building") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/1_Build/Building") as AudioClip);
 
         OutGameUIManager.Instance.GotoMainUI();
 
-        So.und.playSound(Resources.Load("Sound/Game/GameStart") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/Game/GameStart") as AudioClip);
     }
 
     /// <summary>

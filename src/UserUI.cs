@@ -47,7 +47,7 @@ public class UserUI : BaseUI
     {
         UpdateUI();
         gameObject.SetActive(true);
-        So.und.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
     }
 
     public override void OnDismiss()

@@ -107,7 +107,7 @@ public class VSModeUI : BaseUI
     {
         UpdateUI();
         gameObject.SetActive(true);
-        So.und.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
+        SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
     }
 
 
@@ -126,7 +126,7 @@ public class VSModeUI : BaseUI
         imageMyMedal.SetNativeSize();
         textRobPetrol.text = "" + PlayData.PetrolRobed;
         textRobGold.text = "" + PlayData.GoldRobed;
-        textTeamCount.text = "" + GameController.Army.GetTotalTeamCount();
+        textTeamCount.text = "" + GameController.Data.GetTotalTeamCount();
         textVSWinTimes.text = "" + PlayData.TotalVSTimes;
         // Online battles unlock at player level 3; below that the search button is disabled and
         // the required level is shown instead.

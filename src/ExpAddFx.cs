@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Floating exp effect; TestUI holds one.
+/// </summary>
+public class ExpAddFx : MonoBehaviour
+{
+}

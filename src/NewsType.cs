@@ -1,0 +1,6 @@
+public enum NewsType
+{
+    IAP,
+    SLOTS_GOLD,
+    SLOTS_GEMS,
+}
