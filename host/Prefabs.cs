@@ -5,6 +5,13 @@ namespace Host
     {
         public static void RegisterAll()
         {
+            RegisterBase();
+            RegisterBattle();
         }
+
+        /// <summary>Prefabs the base scene loads by path (shop packs, ...).</summary>
+        static partial void RegisterBase();
+        /// <summary>Troops, missiles, super weapon, terrains, backgrounds, effects.</summary>
+        static partial void RegisterBattle();
     }
 }
