@@ -17,7 +17,7 @@ namespace Host
     public static class Commands
     {
         public const string Help =
-            "wait <seconds>                     run frames\n" +
+            "wait <seconds> [real]              run frames (real: at the pace of the clock)\n" +
             "call <Class>.<Method>[@object] [args]  press what a button or event trigger would\n" +
             "press <object>                     click the Button on that object\n" +
             "tap <object> | tap <x> <y>         tap on an object, or at a world point\n" +
@@ -53,7 +53,14 @@ namespace Host
             switch (w[0])
             {
                 case "wait":
-                    Engine.Run(Float(Arg(w, 1)));
+                    if (w.Count > 2 && w[2] == "real")
+                    {
+                        WaitReal(Float(w[1]));
+                    }
+                    else
+                    {
+                        Engine.Run(Float(Arg(w, 1)));
+                    }
                     break;
                 case "call":
                     Call(w, output);
@@ -109,6 +116,21 @@ namespace Host
                     break;
                 default:
                     throw new HostException("unknown command " + w[0] + " (help lists them)");
+            }
+        }
+
+        /// <summary>Runs frames at the pace of the clock, for the timers that read the device's clock.</summary>
+        static void WaitReal(float seconds)
+        {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 1; i <= Math.Max(1, (int)Math.Round(seconds / Engine.FrameStep)) && !Engine.HasQuit; i++)
+            {
+                Engine.Frame();
+                int ahead = (int)(i * Engine.FrameStep * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0)
+                {
+                    System.Threading.Thread.Sleep(ahead);
+                }
             }
         }
 
@@ -299,7 +321,8 @@ namespace Host
 
         public static GameObject Find(string name)
         {
-            GameObject found = AllActive().FirstOrDefault(go => Matches(go, name));
+            GameObject found = AllActive().FirstOrDefault(go => Matches(go, name))
+                ?? AllActive().FirstOrDefault(go => go.GetComponent<Button>() != null && go.GetComponentInChildren<Text>() != null && go.GetComponentInChildren<Text>().text == name);
             if (found == null)
             {
                 throw new HostException("no active object " + name);
@@ -374,7 +397,7 @@ namespace Host
 
         static string Escape(string text)
         {
-            return (text ?? "").Replace("\n", "\\n");
+            return (text ?? "").Replace("\r", "").Replace("\n", "\\n");
         }
 
         // ---- words ----

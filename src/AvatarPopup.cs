@@ -36,7 +36,7 @@ public class AvatarPopup : BaseUI
         {
             // The buttons are collected once on first use. Their order in the hierarchy must match
             // the avatar indices 0 to 5 used by the OnTapAvatar handlers.
-            buttonArr = avatarGridTrans.GetComponentsInChildren<Button>();
+            buttonArr = avatarGridTrans.GetComponentsInChildren<Button>(true);
         }
 
         m_Selected = PlayData.Avatar;

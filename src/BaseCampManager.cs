@@ -31,6 +31,12 @@ public class BaseCampManager : MonoBehaviour {
     void OnEnable()
     {
         GameManager.OnGameStart += GameManager_OnGameStart;
+        BaseCamp.OnCampDirectionReset += BaseCamp_OnCampDirectionReset;
+    }
+
+    void BaseCamp_OnCampDirectionReset(BaseCamp camp, int dir)
+    {
+        CampResetDirection(int.Parse(camp.name), dir);
     }
 
     void GameManager_OnGameStart()
@@ -45,6 +51,7 @@ public class BaseCampManager : MonoBehaviour {
     void OnDisable()
     {
         GameManager.OnGameStart -= GameManager_OnGameStart;
+        BaseCamp.OnCampDirectionReset -= BaseCamp_OnCampDirectionReset;
     }
 
     void OnDestroy()

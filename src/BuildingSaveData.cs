@@ -9,7 +9,7 @@ public class BuildingSaveData
     public int buildingLevel;
     public DateTime upgradeStartTime;
     /// <summary>
-    /// Minutes; a value of zero or below means no upgrade is running.
+    /// Seconds the upgrade takes from upgradeStartTime; zero or below means no upgrade is running.
     /// </summary>
     public float upgradeTimeLeft;
     public DateTime lastCollectTime;
@@ -32,12 +32,12 @@ public class BuildingSaveData
     }
 
     /// <summary>
-    /// Compares elapsed minutes with the stored upgrade time.
+    /// Compares elapsed seconds with the stored upgrade time.
     /// </summary>
     public bool IsFinishBuilding()
     {
         TimeSpan tsRange = DateTime.Now.Subtract(upgradeStartTime);
-        if (tsRange.TotalMinutes >= upgradeTimeLeft)
+        if (tsRange.TotalSeconds >= upgradeTimeLeft)
             return true;
         else
             return false;
@@ -130,7 +130,7 @@ public class BuildingSaveData
 
     public int GetSpeedUpGems()
     {
-        return Utils.GetSpeedUpGems(upgradeTimeLeft/60.0f);
+        return Utils.GetSpeedUpGems((upgradeTimeLeft - (float)DateTime.Now.Subtract(upgradeStartTime).TotalSeconds) / 60.0f);
     }
 
     public float GetUpgradeTimeLeft()

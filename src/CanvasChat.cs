@@ -57,6 +57,20 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
         StartCoroutine(Connect());
     }
 
+    void OnEnable() {
+        // Opening the panel again connects anew; the first time Start connects.
+        if (mIrc != null)
+            StartCoroutine(Connect());
+    }
+
+    void OnDisable() {
+        // Leaving the panel ends the IRC session.
+        if (mIrc != null && mIrc.IsConnected) {
+            mIrc.Quit("Chat closed");
+            mIrc.Disconnect();
+        }
+    }
+
     void Update() {
         // Calling ListenOnce() to process incoming messages
         if (mIrc != null && mIrc.IsConnected)
@@ -153,7 +167,9 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
 
     void OnConnected() {
         chatListArea.gameObject.SetActive(true);
-        AddChannelButton(SERVER_CHANNEL);
+        // A reconnect keeps the channel buttons of the earlier session.
+        if (chatListNode.transform.childCount == 0)
+            AddChannelButton(SERVER_CHANNEL);
     }
 
     void OnIrcError(object sender, ErrorEventArgs e) {
@@ -198,6 +214,7 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
         // A buffer of two characters or fewer gets no separator before the next entry.
         if (!mChannelsText.ContainsKey(e.Data.Nick)) {
             mChannelsText[e.Data.Nick] = string.Empty;
+            AddChannelButton(e.Data.Nick);
         }
         else if (mChannelsText[e.Data.Nick].Length > 2) {
             // Append with spacing after first entry
@@ -226,6 +243,8 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
     void Log(string message) {
         // Every entry is prefixed with a line break, so the server buffer's first line is empty.
         mChannelsText[SERVER_CHANNEL] += "\r\n" + message;
+        if (mActiveChannel == SERVER_CHANNEL)
+            mScrollUpdateCountdown = SKIP_UPDATE_FRAMES;
         Debug.Log(message);
     }
 
@@ -285,7 +304,7 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
             ChannelClickAction(button);
         }
         else {
-            mActiveChannel = userNick;
+            ChannelClickAction(sender);
         }
     }
 

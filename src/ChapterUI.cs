@@ -26,21 +26,21 @@ public class ChapterUI : BaseUI
 
 	public override void OnBringIn()
 	{
+        this.gameObject.SetActive(true);
+
         this.UpdateTabsUI();
 
         // Always opens on chapter 1 after the badges are refreshed.
         this.OnTapTab1();
-
-        this.gameObject.SetActive(true);
 
         SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
 	}
 
     public void OnBringInVS()
     {
-        this.OnTapTab3();
-
         this.gameObject.SetActive(true);
+
+        this.OnTapTab3();
 
         SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
     }

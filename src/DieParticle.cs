@@ -11,7 +11,7 @@ public class DieParticle : MonoBehaviour
         m_Particle = GetComponent<ParticleSystem>();
 	}
 
-    void Start()
+    void OnEnable()
     {
         m_Particle.Emit(30);
     }

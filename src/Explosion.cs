@@ -11,7 +11,7 @@ public class Explosion : MonoBehaviour
     private SpriteRenderer Renderer;
     private bool isDestroy;
 
-    void Start()
+    void OnEnable()
     {
         Renderer = GetComponent<SpriteRenderer>();
         Frame = 0;

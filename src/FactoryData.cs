@@ -83,10 +83,11 @@ public class FactoryData
 		}
 		else
 		{
-			// Otherwise finished units are delivered and the remaining time shrinks by the elapsed
-			// seconds.
+			// Otherwise finished units are delivered, and their time moves from the remaining total
+			// to the start, so they are not counted again.
 			totalCount -= finishWithTime;
-			secondsTotal -= timeLeft;
+			secondsTotal -= finishWithTime * GameController.Factory.GetSecondsForOne(armyCode);
+			startTime = startTime.AddSeconds(finishWithTime * GameController.Factory.GetSecondsForOne(armyCode));
 			GameController.Data.AddTeamData(armyCode, finishWithTime);
 		}
 	}//RefreshFactory
@@ -115,7 +116,8 @@ public class FactoryData
 		else
 		{
 			totalCount -= finishWithTime;
-			secondsTotal -= timeLeft;
+			secondsTotal -= finishWithTime * GameController.Factory.GetSecondsForOne(armyCode);
+			startTime = startTime.AddSeconds(finishWithTime * GameController.Factory.GetSecondsForOne(armyCode));
 			GameController.Data.AddTeamData(armyCode, finishWithTime);
             remainSeconds = 0;
 		}

@@ -436,6 +436,7 @@ public class NetdataManager : MonoBehaviour
     public void GetVSUser()
     {
         Debug.Log("GetVSUser()");
+        HasLoadedVSUserData = false;
         IDictionary<string, object> data = new Dictionary<string, object>
         {
             { "count", "1" },
@@ -446,7 +447,7 @@ public class NetdataManager : MonoBehaviour
         AVCloud.CallFunctionAsync<List<object>>("GetVSUser", data).ContinueWith(t =>
         {
             Debug.Log("GetVSUser() -------- " + HasLoadedVSUserData);
-            Debug.Log(t.IsFaulted + " " + t.IsCanceled + " " + t.IsCompleted + " " + t.Result);
+            Debug.Log(t.IsFaulted + " " + t.IsCanceled + " " + t.IsCompleted);
             if (t.IsFaulted || t.IsCanceled || !t.IsCompleted || t.Result == null)
             {
                 foreach (Exception e in t.Exception.InnerExceptions)
@@ -468,7 +469,7 @@ public class NetdataManager : MonoBehaviour
                     {
                         user = result;
                     }
-                    VSUser = new UserData(user);
+                    VSUser = user != null ? new UserData(user) : null;
                 }
 
                 HasLoadedVSUserData = true;
@@ -488,7 +489,7 @@ public class NetdataManager : MonoBehaviour
         AVUser.Query.WhereEqualTo("objectId", userId).FirstAsync().ContinueWith(t =>
         {
             Debug.Log("GetVSUser() -------- " + HasLoadedVSUserData);
-            Debug.Log(t.IsFaulted + " " + t.IsCanceled + " " + t.IsCompleted + " " + t.Result);
+            Debug.Log(t.IsFaulted + " " + t.IsCanceled + " " + t.IsCompleted);
             if (t.IsFaulted || t.IsCanceled || !t.IsCompleted || t.Result == null)
             {
                 foreach (Exception e in t.Exception.InnerExceptions)
@@ -591,7 +592,7 @@ public class NetdataManager : MonoBehaviour
     {
         Debug.Log("GetWinRank()");
         var query = AVUser.Query
-                          .OrderByDescending("vstotaltimes")
+                          .OrderByDescending("vswintimes")
                           .Limit(RANK_LIMIT);
         query.FindAsync().ContinueWith(t =>
         {

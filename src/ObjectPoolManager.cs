@@ -4,13 +4,13 @@ using UnityEngine;
 
 /// <summary>
 /// Reuses instances per prefab: destroyPooled deactivates an instance and keeps it as a spare, and
-/// createPooled activates a spare or instantiates the prefab when there is none. A spare keeps the
+/// createPooled activates the oldest spare or instantiates the prefab when there is none. A spare keeps the
 /// parent and state it had when returned, and one destroyed with its parent is skipped.
 /// </summary>
 public class ObjectPoolManager : MonoBehaviour
 {
     static ObjectPoolManager s_Instance;
-    static Dictionary<GameObject, Stack<GameObject>> s_Spares = new Dictionary<GameObject, Stack<GameObject>>();
+    static Dictionary<GameObject, Queue<GameObject>> s_Spares = new Dictionary<GameObject, Queue<GameObject>>();
     static Dictionary<GameObject, GameObject> s_PrefabOf = new Dictionary<GameObject, GameObject>();
 
     public static GameObject createPooled(GameObject prefab)
@@ -54,10 +54,10 @@ public class ObjectPoolManager : MonoBehaviour
             Destroy(obj);
             return;
         }
-        Stack<GameObject> spares;
+        Queue<GameObject> spares;
         if (!s_Spares.TryGetValue(prefab, out spares))
         {
-            spares = new Stack<GameObject>();
+            spares = new Queue<GameObject>();
             s_Spares.Add(prefab, spares);
         }
         if (spares.Contains(obj))
@@ -65,7 +65,7 @@ public class ObjectPoolManager : MonoBehaviour
             return;
         }
         obj.SetActive(false);
-        spares.Push(obj);
+        spares.Enqueue(obj);
     }
 
     public static void destroyPooled(GameObject obj, float delay)
@@ -86,12 +86,12 @@ public class ObjectPoolManager : MonoBehaviour
 
     static GameObject TakeSpare(GameObject prefab)
     {
-        Stack<GameObject> spares;
+        Queue<GameObject> spares;
         if (s_Spares.TryGetValue(prefab, out spares))
         {
             while (spares.Count > 0)
             {
-                GameObject obj = spares.Pop();
+                GameObject obj = spares.Dequeue();
                 if (obj != null)
                 {
                     return obj;

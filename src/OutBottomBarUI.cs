@@ -85,7 +85,7 @@ public class OutBottomBarUI : MonoBehaviour {
             }
 
             totalCount += tempData.teamCount;
-            Text tempText = armyCountItemDict[tempData.armyCode].GetComponentInChildren<Text>();
+            Text tempText = armyCountItemDict[tempData.armyCode].GetComponentInChildren<Text>(true);
             tempText.text = "x" + tempData.teamCount;
 
             // Count colour: red at or below ARMY_LESS_COUNT, yellow at or below ARMY_MEDIUM_COUNT,

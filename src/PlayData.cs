@@ -414,6 +414,7 @@ public class PlayData : MonoBehaviour
 		Gems = Constant.INIT_GEMS;
 		Petrol = Constant.INIT_PETROL;
         Exp = 0;
+        Leadership = 0;
         m_level = 1;
         m_isRated = false;
         m_launchedTimes = 0;

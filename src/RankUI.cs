@@ -169,6 +169,8 @@ public class RankUI : BaseUI
         {
             GameObject itemObj = ObjectPoolManager.createPooled(rankItemPref);
             itemObj.transform.SetParent(vertLayout.transform);
+            // A pooled row keeps its old place among the rows, so it is moved to the end.
+            itemObj.transform.SetAsLastSibling();
             itemObj.transform.localScale = Vector3.one;
             Vector3 posTemp = itemObj.transform.position;
             posTemp.z = this.transform.position.z;
@@ -214,7 +216,7 @@ public class RankUI : BaseUI
         else if (rankType == RANK_TYPE.WIN)
         {
             imageRank.sprite = GameController.Asset.spriteVS;
-            textRankVal.text = PlayData.TotalVSTimes.ToString();
+            textRankVal.text = PlayData.VSWinTimes.ToString();
         }
 
         imageRank.SetNativeSize();

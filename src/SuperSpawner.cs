@@ -89,8 +89,8 @@ public class SuperSpawner : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only kills are counted. Direction 1 earns exp, gold and a kill. Any other direction counts a
-	/// unit lost.
+	/// Only kills pay: direction 1 earns exp and gold. GameManager counts the units killed and lost,
+	/// as it does for every death.
 	/// </summary>
 	public static void ControlHitInfo(BeHitInfo _hitOtherInfo, int _weaponDir, Vector3 happenPos)
 	{
@@ -103,11 +103,6 @@ public class SuperSpawner : MonoBehaviour
 		{
 			GameController.Game.AddExp(_hitOtherInfo.exp);
 			GameController.Game.AddGold(_hitOtherInfo.gold);
-			GameController.Game.unitsKilled++;
-		}
-		else
-		{
-			GameController.Game.unitsLost++;
 		}
 	}
 

@@ -53,14 +53,9 @@ public class TaskBuilding : BaseTask
     public override void NextTask()
     {
         IsRewarded = false;
-        // Records the reward, then moves to the next building code and wraps to the first after
-        // the last.
+        // Records the reward, then moves to the lowest building still below the top level.
         GameController.Data.TaskBuildingIndex[BUILDING_CODE[m_TaskIndex]]++;
-        m_TaskIndex++;
-        if (m_TaskIndex >= BUILDING_CODE.Length)
-        {
-            m_TaskIndex = 0;
-        }
+        m_TaskIndex = GetCurrentTaskIndex();
         IsNew = true;
     }
 

@@ -31,8 +31,7 @@ public class TaskDayMission : BaseTask
     {
         bool isDone = false;
 
-        // Strictly greater, so the counter must reach 4.
-        if (GameController.Task.NowMissionTimes > targetTimes)
+        if (GameController.Task.NowMissionTimes >= targetTimes)
         {
             if (DateTime.Now.Subtract(GameController.Data.TDayMissionCompleteTime).TotalDays > 0)
             {

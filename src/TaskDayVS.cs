@@ -22,9 +22,7 @@ public class TaskDayVS : BaseTask{
     public override void InitTask()
     {
         this.taskType = TASK_TYPE.DAILY;
-        // Compares only the day of month, so the same day number in a different month also counts
-        // as already rewarded.
-        if (System.DateTime.Now.Day == GameController.Data.TDayVSCompleteTime.Day) 
+        if (System.DateTime.Now.Date == GameController.Data.TDayVSCompleteTime.Date)
         {
             this.IsRewarded = true;
         }

@@ -20,9 +20,8 @@ public class TaskMedal : BaseTask{
     public override bool CheckCurrentTaskDone()
     {
         bool bResult = false;
-        // The medal enum value is compared against the stored index, so the enum order must match
-        // the rank order.
-        if ((int)PlayData.Medal >= GameController.Data.TaskMedalIndex)
+        // The target is the rank the title names, one above the stored index.
+        if ((int)PlayData.Medal > GameController.Data.TaskMedalIndex)
         {
             bResult = true;
         }

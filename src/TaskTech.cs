@@ -64,12 +64,7 @@ public class TaskTech : BaseTask {
     {
         this.IsRewarded = false;
         GameController.Data.TaskTechIndex[TECH_CODE[this.m_TaskIndex]]++;
-        // Steps to the next code and wraps to 0 after the last one, not the lowest.
-        this.m_TaskIndex++;
-        if (this.m_TaskIndex >= TECH_CODE.Length)
-        {
-            this.m_TaskIndex = 0;
-        }
+        this.m_TaskIndex = GetCurrentTaskIndex();
         this.IsNew = true;
     }
 

@@ -194,15 +194,15 @@ public class TechManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The bonus is 4% of base attack per level above 1, rounded. Base 50 at level 6 gives
-	/// 50*5*0.04 = 10. A tech with no save entry stays at level 1, which gives a bonus of 0.
+	/// The bonus is 4% of base attack per researched level, rounded. Base 50 at level 5 gives
+	/// 50*5*0.04 = 10. A tech with no save entry is at level 0, which gives a bonus of 0.
 	/// armyCode must be non-empty for Substring.
 	/// </summary>
 	public int GetATKAdd(string armyCode)
 	{
 		ArmyData data = GameController.Data.GetArmyTemplate(armyCode);
 		int initATK = data.initAttack;
-		int techLvl = 1;
+		int techLvl = 0;
 
 		string initial = armyCode.Substring(0,1);
 		if (initial=="E")
@@ -215,23 +215,23 @@ public class TechManager : MonoBehaviour {
 			if (GameController.Data.techSaveDataDict.ContainsKey("TE8"))
 				techLvl = GameController.Data.techSaveDataDict["TE8"].techLevel;
 		}
-		else if (initial=="T")
+		else if (initial=="F")
 		{
 			if (GameController.Data.techSaveDataDict.ContainsKey("TE9"))
 				techLvl = GameController.Data.techSaveDataDict["TE9"].techLevel;
 		}
-		return Mathf.RoundToInt(initATK * (techLvl-1)*0.04f);
+		return Mathf.RoundToInt(initATK * techLvl*0.04f);
 	}
 	
 	/// <summary>
-	/// The bonus is 2% of base health per level above 1, rounded. Base 200 at level 4 gives
+	/// The bonus is 2% of base health per researched level, rounded. Base 200 at level 3 gives
 	/// 200*3*0.02 = 12.
 	/// </summary>
 	public int GetHealthAdd(string armyCode)
 	{
 		ArmyData data = GameController.Data.GetArmyTemplate(armyCode);
 		int initATK = data.initHealth;
-		int techLvl = 1;
+		int techLvl = 0;
 		
 		string initial = armyCode.Substring(0,1);
 		if (initial=="E")
@@ -244,11 +244,11 @@ public class TechManager : MonoBehaviour {
 			if (GameController.Data.techSaveDataDict.ContainsKey("TE2"))
 				techLvl = GameController.Data.techSaveDataDict["TE2"].techLevel;
 		}
-		else if (initial=="T")
+		else if (initial=="F")
 		{
 			if (GameController.Data.techSaveDataDict.ContainsKey("TE3"))
 				techLvl = GameController.Data.techSaveDataDict["TE3"].techLevel;
 		}
-		return Mathf.RoundToInt(initATK * (techLvl-1)*0.02f);
+		return Mathf.RoundToInt(initATK * techLvl*0.02f);
 	}
 }

@@ -57,10 +57,7 @@ public class TechSaveData {
     }
 
     public void RefreshTech() {
-        // Measured against the current level's per-step time, not against secondsTotal.
-        int secondsPast = (int)(DateTime.Now.Subtract(startTime).TotalSeconds);
-        int needed = GameController.Tech.GetSecondsForOne(techCode, techLevel);
-        if (secondsTotal > 0 && secondsPast > needed) {
+        if (secondsTotal > 0 && GetTimeLeftSeconds() <= 0) {
             GameController.Tech.UpgradeTechComplete(this);
         }
     }

@@ -97,13 +97,12 @@ public class UIPKItem : MonoBehaviour {
 				var error = (AVException)e;
 				Util.Log("Error message "+error.Message);
 				Util.Log("Error code: " + error.Code);
-				// An unknown user ends the coroutine here; other errors are only logged and
-				// execution goes on to read the result.
 				if(error.Code == AVException.ErrorCode.ObjectNotFound){
 					// 不存在对象
 					yield break;
 				}
 			}
+			yield break;
 		}
 		// Query User Successfully.....
 		AVUser user = t.Result;

@@ -77,7 +77,7 @@ public class UIUserItem : MonoBehaviour {
 			textName.text = userData.nickName;
 		}
 		imageAvatar.sprite = GameController.Asset.GetAvatarSmall (userData.avatar);
-		textMedal.text = I2.Loc.LocalizationManager.GetTermTranslation("MEDAL"+userData.medal);
+		textMedal.text = I2.Loc.LocalizationManager.GetTermTranslation("MEDAL"+(int)userData.medal);
 		imageMedal.sprite = GameController.Asset.GetMedal (userData.medal);
 	}
 		

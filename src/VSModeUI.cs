@@ -251,6 +251,12 @@ public class VSModeUI : BaseUI
 
         //检索完成 打破加锁来限制检索完成事件的连续多次执行的限制
         m_isSearching = false;
+        if (NetdataManager.VSUser == null)
+        {
+            startObj.SetActive(false);
+            OutGameUIManager.Instance.PushNotification(LocalizationManager.GetTermTranslation("NO_OPPONENT"));
+            return;
+        }
 
         //玩家信息
         imageEnermy.sprite = GameController.Asset.GetAvatarLarge(NetdataManager.VSUser.avatar);

@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
 using Host;
 using UnityEngine;
@@ -29,9 +33,58 @@ public sealed class GameRun
         return path;
     }
 
-    /// <summary>Boots scene 0 on this device.</summary>
+    static List<Tuple<FieldInfo, object, object[]>> s_FreshStatics;
+
+    /// <summary>
+    /// Puts the game's static fields back to what a newly started process has, since every test run
+    /// shares one process: values as first read, collections with their first contents.
+    /// </summary>
+    static void FreshProcess()
+    {
+        if (s_FreshStatics == null)
+        {
+            s_FreshStatics = typeof(GameController).Assembly.GetTypes()
+                .Where(t => !t.IsGenericTypeDefinition)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly)
+                .Select(f => Tuple.Create(f, f.GetValue(null), Contents(f.GetValue(null))))
+                .ToList();
+            return;
+        }
+        foreach (Tuple<FieldInfo, object, object[]> fresh in s_FreshStatics)
+        {
+            if (fresh.Item2 is IList && fresh.Item3 != null)
+            {
+                ((IList)fresh.Item2).Clear();
+                Array.ForEach(fresh.Item3, item => ((IList)fresh.Item2).Add(item));
+            }
+            else if (fresh.Item2 is IDictionary)
+            {
+                ((IDictionary)fresh.Item2).Clear();
+                Array.ForEach(fresh.Item3, entry => ((IDictionary)fresh.Item2).Add(((DictionaryEntry)entry).Key, ((DictionaryEntry)entry).Value));
+            }
+            fresh.Item1.SetValue(null, fresh.Item2);
+        }
+    }
+
+    static object[] Contents(object value)
+    {
+        if (value is IDictionary)
+        {
+            List<object> entries = new List<object>();
+            for (IDictionaryEnumerator e = ((IDictionary)value).GetEnumerator(); e.MoveNext();)
+            {
+                entries.Add(e.Entry);
+            }
+            return entries.ToArray();
+        }
+        return value is IList && !(value is Array) ? ((IList)value).Cast<object>().ToArray() : null;
+    }
+
+    /// <summary>Boots scene 0 on this device, as a newly started process.</summary>
     public GameRun Start(bool offline = false)
     {
+        FreshProcess();
         HostGame.Boot(new HostSettings { SaveFolder = Save, BackendFolder = Backend, Offline = offline, Seed = 7 });
         Engine.LogToConsole = false;
         return this;

@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -21,6 +23,22 @@ namespace Host
             BuildChat(canvas.transform, ui);
             BuildTutorial(canvas.transform, ui);
             canvas.SetActive(true);
+        }
+
+        /// <summary>A panel, hidden until OutGameUIManager brings it in.</summary>
+        static T Panel<T>(Transform canvas, string name) where T : Component
+        {
+            GameObject go = Host.Build.Child(canvas, name);
+            go.SetActive(false);
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>A button inside a prefab: its listener is the prefab's own component, so copies call their own.</summary>
+        static Button PrefabButton(Transform parent, string name, UnityAction onClick, string label = null)
+        {
+            Button button = Host.Build.Button(parent, name, null, label);
+            button.onClick.AddListener(onClick);
+            return button;
         }
 
         /// <summary>The camera and the base map objects outside the canvas.</summary>

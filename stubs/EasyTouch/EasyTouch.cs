@@ -1,5 +1,5 @@
 // Stands in for EasyTouch (HedgehogTeam.EasyTouch): its static gesture events, raised by the host
-// through the Raise... methods (there is no touch screen).
+// through the Raise... methods (there is no touch screen); touch gestures also show on Input.touches.
 using System;
 using UnityEngine;
 
@@ -103,9 +103,10 @@ namespace HedgehogTeam.EasyTouch
             });
         }
 
-        public static void RaiseTouchStart(Gesture g) { Raise(On_TouchStart, g); }
-        public static void RaiseTouchDown(Gesture g) { Raise(On_TouchDown, g); }
-        public static void RaiseTouchUp(Gesture g) { Raise(On_TouchUp, g); }
+        /// The touch gestures also put the touch on Input (for scripts reading Input.touches).
+        public static void RaiseTouchStart(Gesture g) { Input.QueueTouches(g.touchCount, TouchPhase.Began, g.position, Vector2.zero); Raise(On_TouchStart, g); }
+        public static void RaiseTouchDown(Gesture g) { Input.QueueTouches(g.touchCount, TouchPhase.Moved, g.position, g.deltaPosition); Raise(On_TouchDown, g); }
+        public static void RaiseTouchUp(Gesture g) { Input.QueueTouches(g.touchCount, TouchPhase.Ended, g.position, Vector2.zero); Raise(On_TouchUp, g); }
         public static void RaiseSimpleTap(Gesture g) { Raise(On_SimpleTap, g); }
         public static void RaiseDoubleTap(Gesture g) { Raise(On_DoubleTap, g); }
         public static void RaiseLongTap(Gesture g) { Raise(On_LongTap, g); }
@@ -138,7 +139,7 @@ namespace HedgehogTeam.EasyTouch
             }
         }
 
-        public static int GetTouchCount() { return 0; }
+        public static int GetTouchCount() { return Input.touchCount; }
         public static bool IsFingerOverUIElement(int fingerIndex) { return false; }
         public static void SetEnabled(bool value) { enable = value; }
         public static bool GetEnabled() { return enable; }

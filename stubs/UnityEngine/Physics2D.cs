@@ -120,7 +120,8 @@ namespace UnityEngine
 
         internal abstract Aabb WorldAabb();
         internal virtual bool IsCircle { get { return false; } }
-        internal virtual Vector2 Center { get { return transform.TransformPoint(offset); } }
+        // m_GameObject's own transform: a destroyed object's collider still ends its contacts.
+        internal virtual Vector2 Center { get { return m_GameObject.m_Transform.TransformPoint(offset); } }
         internal virtual float WorldRadius { get { return 0f; } }
 
         internal bool OverlapsCircle(Vector2 c, float r)
@@ -162,7 +163,7 @@ namespace UnityEngine
 
         internal override Aabb WorldAabb()
         {
-            Transform t = transform;
+            Transform t = m_GameObject.m_Transform;
             Matrix4x4 m = t.localToWorldMatrix;
             Vector2 h = size * 0.5f;
             Aabb a = new Aabb { minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue };

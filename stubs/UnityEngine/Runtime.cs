@@ -340,18 +340,33 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    /// No device input: no touches, no keys, unless the host presses a key for one frame.
+    /// No device input: no touches, no keys, unless the host presses a key or touches for a frame.
     public static class Input
     {
         static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-        internal static void EndFrame() { s_KeysDown.Clear(); }
-        internal static void ResetState() { s_KeysDown.Clear(); mousePosition = Vector3.zero; }
+        static readonly Queue<Touch[]> s_TouchFrames = new Queue<Touch[]>();
+        static Touch[] s_Touches = new Touch[0];
+        internal static void EndFrame() { s_KeysDown.Clear(); s_Touches = s_TouchFrames.Count > 0 ? s_TouchFrames.Dequeue() : new Touch[0]; }
+        internal static void ResetState() { s_KeysDown.Clear(); s_TouchFrames.Clear(); s_Touches = new Touch[0]; mousePosition = Vector3.zero; }
         /// Host: the key reads as pressed (GetKeyDown/GetKey/GetKeyUp) until the end of the next frame.
         public static void PressKey(KeyCode key) { s_KeysDown.Add(key); }
+        /// Host (EasyTouch's touch Raise... do it): the fingers on the screen for one coming frame;
+        /// each call adds the next frame's touches.
+        public static void QueueTouches(int fingers, TouchPhase phase, Vector2 position, Vector2 delta)
+        {
+            Touch[] frame = new Touch[fingers];
+            for (int i = 0; i < fingers; i++) frame[i] = new Touch { fingerId = i, position = position, rawPosition = position, deltaPosition = delta, phase = phase, tapCount = 1 };
+            if (s_Touches.Length == 0 && s_TouchFrames.Count == 0) s_Touches = frame;
+            else s_TouchFrames.Enqueue(frame);
+        }
 
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        public static int touchCount { get { return s_Touches.Length; } }
+        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= s_Touches.Length) throw new ArgumentException("Index out of bounds.");
+            return s_Touches[index];
+        }
         public static bool touchSupported { get { return true; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get; set; }

@@ -23,7 +23,7 @@ namespace yIRC
         }
 
         private const int ConnectTimeout = 5000;
-        private const int LoginTimeout = 10000;
+        private const int ReplyTimeout = 10000;
 
         private readonly Dictionary<string, Channel> m_channels = new Dictionary<string, Channel>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> m_namesFilling = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -36,6 +36,7 @@ namespace yIRC
         private IListConsumer<ChannelInfo> m_listConsumer;
         private DateTime m_lastMessageTime = DateTime.MinValue;
         private bool m_registered;
+        private bool m_joining;
         private bool m_quitting;
 
         public event EventHandler<ErrorEventArgs> OnError;
@@ -100,22 +101,32 @@ namespace yIRC
             string user = Regex.Replace(string.IsNullOrEmpty(username) ? Nickname : username, @"[^A-Za-z0-9_.-]", string.Empty);
             WriteLine("NICK " + Nickname);
             WriteLine("USER " + (user.Length > 0 ? user : "player") + " " + usermode + " * :" + realname);
-            DateTime until = DateTime.UtcNow.AddMilliseconds(LoginTimeout);
-            while (IsConnected && !m_registered && DateTime.UtcNow < until)
+            WaitFor(() => m_registered);
+        }
+
+        public void Join(string channel)
+        {
+            m_joining = true;
+            WriteLine("JOIN " + channel);
+        }
+
+        private void WaitFor(Func<bool> done)
+        {
+            DateTime until = DateTime.UtcNow.AddMilliseconds(ReplyTimeout);
+            while (IsConnected && !done() && DateTime.UtcNow < until)
             {
                 Receive((int)(until - DateTime.UtcNow).TotalMilliseconds);
             }
         }
 
-        public void Join(string channel)
-        {
-            WriteLine("JOIN " + channel);
-        }
-
-        /// <summary>Reads and handles what has arrived; when blocking, waits for at least one line.</summary>
+        /// <summary>
+        /// Reads and handles what has arrived; when blocking, waits for at least one line. A join asked for is read to its end
+        /// (names, then the channel list asked for after it, or a refusal) before returning, as Login waits for the welcome.
+        /// </summary>
         public void ListenOnce(bool blocking)
         {
             Receive(blocking ? Timeout.Infinite : 0);
+            WaitFor(() => !m_joining);
         }
 
         public void SendMessage(SendType type, string destination, string message)
@@ -161,6 +172,7 @@ namespace yIRC
         {
             IsConnected = false;
             m_registered = false;
+            m_joining = false;
             m_received.Clear();
             m_channels.Clear();
             m_namesFilling.Clear();
@@ -386,6 +398,7 @@ namespace yIRC
 
         private void HandleReply(int reply, List<string> args)
         {
+            m_joining &= reply < 400;
             switch (reply)
             {
                 case 1:
@@ -410,6 +423,7 @@ namespace yIRC
                     }
                     break;
                 case 323:
+                    m_joining = false;
                     if (m_listConsumer != null)
                     {
                         m_listConsumer.Finished();
@@ -437,6 +451,10 @@ namespace yIRC
                     {
                         m_listConsumer.Clear();
                         WriteLine("LIST");
+                    }
+                    else
+                    {
+                        m_joining = false;
                     }
                     break;
             }
