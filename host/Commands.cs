@@ -231,7 +231,9 @@ namespace Host
             else
             {
                 picked = Find(Arg(w, 1));
-                screen = ScreenPoint(picked.transform.position);
+                screen = picked.transform is RectTransform
+                    ? (Vector2)picked.transform.position + new Vector2(Engine.ScreenWidth / 2f, Engine.ScreenHeight / 2f)
+                    : ScreenPoint(picked.transform.position);
             }
             Gesture tap = NewGesture(picked, screen, Vector2.zero, 1);
             EasyTouch.RaiseTouchStart(tap);

@@ -8,9 +8,9 @@ namespace Host
     public static partial class Prefabs
     {
         /// <summary>Half the distance between the two bases; the map is centred on x = 0.</summary>
-        public const float MapHalfWidth = 500f;
-        public const float TeamY = 10f;
-        public static readonly string[] Biomes = { "GRASS", "SNOW", "DESERT", "CITY", "JUNGLE", "NIGHT" };
+        const float MapHalfWidth = 500f;
+        const float TeamY = 10f;
+        static readonly string[] Biomes = { "GRASS", "SNOW", "DESERT", "CITY", "JUNGLE", "NIGHT" };
         /// <summary>Prefabs only the battle scene's inspector fields point at.</summary>
         public static GameObject ShortBullet, LongBullet, GunFire, HealthBar, ArmyButton, ArmyUpgrade;
 
@@ -102,8 +102,8 @@ namespace Host
         }
 
         /// <summary>
-        /// Units fall on "Ignore Raycast" until they land on the terrain; the two sides' units pass
-        /// through each other and their own side, and meet only the terrain, the teams' and camps' triggers and missiles.
+        /// Units fall on "Ignore Raycast", meeting only the terrain, until they land; then the two
+        /// sides' units pass through each other and their own side.
         /// </summary>
         static void CollisionMatrix()
         {
