@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -82,6 +83,10 @@ namespace Host
                     EasyTouch.RaiseDragStart(drag);
                     EasyTouch.RaiseDrag(drag);
                     EasyTouch.RaiseDragEnd(drag);
+                    PointerEventData pointer = new PointerEventData(null) { delta = drag.deltaPosition, position = drag.position };
+                    ExecuteEvents.Execute(dragged, pointer, ExecuteEvents.beginDragHandler);
+                    ExecuteEvents.Execute(dragged, pointer, ExecuteEvents.dragHandler);
+                    ExecuteEvents.Execute(dragged, pointer, ExecuteEvents.endDragHandler);
                     break;
                 case "swipe":
                     Swipe(new Vector2(Float(Arg(w, 1)), Float(Arg(w, 2))), w.Count > 3 ? (int)Float(w[3]) : 1);

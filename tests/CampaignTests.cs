@@ -56,9 +56,7 @@ public class CampaignTests
         LevelUI map = OutGameUIManager.Instance.levelUI;
         Assert.Equal("node3", map.targetTrans.parent.name);
 
-        // What a finger dragging the map does: the EventSystem sends the drag to its EventTrigger.
-        Engine.Do(() => ExecuteEvents.Execute(map.bgRect.gameObject, new PointerEventData(null) { delta = new Vector2(-200, 0) }, ExecuteEvents.dragHandler));
-        run.Do("wait 3");
+        run.Do("drag " + map.bgRect.name + " -200 0", "wait 3");
         Assert.InRange(map.bgRect.anchoredPosition.x, -185f, -170f);
     }
 
