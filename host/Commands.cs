@@ -13,7 +13,8 @@ namespace Host
 {
     /// <summary>
     /// The typed commands: what a player's fingers and eyes do. Objects are named by their name or by
-    /// the end of their path ("topUI/textGold"); only active objects count.
+    /// the end of their path ("topUI/textGold"), "#n" picking the n-th of several, or a button by its label;
+    /// only active objects count.
     /// </summary>
     public static class Commands
     {
@@ -328,6 +329,12 @@ namespace Host
 
         public static GameObject Find(string name)
         {
+            int hash = name.LastIndexOf('#'), nth;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+            {
+                return AllActive().Where(go => Matches(go, name.Substring(0, hash))).Skip(nth - 1).FirstOrDefault()
+                    ?? throw new HostException("no active object " + name);
+            }
             GameObject found = AllActive().FirstOrDefault(go => Matches(go, name))
                 ?? AllActive().FirstOrDefault(go => go.GetComponent<Button>() != null && go.GetComponentInChildren<Text>() != null && go.GetComponentInChildren<Text>().text == name);
             if (found == null)

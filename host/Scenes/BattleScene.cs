@@ -109,6 +109,7 @@ namespace Host
             mask.tutorialUI = ui.tutorialUI;
             ui.tutorialUI.arrowMask = mask;
             Host.Build.Wire(mask);
+            mask.arrowRect.gameObject.AddComponent<Image>().sprite = Host.Build.Sprite("arrow");
             mask.gameObject.AddComponent<Button>().onClick.AddListener(mask.OnTapMask);
         }
 
