@@ -179,7 +179,6 @@ public class BaseTests
     {
         GameRun run = new GameRun().StartAtBase();
         run.Do("call NetdataManager.AddNewsToServer x Ann SLOTS_GOLD 1", "call NetdataManager.AddNewsToServer x Bob IAP " + Constant.IAP_ITEM[0]);
-        NetdataManager.HasLoadedNewsData = false;
         Relaunch(run);
         run.Do("wait 1");
         string first = run.Screen("NewsWidgetUI");

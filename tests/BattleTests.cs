@@ -311,20 +311,6 @@ public class BattleTests
     }
 
     [Fact]
-    public void ANewPlayersTutorialBattleEndsBackAtTheBase()
-    {
-        GameRun run = new GameRun().StartUntil("Game");
-        run.Do("wait 2");
-        Assert.Contains("InGameTutorialUI/textContent: \"Welcome to the front, Commander! Tap to continue.\"", run.Screen());
-        Hit(Base(false), 100000);
-        run.Do("wait 1");
-        Assert.Contains("textTitle: \"Victory!\"", run.Screen("ResultUI"));
-        Assert.Equal(0, GameController.Data.GetLevelStarCount("CHAPTER1", 1));
-        run.Do("press ResultUI/Back", "wait 1");
-        Assert.Equal("Base", Engine.ActiveScene.name);
-    }
-
-    [Fact]
     public void DamageFollowsTheAttackAndArmourRatio()
     {
         GameRun run = StartLevel();

@@ -130,7 +130,6 @@ public class PlayerTests
         Engine.Do(() => GameController.NetData.AddNewsFeed(victimId, "", 0, NetdataManager.NewsFeedType.VS, "120,30"));
         raider.Do("quit");
 
-        NetdataManager.HasLoadedNewFeedData = false;   // a new launch has loaded nothing yet
         victim.StartAtBase();
         Assert.Contains("messageCount: \"1\"", victim.Screen("topUI"));
         victim.Do("press topUI/Message", "wait 0.5");

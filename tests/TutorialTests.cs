@@ -49,6 +49,7 @@ public class TutorialTests
 
         run.Do("press MissionUI/Close", "wait 55", "press GameUI/M1", "tap 250 4", "wait 8");
         Assert.Contains("textTitle: \"Victory!\"", run.Screen("ResultUI"));
+        Assert.Equal(0, GameController.Data.GetLevelStarCount("CHAPTER1", 1));
         run.Do("press ResultUI/Back", "wait 1");
         Assert.Equal("Base", Engine.ActiveScene.name);
         Assert.Contains("Welcome to your base.", run.Screen("OutGameTutorialUI"));

@@ -8,20 +8,10 @@ using Xunit;
 /// <summary>Issue 8: versus search and fight, rankings, battle log and revenge; several players on one backend folder.</summary>
 public class VersusTests
 {
-    /// <summary>Boots a device. Each device is its own process in real life, so what the game keeps in statics starts afresh.</summary>
-    static GameRun Boot(GameRun run)
-    {
-        NetdataManager.HasLoadedLevelRankData = NetdataManager.HasLoadedRobRankData = NetdataManager.HasLoadedVSRankData = false;
-        NetdataManager.HasLoadedNewFeedData = false;
-        NetdataManager.VSUser = null;
-        PlayData.TotalVSTimes = PlayData.VSWinTimes = PlayData.TodayVSTimes = 0;
-        return run.StartAtBase();
-    }
-
     /// <summary>A player who has passed the tutorials (named there), at a level, with past versus results, uploaded as the timed save does.</summary>
     static GameRun Player(string backend, string name, int level, int goldRobbed = 0, int wins = 0)
     {
-        GameRun run = Boot(new GameRun(backend));
+        GameRun run = new GameRun(backend).StartAtBase();
         Engine.Do(() =>
         {
             PlayData.NickName = name;
@@ -89,7 +79,7 @@ public class VersusTests
         GameRun bob = BobAtVersus();
         // A second day's start, so the first day's login reward (which resets the day's count) is past.
         bob.Do("quit");
-        Boot(bob).Do("press campaignRect", "wait 1", "press imageTab3");
+        bob.StartAtBase().Do("press campaignRect", "wait 1", "press imageTab3");
         PlayData.TodayVSTimes = Constant.MAX_VS_TODAY - 1;
         bob.Do("press searchObj", "wait 4", "press startObj", "wait 3");
         Assert.True(GameController.Game.isVS);
@@ -121,7 +111,7 @@ public class VersusTests
         Player(alice.Backend, "Bob", 4);
         // What Bob's won fight records (see the fight test).
         Engine.Do(() => GameController.NetData.AddNewsFeed(aliceId, "Alice", 0, NetdataManager.NewsFeedType.VS, "200,40"));
-        Boot(alice).Do("press Message", "wait 1");
+        alice.StartAtBase().Do("press Message", "wait 1");
         string shown = alice.Screen("MessageUI");
         Assert.Contains("PKItem(Clone)/textName: \"Bob\"", shown);
         Assert.Contains("PKItem(Clone)/textLevel: \"4\"", shown);
