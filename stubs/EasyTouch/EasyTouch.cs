@@ -7,28 +7,18 @@ namespace HedgehogTeam.EasyTouch
 {
     public class Gesture
     {
-        public int fingerIndex;
         public int touchCount = 1;
         public Vector2 startPosition;
         public Vector2 position;
         public Vector2 deltaPosition;
-        public float actionTime;
-        public float deltaTime;
         public EasyTouch.SwipeDirection swipe = EasyTouch.SwipeDirection.None;
         public float swipeLength;
         public Vector2 swipeVector;
-        public float deltaPinch;
-        public float twistAngle;
-        public float twoFingerDistance;
         public GameObject pickedObject;
-        public GameObject pickedUIElement;
-        public Camera pickedCamera;
-        public bool isGuiCamera;
         public bool isOverGui;
 
-        /// True when the touch is on a UI element (the host says so with isOverGui / pickedUIElement).
-        public bool IsOverUIElement() { return isOverGui || pickedUIElement != null; }
-        public bool IsOverRectTransform(RectTransform tr, Camera camera = null) { return pickedUIElement != null && pickedUIElement.transform == tr; }
+        /// True when the touch is on a UI element (the host says so with isOverGui).
+        public bool IsOverUIElement() { return isOverGui; }
 
         /// The touch position in world space at depth z from the main camera.
         public Vector3 GetTouchToWorldPoint(float z)
@@ -36,57 +26,34 @@ namespace HedgehogTeam.EasyTouch
             Camera c = Camera.main;
             return c != null ? c.ScreenToWorldPoint(new Vector3(position.x, position.y, z)) : new Vector3(position.x, position.y, z);
         }
-        public Vector3 GetTouchToWorldPoint(Vector3 position3D)
-        {
-            return GetTouchToWorldPoint(position3D.z - (Camera.main != null ? Camera.main.transform.position.z : 0f));
-        }
-        public float GetSwipeOrDragAngle() { return Mathf.Atan2(swipeVector.y, swipeVector.x) * Mathf.Rad2Deg; }
-        public Vector2 NormalizedPosition() { return new Vector2(position.x / Screen.width, position.y / Screen.height); }
-        public Gesture Clone() { return (Gesture)MemberwiseClone(); }
     }
 
     public class EasyTouch : MonoBehaviour
     {
-        public enum SwipeDirection { None, Left, Right, Up, Down, UpLeft, UpRight, DownLeft, DownRight, Other, All }
-        public enum GestureType { Tap, Drag, Swipe, None, LongTap, Pinch, Twist, Cancel, Acquisition }
+        public enum SwipeDirection { None, Left, Right, Up, Down, UpLeft, UpRight, DownLeft, DownRight }
 
         public delegate void TouchStartHandler(Gesture gesture);
         public delegate void TouchDownHandler(Gesture gesture);
-        public delegate void TouchUpHandler(Gesture gesture);
         public delegate void SimpleTapHandler(Gesture gesture);
-        public delegate void DoubleTapHandler(Gesture gesture);
-        public delegate void LongTapHandler(Gesture gesture);
         public delegate void DragStartHandler(Gesture gesture);
-        public delegate void DragHandler(Gesture gesture);
         public delegate void DragEndHandler(Gesture gesture);
-        public delegate void SwipeStartHandler(Gesture gesture);
         public delegate void SwipeHandler(Gesture gesture);
         public delegate void SwipeEndHandler(Gesture gesture);
-        public delegate void Cancel2FingersHandler(Gesture gesture);
-        public delegate void PinchHandler(Gesture gesture);
 
         public static event TouchStartHandler On_TouchStart;
         public static event TouchDownHandler On_TouchDown;
-        public static event TouchUpHandler On_TouchUp;
         public static event SimpleTapHandler On_SimpleTap;
-        public static event DoubleTapHandler On_DoubleTap;
-        public static event LongTapHandler On_LongTap;
         public static event DragStartHandler On_DragStart;
-        public static event DragHandler On_Drag;
         public static event DragEndHandler On_DragEnd;
-        public static event SwipeStartHandler On_SwipeStart;
         public static event SwipeHandler On_Swipe;
         public static event SwipeEndHandler On_SwipeEnd;
-        public static event Cancel2FingersHandler On_Cancel2Fingers;
-        public static event PinchHandler On_Pinch;
 
         public static bool enable = true;
 
         internal static void ResetState()
         {
-            On_TouchStart = null; On_TouchDown = null; On_TouchUp = null; On_SimpleTap = null; On_DoubleTap = null; On_LongTap = null;
-            On_DragStart = null; On_Drag = null; On_DragEnd = null; On_SwipeStart = null; On_Swipe = null; On_SwipeEnd = null;
-            On_Cancel2Fingers = null; On_Pinch = null;
+            On_TouchStart = null; On_TouchDown = null; On_SimpleTap = null;
+            On_DragStart = null; On_DragEnd = null; On_Swipe = null; On_SwipeEnd = null;
             enable = true;
         }
 
@@ -106,18 +73,14 @@ namespace HedgehogTeam.EasyTouch
         /// The touch gestures also put the touch on Input (for scripts reading Input.touches).
         public static void RaiseTouchStart(Gesture g) { Input.QueueTouches(g.touchCount, TouchPhase.Began, g.position, Vector2.zero); Raise(On_TouchStart, g); }
         public static void RaiseTouchDown(Gesture g) { Input.QueueTouches(g.touchCount, TouchPhase.Moved, g.position, g.deltaPosition); Raise(On_TouchDown, g); }
-        public static void RaiseTouchUp(Gesture g) { Input.QueueTouches(g.touchCount, TouchPhase.Ended, g.position, Vector2.zero); Raise(On_TouchUp, g); }
+        public static void RaiseTouchUp(Gesture g) { Input.QueueTouches(g.touchCount, TouchPhase.Ended, g.position, Vector2.zero); }
         public static void RaiseSimpleTap(Gesture g) { Raise(On_SimpleTap, g); }
-        public static void RaiseDoubleTap(Gesture g) { Raise(On_DoubleTap, g); }
-        public static void RaiseLongTap(Gesture g) { Raise(On_LongTap, g); }
         public static void RaiseDragStart(Gesture g) { Raise(On_DragStart, g); }
-        public static void RaiseDrag(Gesture g) { Raise(On_Drag, g); }
+        public static void RaiseDrag(Gesture g) { }
         public static void RaiseDragEnd(Gesture g) { Raise(On_DragEnd, g); }
-        public static void RaiseSwipeStart(Gesture g) { Raise(On_SwipeStart, g); }
+        public static void RaiseSwipeStart(Gesture g) { }
         public static void RaiseSwipe(Gesture g) { Raise(On_Swipe, g); }
         public static void RaiseSwipeEnd(Gesture g) { Raise(On_SwipeEnd, g); }
-        public static void RaiseCancel2Fingers(Gesture g) { Raise(On_Cancel2Fingers, g); }
-        public static void RaisePinch(Gesture g) { Raise(On_Pinch, g); }
 
         /// The swipe direction of a move by delta (screen pixels), as EasyTouch classifies it.
         public static SwipeDirection DirectionOf(Vector2 delta)
@@ -138,10 +101,5 @@ namespace HedgehogTeam.EasyTouch
                 default: return SwipeDirection.DownRight;
             }
         }
-
-        public static int GetTouchCount() { return Input.touchCount; }
-        public static bool IsFingerOverUIElement(int fingerIndex) { return false; }
-        public static void SetEnabled(bool value) { enable = value; }
-        public static bool GetEnabled() { return enable; }
     }
 }

@@ -46,16 +46,6 @@ namespace FullSerializer
             return new fsResult(true, message);
         }
 
-        public bool Succeeded
-        {
-            get { return !m_failed; }
-        }
-
-        public bool Failed
-        {
-            get { return m_failed; }
-        }
-
         internal string FormattedMessages
         {
             get { return m_messages == null ? string.Empty : string.Join(",\n", m_messages); }
@@ -176,11 +166,6 @@ namespace FullSerializer
         public static string CompressedJson(fsData data)
         {
             return data.Token.ToString(Formatting.None);
-        }
-
-        public static string PrettyJson(fsData data)
-        {
-            return data.Token.ToString(Formatting.Indented);
         }
     }
 

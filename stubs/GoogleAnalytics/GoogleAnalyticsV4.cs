@@ -7,14 +7,6 @@ public class GoogleAnalyticsV4 : MonoBehaviour
     public static GoogleAnalyticsV4 instance;
     static readonly List<string> s_Events = new List<string>();
 
-    public string androidTrackingCode;
-    public string IOSTrackingCode;
-    public string otherTrackingCode;
-    public string productName;
-    public string bundleIdentifier;
-    public string bundleVersion;
-    public bool dryRun;
-
     /// "category/action/label/value" of every event logged so far.
     public static IReadOnlyList<string> Events { get { return s_Events; } }
 
@@ -22,10 +14,6 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 
     void Awake() { instance = this; }
 
-    public void StartSession() { }
-    public void StopSession() { }
-    public void DispatchHits() { }
-    public void LogScreen(string title) { s_Events.Add("screen/" + title); }
     public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value)
     {
         string e = eventCategory + "/" + eventAction + "/" + eventLabel + "/" + value;

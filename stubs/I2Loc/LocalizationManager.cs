@@ -15,16 +15,12 @@ namespace I2.Loc
         static string s_Current;
         static readonly HashSet<string> s_Missing = new HashSet<string>();
 
-        public delegate void OnLocalizeCallback();
-        public static event OnLocalizeCallback OnLocalizeEvent;
-
         internal static void ResetState()
         {
             s_Languages = null;
             s_LoadedFrom = null;
             s_Current = null;
             s_Missing.Clear();
-            OnLocalizeEvent = null;
         }
 
         static Dictionary<string, Dictionary<string, string>> Languages
@@ -66,17 +62,12 @@ namespace I2.Loc
                 if (value == s_Current) return;
                 if (!HasLanguage(value)) Debug.LogWarning("I2 Localization: no terms for language " + value);
                 s_Current = value;
-                LocalizeAll(true);
             }
         }
 
         public static string CurrentLanguageCode
         {
             get { return GetLanguageCode(CurrentLanguage); }
-            set
-            {
-                foreach (string l in GetAllLanguages()) if (GetLanguageCode(l) == value) { CurrentLanguage = l; return; }
-            }
         }
 
         public static string GetLanguageCode(string language)
@@ -96,22 +87,9 @@ namespace I2.Loc
             }
         }
 
-        public static List<string> GetAllLanguages(bool skipDisabled = true) { return new List<string>(Languages.Keys); }
-        public static List<string> GetAllLanguagesCode(bool allowRegions = true, bool skipDisabled = true)
-        {
-            List<string> r = new List<string>();
-            foreach (string l in Languages.Keys) r.Add(GetLanguageCode(l));
-            return r;
-        }
         public static bool HasLanguage(string language, bool allowDiscartingRegion = true, bool initialize = true, bool skipDisabled = true)
         {
             return Languages.ContainsKey(language);
-        }
-        public static List<string> GetTermsList(string category = null)
-        {
-            HashSet<string> terms = new HashSet<string>();
-            foreach (Dictionary<string, string> d in Languages.Values) terms.UnionWith(d.Keys);
-            return new List<string>(terms);
         }
 
         public static bool TryGetTranslation(string term, out string translation, bool fixForRTL = true, int maxLineLengthForRTL = 0,
@@ -129,11 +107,6 @@ namespace I2.Loc
 
         /// The term in the current language, else in English, else the term itself (logged once).
         public static string GetTermTranslation(string Term) { return GetTranslation(Term); }
-        public static string GetTermTranslation(string Term, bool FixForRTL, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true,
-                                                bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null)
-        {
-            return GetTranslation(Term, FixForRTL, maxLineLengthForRTL, ignoreRTLnumbers, applyParameters, localParametersRoot, overrideLanguage);
-        }
         public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true,
                                             bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null)
         {
@@ -143,34 +116,9 @@ namespace I2.Loc
             return Term;
         }
 
-        /// Re-applies the terms of every Localize component and raises OnLocalizeEvent.
+        /// Re-applies the terms of every Localize component: the game's objects carry none here.
         public static void LocalizeAll(bool Force = false)
         {
-            foreach (Localize l in UnityEngine.Object.FindObjectsOfType<Localize>()) l.OnLocalize(Force);
-            if (OnLocalizeEvent != null) OnLocalizeEvent();
-        }
-    }
-
-    /// The component that shows a term in the Text / TextMeshPro / TextMesh on its object.
-    public class Localize : MonoBehaviour
-    {
-        public string mTerm = "";
-        public string Term { get { return mTerm; } set { SetTerm(value); } }
-
-        void OnEnable() { OnLocalize(false); }
-
-        public void SetTerm(string primary) { mTerm = primary; OnLocalize(true); }
-
-        public void OnLocalize(bool Force = false)
-        {
-            if (string.IsNullOrEmpty(mTerm)) return;
-            string s = LocalizationManager.GetTranslation(mTerm);
-            UnityEngine.UI.Text text = GetComponent<UnityEngine.UI.Text>();
-            if (text != null) { text.text = s; return; }
-            TMPro.TMP_Text tmp = GetComponent<TMPro.TMP_Text>();
-            if (tmp != null) { tmp.text = s; return; }
-            TextMesh mesh = GetComponent<TextMesh>();
-            if (mesh != null) mesh.text = s;
         }
     }
 }

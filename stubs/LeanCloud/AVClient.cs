@@ -22,11 +22,9 @@ namespace LeanCloud
         /// </summary>
         public static string DeviceFolder { get; set; } = Path.Combine(Path.GetTempPath(), "LeanCloud", "Device");
 
-        public static AVRegion CurrentRegion { get; private set; } = AVRegion.CN;
-
+        /// <summary>There is one backend here, whatever the region.</summary>
         public static void SwitchAVRegion(AVRegion region)
         {
-            CurrentRegion = region;
         }
     }
 }

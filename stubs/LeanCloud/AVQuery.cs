@@ -26,14 +26,6 @@ namespace LeanCloud
             return query;
         }
 
-        public AVQuery<T> OrderBy(string key)
-        {
-            AVQuery<T> query = Copy();
-            query.m_orderKey = key;
-            query.m_descending = false;
-            return query;
-        }
-
         public AVQuery<T> OrderByDescending(string key)
         {
             AVQuery<T> query = Copy();

@@ -31,8 +31,6 @@ namespace UnityEngine
         public static Camera MainCamera;
         /// Debug.Log output goes to standard output when true.
         public static bool LogToConsole = true;
-        /// Exceptions are logged with their whole stack trace when true (else one line).
-        public static bool FullStackTraces;
 
         static string DefaultSaveFolder { get { return Path.Combine(AppContext.BaseDirectory, "save"); } }
         static string DefaultResourcesFolder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
@@ -47,22 +45,20 @@ namespace UnityEngine
         static readonly Dictionary<int, KeyValuePair<string, Action>> s_Scenes = new Dictionary<int, KeyValuePair<string, Action>>();
         internal static readonly Dictionary<string, Object> s_Prefabs = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         internal static int s_AssetScope;
-        internal static Scene s_ActiveScene = new Scene(1, "", -1);
+        internal static Scene s_ActiveScene = new Scene(1, "");
         static int s_NextSceneHandle = 2;
         internal const int DontDestroyHandle = -1;
         static object s_PendingScene;
-        static AsyncOperation s_PendingSceneOp;
         static bool s_QuitRequested;
         static bool s_InEndOfFrame;
 
-        internal static double s_Time, s_UnscaledTime, s_RealTime, s_LevelLoadTime;
-        internal static float s_DeltaTime = 1f / 30f, s_UnscaledDeltaTime = 1f / 30f;
+        internal static double s_Time;
+        internal static float s_DeltaTime = 1f / 30f;
         internal static int s_FrameCount;
         internal static float s_TimeScale = 1f;
 
         /// True once Quit() ran (the game called Application.Quit, or the host quit).
         public static bool HasQuit { get; private set; }
-        public static int FrameCount { get { return s_FrameCount; } }
         public static Scene ActiveScene { get { return s_ActiveScene; } }
 
         // ---- frames ----
@@ -100,10 +96,7 @@ namespace UnityEngine
         {
             s_FrameCount++;
             s_DeltaTime = FrameStep * s_TimeScale;
-            s_UnscaledDeltaTime = FrameStep;
             s_Time += s_DeltaTime;
-            s_UnscaledTime += FrameStep;
-            s_RealTime += FrameStep;
 
             RunQueuedTasks();
             RunStarts();
@@ -115,7 +108,7 @@ namespace UnityEngine
                 if (b.m_Update != null && b.m_Started && b.m_EnableCalled && !b.m_Destroyed) Safe(b.m_Update);
             RunInvokes();
             RunCoroutines(false);
-            Safe(() => DG.Tweening.DOTween.EngineUpdate(s_DeltaTime, s_UnscaledDeltaTime));
+            Safe(() => DG.Tweening.DOTween.EngineUpdate(s_DeltaTime));
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
                 if (b.m_LateUpdate != null && b.m_Started && b.m_EnableCalled && !b.m_Destroyed) Safe(b.m_LateUpdate);
             s_InEndOfFrame = true;
@@ -208,11 +201,6 @@ namespace UnityEngine
         [ThreadStatic] static int s_Depth;
         static Thread s_Thread;
 
-        /// The scheduler the game's scripts run on (TaskScheduler.Current inside any script call).
-        public static TaskScheduler Scheduler { get { return s_Scheduler; } }
-        /// Number of task continuations waiting for the next frame.
-        public static int PendingTasks { get { lock (s_Scheduler.m_Queue) return s_Scheduler.m_Queue.Count; } }
-
         static void RunOnEngine(Action body)
         {
             s_Thread = Thread.CurrentThread;
@@ -279,13 +267,11 @@ namespace UnityEngine
 
         /// Loads a scene now (for the host, outside frames); scripts use SceneManager.LoadScene.
         public static void LoadScene(int buildIndex) { Safe(() => SwitchScene(buildIndex)); }
-        public static void LoadScene(string name) { Safe(() => SwitchScene(name)); }
 
-        internal static void RequestScene(object indexOrName, AsyncOperation op)
+        internal static void RequestScene(object indexOrName)
         {
-            if (s_Depth == 0) { Safe(() => { SwitchScene(indexOrName); if (op != null) op.Complete(); }); return; }
+            if (s_Depth == 0) { Safe(() => SwitchScene(indexOrName)); return; }
             s_PendingScene = indexOrName;
-            s_PendingSceneOp = op;
         }
 
         internal static bool TryGetScene(object indexOrName, out int index, out string name)
@@ -308,8 +294,6 @@ namespace UnityEngine
             return false;
         }
 
-        internal static int SceneCount { get { return s_Scenes.Count; } }
-
         static void SwitchScene(object indexOrName)
         {
             int index;
@@ -319,7 +303,6 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + indexOrName + "' couldn't be loaded because it has not been added to the build settings");
                 return;
             }
-            Scene old = s_ActiveScene;
             foreach (GameObject go in s_Objects.ToArray())
             {
                 if (!go.m_Destroyed && !go.m_IsAsset && go.m_Transform.m_Parent == null && go.m_Scene != DontDestroyHandle)
@@ -328,22 +311,9 @@ namespace UnityEngine
             ProcessDestroys();
             s_Objects.RemoveAll(g => g.m_Destroyed);
             foreach (InvokeEntry e in s_Invokes.ToArray()) if (e.m_Owner.m_Destroyed) s_Invokes.Remove(e);
-            Scene scene = new Scene(s_NextSceneHandle++, name, index);
+            Scene scene = new Scene(s_NextSceneHandle++, name);
             s_ActiveScene = scene;
-            s_LevelLoadTime = s_Time;
-            SceneManager.RaiseUnloaded(old);
             Safe(s_Scenes[index].Value);
-            SceneManager.RaiseLoaded(scene);
-            if (s_PendingSceneOp != null) { AsyncOperation op = s_PendingSceneOp; s_PendingSceneOp = null; op.Complete(); }
-        }
-
-        internal static Scene SceneOf(GameObject go)
-        {
-            if (go.m_IsAsset) return new Scene(0, "", -1);
-            Transform root = go.m_Transform.root;
-            int h = root.m_GameObject.m_Scene;
-            if (h == DontDestroyHandle) return new Scene(DontDestroyHandle, "DontDestroyOnLoad", -1);
-            return h == s_ActiveScene.handle ? s_ActiveScene : new Scene(h, "", -1);
         }
 
         /// The live root objects: the active scene's, then the DontDestroyOnLoad ones.
@@ -358,26 +328,6 @@ namespace UnityEngine
                     if (!go.m_Destroyed && !go.m_IsAsset && go.m_Transform.m_Parent == null && go.m_Scene == DontDestroyHandle) r.Add(go);
                 return r.ToArray();
             }
-        }
-
-        internal static GameObject[] RootsOf(int handle)
-        {
-            List<GameObject> r = new List<GameObject>();
-            foreach (GameObject go in s_Objects)
-                if (!go.m_Destroyed && !go.m_IsAsset && go.m_Transform.m_Parent == null && go.m_Scene == handle) r.Add(go);
-            return r.ToArray();
-        }
-
-        internal static int RootIndex(Transform t)
-        {
-            int i = 0;
-            foreach (GameObject go in s_Objects)
-            {
-                if (go.m_Destroyed || go.m_IsAsset || go.m_Transform.m_Parent != null || go.m_Scene != t.m_GameObject.m_Scene) continue;
-                if (go.m_Transform == t) return i;
-                i++;
-            }
-            return 0;
         }
 
         internal static void DontDestroyOnLoad(Object target)
@@ -407,12 +357,6 @@ namespace UnityEngine
             s_Prefabs[NormalizePath(path)] = prefab;
         }
 
-        /// Registers any asset (a Sprite, a ScriptableObject, ...) under a Resources path.
-        public static void RegisterAsset(string path, Object asset)
-        {
-            s_Prefabs[NormalizePath(path)] = asset;
-        }
-
         /// Builds a prefab: every GameObject created (or instantiated) inside build is an asset,
         /// outside any scene, never active, receiving no messages; Instantiate copies it into the scene.
         public static GameObject BuildAsset(Func<GameObject> build)
@@ -429,9 +373,6 @@ namespace UnityEngine
             RegisterPrefab(path, go);
             return go;
         }
-
-        /// True for a prefab built with BuildAsset (and its children).
-        public static bool IsAsset(GameObject go) { return go != null && go.m_IsAsset; }
 
         internal static string NormalizePath(string path)
         {
@@ -485,7 +426,6 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour b in s_Behaviours.ToArray())
                     if (!b.m_Destroyed && b.m_Awoken) CallMessage(b, "OnApplicationQuit");
-                Application.RaiseQuitting();
                 foreach (GameObject go in s_Objects.ToArray())
                     if (!go.m_Destroyed && !go.m_IsAsset && go.m_Transform.m_Parent == null) DestroyNow(go);
                 ProcessDestroys();
@@ -526,17 +466,16 @@ namespace UnityEngine
             s_Prefabs.Clear();
             lock (s_Scheduler.m_Queue) s_Scheduler.m_Queue.Clear();
             s_PendingScene = null;
-            s_PendingSceneOp = null;
             s_QuitRequested = false;
             HasQuit = false;
-            s_ActiveScene = new Scene(1, "", -1);
-            s_Time = s_UnscaledTime = s_RealTime = s_LevelLoadTime = 0;
+            s_ActiveScene = new Scene(1, "");
+            s_Time = 0;
             s_FrameCount = 0;
             s_TimeScale = 1f;
             SaveFolder = DefaultSaveFolder;
             ResourcesFolder = DefaultResourcesFolder;
             FrameStep = 1f / 30f;
-            s_DeltaTime = s_UnscaledDeltaTime = FrameStep;
+            s_DeltaTime = FrameStep;
             SystemLanguage = SystemLanguage.English;
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             s_RandomSeed = null;
@@ -552,7 +491,6 @@ namespace UnityEngine
             Input.ResetState();
             Camera.s_Cameras.Clear();
             Application.ResetState();
-            Analytics.Analytics.s_Events.Clear();
             iOS.NotificationServices.ResetState();
             I2.Loc.LocalizationManager.ResetState();
             HedgehogTeam.EasyTouch.EasyTouch.ResetState();
@@ -581,8 +519,8 @@ namespace UnityEngine
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && !req.IsAbstract && go.GetComponent(req) == null) AddComponent(go, req, runLifecycle);
+                Type req = rc.m_Type0;
+                if (req != null && !req.IsAbstract && go.GetComponent(req) == null) AddComponent(go, req, runLifecycle);
             }
             if (NeedsRect(type)) EnsureRect(go);
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -743,8 +681,6 @@ namespace UnityEngine
                 }
                 else t.m_LocalScale = ws;
             }
-            t.hasChanged = true;
-            if (t is RectTransform) ((RectTransform)t).ParentChanged();
             ActiveChanged(go, was);
         }
 
@@ -849,28 +785,6 @@ namespace UnityEngine
                     if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
             }
             return r;
-        }
-
-        internal static GameObject FindGameObject(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return null;
-            string path = name.TrimStart('/');
-            int slash = path.IndexOf('/');
-            string first = slash < 0 ? path : path.Substring(0, slash);
-            foreach (GameObject go in s_Objects.ToArray())
-            {
-                if (go.m_Destroyed || go.m_IsAsset || !go.activeInHierarchy) continue;
-                if (slash < 0)
-                {
-                    if (go.name == name) return go;
-                }
-                else if (go.name == first && (!name.StartsWith("/") || go.m_Transform.m_Parent == null))
-                {
-                    Transform t = go.m_Transform.Find(path.Substring(slash + 1));
-                    if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
-                }
-            }
-            return null;
         }
 
         internal static Type FindType(string name, Type baseType)

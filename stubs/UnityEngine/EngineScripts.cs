@@ -68,14 +68,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal static IEnumerator CallEnumerator(MonoBehaviour target, string name, object arg)
-        {
-            MethodInfo m = FindMethod(target.GetType(), name, arg != null);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) return null;
-            object[] args = m.GetParameters().Length == 0 ? null : new object[] { arg };
-            return (IEnumerator)m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
-        }
-
         internal static bool SendMessage(GameObject go, string name, object value, SendMessageOptions options, bool broadcast)
         {
             bool any = false;
@@ -110,7 +102,6 @@ namespace UnityEngine
             }
             Coroutine co = new Coroutine();
             co.m_Owner = owner;
-            co.m_Routine = routine;
             co.m_MethodName = methodName;
             co.m_Stack.Push(routine);
             owner.m_Coroutines.Add(co);
@@ -154,8 +145,6 @@ namespace UnityEngine
                 }
                 Coroutine other = cur as Coroutine;
                 if (other != null && !other.m_Done) { co.m_Wait = 3; co.m_WaitFor = other; return; }
-                AsyncOperation op = cur as AsyncOperation;
-                if (op != null && !op.isDone) { co.m_Wait = 5; co.m_WaitOp = op; return; }
                 co.m_Wait = 0;
                 return;
             }
@@ -183,7 +172,6 @@ namespace UnityEngine
                         case 0: ready = s_FrameCount >= co.m_ReadyFrame; break;
                         case 1: ready = s_FrameCount >= co.m_ReadyFrame && s_Time + 1e-6 >= co.m_UntilTime; break;
                         case 3: ready = co.m_WaitFor.m_Done; break;
-                        case 5: ready = co.m_WaitOp.isDone; break;
                         default: ready = false; break;
                     }
                 }
@@ -191,11 +179,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine c, IEnumerator e, string name)
+        internal static void StopCoroutine(MonoBehaviour owner, string name)
         {
             foreach (Coroutine co in owner.m_Coroutines.ToArray())
             {
-                if ((c != null && co == c) || (e != null && co.m_Routine == e) || (name != null && co.m_MethodName == name)) Finish(co);
+                if (co.m_MethodName == name) Finish(co);
             }
         }
 
@@ -293,7 +281,6 @@ namespace UnityEngine
             if (src.m_Transform is RectTransform) EnsureRect(g);
             g.layer = src.layer;
             g.tag = src.tag;
-            g.isStatic = src.isStatic;
             g.m_ActiveSelf = src.m_ActiveSelf;
             map[src] = g;
             map[src.m_Transform] = g.m_Transform;

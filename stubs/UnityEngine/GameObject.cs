@@ -1,7 +1,6 @@
 // Stands in for UnityEngine.GameObject: components, tag, layer, active state, scene membership.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -42,9 +41,7 @@ namespace UnityEngine
             get { return !m_Destroyed && m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy); }
         }
         [Obsolete("use activeSelf/SetActive")]
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool isStatic { get; set; }
-        public Scene scene { get { return Engine.SceneOf(this); } }
+        public bool active { get { return activeInHierarchy; } }
 
         /// True for objects in a loaded scene (or DontDestroyOnLoad) that are active: they get messages.
         internal bool IsLive { get { return !m_IsAsset && activeInHierarchy; } }
@@ -63,7 +60,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             Engine.ActiveChanged(this, was);
         }
-        [Obsolete] public void SetActiveRecursively(bool state) { SetActive(state); }
 
         public Component AddComponent(Type type) { return Engine.AddComponent(this, type, true); }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -81,15 +77,7 @@ namespace UnityEngine
                 if (!c.m_Destroyed && Engine.TypeNameMatches(c.GetType(), type)) return c;
             return null;
         }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> r = new List<Component>();
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
-            return r.ToArray();
-        }
         public T[] GetComponents<T>()
         {
             List<T> r = new List<T>();
@@ -103,7 +91,6 @@ namespace UnityEngine
                 if (!c.m_Destroyed && c is T) results.Add((T)(object)c);
         }
 
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return null;
@@ -119,13 +106,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> r = new List<Component>();
-            CollectInChildren(type, includeInactive, r);
-            return r.ToArray();
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -133,7 +113,6 @@ namespace UnityEngine
             GetComponentsInChildren(includeInactive, r);
             return r.ToArray();
         }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
@@ -150,45 +129,9 @@ namespace UnityEngine
                 child.m_GameObject.CollectInChildren(type, includeInactive, r);
         }
 
-        public Component GetComponentInParent(Type type) { return GetComponentInParent(type, false); }
-        public Component GetComponentInParent(Type type, bool includeInactive)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
-                Component c = t.m_GameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T), false); }
-        public T GetComponentInParent<T>(bool includeInactive) { return (T)(object)GetComponentInParent(typeof(T), includeInactive); }
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> r = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
-                foreach (Component c in t.m_GameObject.m_Components)
-                    if (!c.m_Destroyed && c is T) r.Add((T)(object)c);
-            }
-            return r.ToArray();
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Engine.SendMessage(this, methodName, value, options, false);
-        }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            Engine.SendMessage(this, methodName, parameter, options, true);
         }
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -197,29 +140,6 @@ namespace UnityEngine
                 any |= Engine.SendMessage(t.m_GameObject, methodName, value, SendMessageOptions.DontRequireReceiver, false);
             if (!any && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public static GameObject Find(string name) { return Engine.FindGameObject(name); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.s_Objects)
-                if (!go.m_Destroyed && go.activeInHierarchy && go.m_Tag == tag) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> r = new List<GameObject>();
-            foreach (GameObject go in Engine.s_Objects)
-                if (!go.m_Destroyed && go.activeInHierarchy && go.m_Tag == tag) r.Add(go);
-            return r.ToArray();
-        }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            return go;
         }
     }
 }

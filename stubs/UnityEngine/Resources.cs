@@ -42,8 +42,6 @@ namespace UnityEngine
             if (type.IsInstanceOfType(o)) return o;
             GameObject go = o as GameObject;
             if (go != null && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
-            Sprite s = o as Sprite;
-            if (s != null && type == typeof(Texture2D) || s != null && type == typeof(Texture)) return s.texture;
             return null;
         }
 
@@ -166,60 +164,5 @@ namespace UnityEngine
                 if (o == null) writer.WriteNull(); else writer.WriteValue(o.name);
             }
         }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            List<T> r = new List<T>();
-            foreach (Object o in LoadAll(path, typeof(T))) r.Add((T)o);
-            return r.ToArray();
-        }
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            path = Engine.NormalizePath(path);
-            List<Object> r = new List<Object>();
-            List<string> paths = new List<string>();
-            string prefix = path.Length == 0 ? "" : path + "/";
-            foreach (string p in Engine.s_Prefabs.Keys)
-                if (p == path || p.StartsWith(prefix)) paths.Add(p);
-            string dir = Path.Combine(Engine.ResourcesFolder, path.Replace('/', Path.DirectorySeparatorChar));
-            if (Directory.Exists(dir))
-            {
-                List<string> files = new List<string>(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
-                files.Sort(StringComparer.Ordinal);
-                foreach (string f in files)
-                {
-                    if (Array.IndexOf(s_Extensions, Path.GetExtension(f).ToLowerInvariant()) < 0) continue;
-                    string rel = Path.GetRelativePath(Engine.ResourcesFolder, f).Replace(Path.DirectorySeparatorChar, '/');
-                    rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-                    if (!paths.Contains(rel)) paths.Add(rel);
-                }
-            }
-            else if (FindFile(path) != null && !paths.Contains(path)) paths.Add(path);
-            foreach (string p in paths)
-            {
-                Object o = Load(p, systemTypeInstance);
-                if (o != null) r.Add(o);
-            }
-            return r.ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest r = new ResourceRequest();
-            r.m_Asset = Load(path, type);
-            r.Complete();
-            return r;
-        }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset { get { return m_Asset; } }
     }
 }

@@ -137,7 +137,7 @@ namespace yIRC
                 Thread.Sleep((int)Math.Ceiling(wait));
             }
             m_lastMessageTime = DateTime.UtcNow;
-            string command = type == SendType.Notice ? "NOTICE " : "PRIVMSG ";
+            string command = "PRIVMSG ";
             foreach (string line in message.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 WriteLine(command + destination + " :" + line);
@@ -388,7 +388,7 @@ namespace yIRC
             }
             else if (data.Type == ReceiveType.Join && OnJoin != null)
             {
-                OnJoin(this, new JoinEventArgs(data, data.Channel, data.Nick));
+                OnJoin(this, new JoinEventArgs(data, data.Channel));
             }
             else if (data.Type == ReceiveType.Error)
             {
@@ -417,9 +417,7 @@ namespace yIRC
                 case 322:
                     if (m_listConsumer != null && args.Count >= 3)
                     {
-                        int users;
-                        int.TryParse(args[2], out users);
-                        m_listConsumer.Add(new ChannelInfo(args[1], users, args.Count > 3 ? args[3] : string.Empty));
+                        m_listConsumer.Add(new ChannelInfo(args[1]));
                     }
                     break;
                 case 323:
@@ -440,7 +438,7 @@ namespace yIRC
                         foreach (string entry in args[3].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                         {
                             string nick = entry.TrimStart('@', '+', '%', '&', '~');
-                            named.Users[nick] = new ChannelUser(nick) { IsOp = entry.Contains("@"), IsVoice = entry.Contains("+") };
+                            named.Users[nick] = new ChannelUser(nick);
                         }
                     }
                     break;

@@ -6,8 +6,7 @@ namespace yIRC
 {
     public enum SendType
     {
-        Message,
-        Notice
+        Message
     }
 
     public enum ReceiveType
@@ -68,15 +67,12 @@ namespace yIRC
 
     public class JoinEventArgs : IrcEventArgs
     {
-        public JoinEventArgs(IrcMessageData data, string channel, string who) : base(data)
+        public JoinEventArgs(IrcMessageData data, string channel) : base(data)
         {
             Channel = channel;
-            Who = who;
         }
 
         public string Channel { get; private set; }
-
-        public string Who { get; private set; }
     }
 
     /// <summary>An ERROR line from the server (Data set), or a lost connection (Data null).</summary>
@@ -100,18 +96,12 @@ namespace yIRC
     /// <summary>An entry of the server's channel list (LIST).</summary>
     public class ChannelInfo
     {
-        public ChannelInfo(string channel, int userCount, string topic)
+        public ChannelInfo(string channel)
         {
             Channel = channel;
-            UserCount = userCount;
-            Topic = topic;
         }
 
         public string Channel { get; private set; }
-
-        public int UserCount { get; private set; }
-
-        public string Topic { get; private set; }
     }
 
     public class ChannelUser
@@ -122,10 +112,6 @@ namespace yIRC
         }
 
         public string Nick { get; internal set; }
-
-        public bool IsOp { get; internal set; }
-
-        public bool IsVoice { get; internal set; }
     }
 
     /// <summary>A joined channel; Users is kept up to date when IrcClient.ActiveChannelSyncing is on.</summary>
