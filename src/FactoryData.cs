@@ -86,8 +86,9 @@ public class FactoryData
 			// Otherwise finished units are delivered, and their time moves from the remaining total
 			// to the start, so they are not counted again.
 			totalCount -= finishWithTime;
-			secondsTotal -= finishWithTime * GameController.Factory.GetSecondsForOne(armyCode);
-			startTime = startTime.AddSeconds(finishWithTime * GameController.Factory.GetSecondsForOne(armyCode));
+			int deliveredSeconds = finishWithTime * GameController.Factory.GetSecondsForOne(armyCode);
+			secondsTotal -= deliveredSeconds;
+			startTime = startTime.AddSeconds(deliveredSeconds);
 			GameController.Data.AddTeamData(armyCode, finishWithTime);
 		}
 	}//RefreshFactory
@@ -116,8 +117,9 @@ public class FactoryData
 		else
 		{
 			totalCount -= finishWithTime;
-			secondsTotal -= finishWithTime * GameController.Factory.GetSecondsForOne(armyCode);
-			startTime = startTime.AddSeconds(finishWithTime * GameController.Factory.GetSecondsForOne(armyCode));
+			int deliveredSeconds = finishWithTime * GameController.Factory.GetSecondsForOne(armyCode);
+			secondsTotal -= deliveredSeconds;
+			startTime = startTime.AddSeconds(deliveredSeconds);
 			GameController.Data.AddTeamData(armyCode, finishWithTime);
             remainSeconds = 0;
 		}

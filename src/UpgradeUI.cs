@@ -145,7 +145,10 @@ public class UpgradeUI : BaseUI
 
         int count = 0;
         // Rows this building does not use must not keep a failed check from the last one shown.
-        for (int i = 0; i < CheckedArr.Length; i++) CheckedArr[i] = true;
+        for (int i = 0; i < CheckedArr.Length; i++)
+        {
+            CheckedArr[i] = true;
+        }
         // Row 0 is the busy slot. A building upgrade in progress blocks every building; tech or
         // army work blocks only its own building.
         if (GameController.Building.GetUpgradeCount() > 0)

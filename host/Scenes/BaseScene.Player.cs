@@ -68,16 +68,7 @@ namespace Host
         {
             UserUI user = Panel<UserUI>(canvas, "UserUI");
             user.imageAvatar = Host.Build.Button(user.transform, "imageAvatar", user.OnTapChangeAvatar).GetComponent<Image>();
-            user.tabUI = Host.Build.Child(user.transform, "tabUI").AddComponent<TabUI>();
-            Action[] taps = { user.tabUI.OnTapTab1, user.tabUI.OnTapTab2, user.tabUI.OnTapTab3 };
-            user.tabUI.imageTabs = new Image[taps.Length];
-            user.tabUI.textTabs = new Text[taps.Length];
-            for (int i = 0; i < taps.Length; i++)
-            {
-                Button tab = Host.Build.Button(user.tabUI.transform, "tab" + (i + 1), taps[i], "");
-                user.tabUI.imageTabs[i] = tab.GetComponent<Image>();
-                user.tabUI.textTabs[i] = tab.GetComponentInChildren<Text>(true);
-            }
+            user.tabUI = Tabs(user.transform);
             Host.Build.Button(user.transform, "buttonClose", user.OnTapClose);
             Host.Build.Wire(user);
             return user;
