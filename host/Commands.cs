@@ -165,12 +165,14 @@ namespace Host
             {
                 throw new HostException("no active " + className + (objectName != null ? " on " + objectName : ""));
             }
+            // Only the handlers the game's own scripts declare: nothing static, nothing of the engine's.
             MethodInfo method = component.GetType()
-                .GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public)
-                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
+                .GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .FirstOrDefault(m => m.Name == methodName && m.DeclaringType.Assembly == typeof(GameController).Assembly
+                    && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
             if (method == null)
             {
-                throw new HostException(className + " has no public " + methodName + " taking " + args.Length + " argument(s)");
+                throw new HostException(className + " has no public handler " + methodName + " taking " + args.Length + " argument(s)");
             }
             ParameterInfo[] parameters = method.GetParameters();
             object[] values = new object[parameters.Length];
@@ -179,7 +181,7 @@ namespace Host
                 values[i] = i < args.Length ? Convert(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
             }
             object result = null;
-            Engine.Do(() => result = method.Invoke(method.IsStatic ? null : component, values));
+            Engine.Do(() => result = method.Invoke(component, values));
             if (method.ReturnType != typeof(void))
             {
                 output.AppendLine("= " + result);

@@ -263,6 +263,12 @@ public class ArmyItemUI : MonoBehaviour {
     void RefreshBuildingUI()
     {
         FactoryData factoryData = GameController.Factory.GetFactoryData(itemCode);
+        // The map's progress bar may have finished and delivered this order first.
+        if (factoryData == null)
+        {
+            OutGameUIManager.Instance.armyUI.OnTapBuildingTab();
+            return;
+        }
         // Queued entries keep showing the speed-up cost even while waiting.
         if ( GameController.Factory.GetBuildingData() != factoryData ) 
         {

@@ -29,8 +29,11 @@ public class FactoryManager : MonoBehaviour
     void ProgressBarUI_OnFactoryProgressComplete(string armyCode)
     {
         Debug.Log("ProgressBarUI_OnFactoryProgressComplete: " + armyCode);
-        // armyCode must have an entry in factoryDataDict, or GetFactoryData returns null here.
-        GetFactoryData(armyCode).RefreshFactory();
+        // The training list may have finished this order first: its units are delivered already.
+        if (GetFactoryData(armyCode) != null)
+        {
+            GetFactoryData(armyCode).RefreshFactory();
+        }
         if (OnFactoryComplete != null)
         {
             OnFactoryComplete(armyCode);

@@ -160,15 +160,16 @@ public class ProgressBarUI : MonoBehaviour
         progress.localScale = Vector3.one;
 
         SoundManager.Instance.playSound(Resources.Load("Sound/1_Build/Complete") as AudioClip);
-        // The bar returns to the pool before the event fires and the notice is pushed. Those steps
-        // only read m_FactoryData, which is still set.
+        // The bar returns to the pool before the event fires, and the event's handlers may take it
+        // up again for the next order, so the finished order's code is read first.
+        string armyCode = m_FactoryData.armyCode;
         ObjectPoolManager.destroyPooled(this.gameObject);
 
         if (OnFactoryProgressComplete != null)
         {
-            OnFactoryProgressComplete(m_FactoryData.armyCode);
+            OnFactoryProgressComplete(armyCode);
         }
-        OutGameUIManager.Instance.PushNotification("<color=lime>" + I2.Loc.LocalizationManager.GetTermTranslation(m_FactoryData.armyCode) + "</color> " + I2.Loc.LocalizationManager.GetTermTranslation("TRAIN_COMPLETE"));
+        OutGameUIManager.Instance.PushNotification("<color=lime>" + I2.Loc.LocalizationManager.GetTermTranslation(armyCode) + "</color> " + I2.Loc.LocalizationManager.GetTermTranslation("TRAIN_COMPLETE"));
     }
 
     void ProgressTechComplete()

@@ -178,7 +178,11 @@ public class BaseTests
     public void NewsTickerShowsTheBackendNewsOneAfterAnother()
     {
         GameRun run = new GameRun().StartAtBase();
-        run.Do("call NetdataManager.AddNewsToServer x Ann SLOTS_GOLD 1", "call NetdataManager.AddNewsToServer x Bob IAP " + Constant.IAP_ITEM[0]);
+        Engine.Do(() =>
+        {
+            GameController.NetData.AddNewsToServer("x", "Ann", NewsType.SLOTS_GOLD, "1");
+            GameController.NetData.AddNewsToServer("x", "Bob", NewsType.IAP, Constant.IAP_ITEM[0]);
+        });
         Relaunch(run);
         run.Do("wait 1");
         string first = run.Screen("NewsWidgetUI");

@@ -152,6 +152,29 @@ public class BuildingTests
         Assert.Contains("ArmyCount(Clone)/Text: \"x30\"", run.Do("press closeRect", "wait 0.5", "press armyBarOpenObj", "print bottomUI"));
     }
 
+    /// <summary>An order ends while the Training list is open and the barracks' map bar runs: either one sees it first.</summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TrainingEndingUnderTheListAndTheMapBarDeliversOnceAndTheListMovesOn(bool listFirst)
+    {
+        GameRun run = Open("B2", "armyButtonObj");
+        run.Do("press buildButtonObj", "wait 0.2", "press buildButtonRect", "wait 0.5");
+        run.Do("press tab2", "press ArmyItem(Clone)/buildObj/buildButtonObj#2", "wait 0.2", "press buildButtonRect", "wait 0.5");
+        run.Do("press closeRect", "wait 0.5", "press B2", "wait 0.5", "press armyButtonObj", "wait 0.75", "press tab3", "wait " + (listFirst ? 0.8 : 0.5));
+        Assert.Contains("B2/ProgressBar(Clone)", run.Screen("BuildingUI"));
+        FactoryData order = GameController.Factory.GetFactoryData("E1");
+        order.startTime = order.startTime.AddSeconds(-100);
+        run.Do("wait 1.1");
+        Assert.Equal(listFirst, run.Log.Contains("DoCompleteArmy() E1"));
+        Assert.Equal(30, GameController.Data.GetTeamData("E1").teamCount);
+        string list = run.Screen("ArmyUI");
+        Assert.Contains("imageIcon: [E2]", list);
+        Assert.DoesNotContain("[E1]", list);
+        Assert.Contains("Rifleman</color> training is complete!", run.Screen("textNotification"));
+        Assert.DoesNotContain("Exception", run.Log);
+    }
+
     [Fact]
     public void SpeedUpFinishesTrainingAndStopRemovesTheOrder()
     {

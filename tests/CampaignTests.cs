@@ -56,8 +56,10 @@ public class CampaignTests
         LevelUI map = OutGameUIManager.Instance.levelUI;
         Assert.Equal("node3", map.targetTrans.parent.name);
 
-        run.Do("drag " + map.bgRect.name + " -200 0", "wait 3");
-        Assert.InRange(map.bgRect.anchoredPosition.x, -185f, -170f);
+        run.Do("wait 3");
+        Assert.InRange(map.bgRect.anchoredPosition.x, 190f, 200f);   // node3, on the map's left, brought towards the centre as far as the map goes
+        run.Do("drag " + map.bgRect.name + " -150 0", "wait 3");
+        Assert.InRange(map.bgRect.anchoredPosition.x, 50f, 60f);
     }
 
     [Fact]

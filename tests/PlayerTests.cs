@@ -3,6 +3,7 @@ using System.Threading;
 using LeanCloud;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using Host;
 using Xunit;
 
 /// <summary>Issue: tasks and rewards, profile, shop, battle log.</summary>
@@ -100,6 +101,8 @@ public class PlayerTests
         run.Do("press \"PopupIAPPack/Image - BG/Feature/5/buttonBuy\"", "wait 1");
         Assert.Contains("Store: com.synofen.war.gempack1 not paid", run.Log);
         Assert.Contains("PopupIAPPack", run.Screen());
+        Assert.StartsWith("! ", HostGame.Run("call PlayData.SendMessage IAPManager_OnPurchaseSuccess " + Constant.IAP_ITEM[0] + " DontRequireReceiver"));
+        Assert.StartsWith("! ", HostGame.Run("call PlayData.AddGems 5000"));
         Assert.Empty(PlayData.IAPList);
         Assert.Equal(gems, PlayData.Gems);
     }
@@ -141,7 +144,7 @@ public class PlayerTests
         Assert.Contains("120", victim.Screen("RewardPopup"));
         victim.Do("press RewardPopup/Close", "press MessageUI/buttonClose", "wait 0.5");
         Assert.Equal(0, NetdataManager.NewFeedsCount);
-        Assert.False(OutGameUIManager.Instance.mainUI.topUI.messageBudge.activeSelf);
+        Assert.DoesNotContain("messageCount", victim.Screen("topUI"));
     }
 
     [Fact]

@@ -87,6 +87,7 @@ namespace Host
             for (int i = 0; i < map.nodes.Length; i++)
             {
                 map.nodes[i] = (RectTransform)Host.Build.Child(map.bgRect, "node" + (i + 1)).transform;
+                map.nodes[i].anchoredPosition = new Vector2(-840f + i * 120f, 0f);   // along the 1904-wide map
             }
             map.closeRect = (RectTransform)Host.Build.Button(t, "closeRect", map.OnTapClose).transform;
             map.rewardRect = (RectTransform)Host.Build.Child(t, "rewardRect").transform;

@@ -95,6 +95,10 @@ namespace Host
             Transform t = main.transform;
             OutTopBarUI top = Host.Build.Child(t, "topUI").AddComponent<OutTopBarUI>();
             top.freeObj = Host.Build.Button(top.transform, "freeObj", top.OnTapFreeGems).gameObject;
+            top.taskBudge = Host.Build.Child(top.transform, "taskBudge");
+            top.taskCount = Host.Build.Part<Text>(top.taskBudge.transform, "taskCount");
+            top.messageBudge = Host.Build.Child(top.transform, "messageBudge");
+            top.messageCount = Host.Build.Part<Text>(top.messageBudge.transform, "messageCount");
             Host.Build.Wire(top);
             Host.Build.Button(top.transform, "AddGold", top.OnTapAddGold);
             Host.Build.Button(top.transform, "AddPetrol", top.OnTapAddPetrol);

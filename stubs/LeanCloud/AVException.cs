@@ -7,15 +7,15 @@ namespace LeanCloud
     {
         public enum ErrorCode
         {
-            OtherCause = -1,
-            ConnectionFailed = 100,
-            ObjectNotFound = 101,
-            ScriptError = 141,
-            UsernameMissing = 200,
-            PasswordMissing = 201,
-            UsernameTaken = 202,
-            UsernamePasswordMismatch = 210,
-            UsernameNotFound = 211
+            OtherCause,
+            ConnectionFailed,
+            ObjectNotFound,
+            ScriptError,
+            UsernameMissing,
+            PasswordMissing,
+            UsernameTaken,
+            UsernamePasswordMismatch,
+            UsernameNotFound
         }
 
         public AVException(ErrorCode code, string message, Exception cause = null) : base(message, cause)

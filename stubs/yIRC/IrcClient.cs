@@ -300,13 +300,6 @@ namespace yIRC
             int reply;
             if (int.TryParse(command, NumberStyles.None, CultureInfo.InvariantCulture, out reply))
             {
-                data.Channel = args.Skip(1).FirstOrDefault(IsChannelName);
-                data.Type = reply <= 5 ? ReceiveType.Login
-                    : reply >= 321 && reply <= 323 ? ReceiveType.List
-                    : reply == 353 || reply == 366 ? ReceiveType.Name
-                    : reply >= 331 && reply <= 333 ? ReceiveType.Topic
-                    : reply == 372 || reply == 375 || reply == 376 || reply == 422 ? ReceiveType.Motd
-                    : reply >= 400 ? ReceiveType.ErrorMessage : ReceiveType.Info;
                 HandleReply(reply, args);
             }
             else
@@ -317,13 +310,9 @@ namespace yIRC
                         WriteLine("PONG :" + (trailing ?? first));
                         break;
                     case "PRIVMSG":
-                    case "NOTICE":
                         bool toChannel = IsChannelName(first);
-                        bool action = command == "PRIVMSG" && trailing != null && trailing.StartsWith("\u0001ACTION ", StringComparison.Ordinal);
                         data.Channel = toChannel ? first : null;
-                        data.Type = command == "NOTICE" ? (toChannel ? ReceiveType.ChannelNotice : ReceiveType.QueryNotice)
-                            : action ? (toChannel ? ReceiveType.ChannelAction : ReceiveType.QueryAction)
-                            : trailing != null && trailing.StartsWith("\u0001", StringComparison.Ordinal) ? ReceiveType.CtcpRequest
+                        data.Type = trailing != null && trailing.StartsWith("\u0001", StringComparison.Ordinal) ? ReceiveType.Unknown
                             : toChannel ? ReceiveType.ChannelMessage : ReceiveType.QueryMessage;
                         break;
                     case "JOIN":
@@ -338,8 +327,6 @@ namespace yIRC
                         break;
                     case "PART":
                     case "KICK":
-                        data.Channel = first;
-                        data.Type = command == "PART" ? ReceiveType.Part : ReceiveType.Kick;
                         string leaving = command == "PART" ? data.Nick : args.ElementAtOrDefault(1);
                         if (string.Equals(leaving, Nickname, StringComparison.OrdinalIgnoreCase))
                         {
@@ -351,26 +338,13 @@ namespace yIRC
                         }
                         break;
                     case "QUIT":
-                        data.Type = ReceiveType.Quit;
                         foreach (Channel channel in m_channels.Values)
                         {
                             channel.Users.Remove(data.Nick ?? string.Empty);
                         }
                         break;
                     case "NICK":
-                        data.Type = ReceiveType.NickChange;
                         RenameUser(data.Nick, first);
-                        break;
-                    case "TOPIC":
-                        data.Channel = first;
-                        data.Type = ReceiveType.TopicChange;
-                        break;
-                    case "MODE":
-                        data.Channel = IsChannelName(first) ? first : null;
-                        data.Type = data.Channel != null ? ReceiveType.ChannelModeChange : ReceiveType.UserModeChange;
-                        break;
-                    case "INVITE":
-                        data.Type = ReceiveType.Invite;
                         break;
                     case "ERROR":
                         data.Type = ReceiveType.Error;

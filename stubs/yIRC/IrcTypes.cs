@@ -11,30 +11,10 @@ namespace yIRC
 
     public enum ReceiveType
     {
-        Info,
-        Login,
-        Motd,
-        List,
         Join,
-        Kick,
-        Part,
-        Invite,
-        Quit,
-        Name,
-        Topic,
-        TopicChange,
-        NickChange,
-        UserModeChange,
-        ChannelModeChange,
         ChannelMessage,
-        ChannelAction,
-        ChannelNotice,
         QueryMessage,
-        QueryAction,
-        QueryNotice,
-        CtcpRequest,
         Error,
-        ErrorMessage,
         Unknown
     }
 
