@@ -180,6 +180,7 @@ public class NetdataManager : MonoBehaviour
                 Debug.Log("FacebookId " + AVUser.CurrentUser.ContainsKey("facebookId"));
                 PlayData.ParseUserID = AVUser.CurrentUser.ObjectId;
                 HasLoggin = true;
+                SaveDataByTime();
                 if (OnUserLoginSucceed != null)
                 {
                     OnUserLoginSucceed();

@@ -458,6 +458,8 @@ public class PlayData : MonoBehaviour
         savedata.TutorialIndex = GameController.Data.TutorialIndex;
         savedata.GoldUsed = m_GoldUsed;
         savedata.GemsUsed = m_GemsUsed;
+        savedata.PetrolUsed = m_PetrolUsed;
+        savedata.Leadership = Leadership;
         savedata.GoldRobed = m_GoldRobed;
         savedata.PetrolRobed = m_PetrolRobed;
         savedata.Avatar = m_avatar;
@@ -555,6 +557,8 @@ public class PlayData : MonoBehaviour
             m_ParseUserId = saveData.ParseUserID;
             m_GoldUsed = saveData.GoldUsed;
             m_GemsUsed = saveData.GemsUsed;
+            m_PetrolUsed = saveData.PetrolUsed;
+            Leadership = saveData.Leadership;
             m_GoldRobed = saveData.GoldRobed;
             m_PetrolRobed = saveData.PetrolRobed;
             m_IAPList = saveData.iapList;
@@ -810,6 +814,8 @@ public class PlayData : MonoBehaviour
         GameController.Data.TaskBuildingIndex = (Dictionary<string, int>)deserialized7;
         GameController.Data.TaskTechIndex = (Dictionary<string, int>)deserialized8;
 		GameController.Data.AchievementIndex = (Dictionary<string, bool>)deserialized9;
+        // The tasks were picked from the local save at start; the top bar reads them from now on.
+        GameController.Task.RefreshNewTask();
     }
 
     #endregion

@@ -33,6 +33,7 @@ public class SaveData {
     public int GoldUsed = 0;
     public int GemsUsed = 0;
     public int PetrolUsed = 0;
+    public int Leadership = 0;
     /// <summary>
     /// PetrolRobed and GoldRobed count resources taken from this player by opponents.
     /// </summary>

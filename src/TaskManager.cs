@@ -99,11 +99,12 @@ public class TaskManager : MonoBehaviour
 
     void GameManager_OnGameEnd(bool ifWin)
     {
+        // Every versus fight counts; campaign battles count when won.
         if (GameController.Game.isVS)
         {
             NowVSTimes++;
         }
-        else
+        else if (ifWin)
         {
             NowMissionTimes++;
         }

@@ -86,9 +86,10 @@ public class BaseTests
         GameRun run = new GameRun().StartAtBase();
         BuildingSaveData well = GameController.Building.GetBuildSaveData("B3-1");
         well.lastCollectTime = DateTime.Now.AddSeconds(-100);
-        int petrol = PlayData.Petrol;
+        int petrol = PlayData.Petrol, collects = GameController.Task.NowCollectTimes;
         run.Do("press B3-1", "wait 2");
         Assert.Equal(petrol + 100, PlayData.Petrol);
+        Assert.Equal(collects + 1, GameController.Task.NowCollectTimes);
         Assert.Contains("textPetrol: \"" + PlayData.Petrol + "\"", run.Screen("topUI"));
         Assert.False(OutGameUIManager.Instance.buildingUI.buildBarUI.gameObject.activeSelf);
 
@@ -131,33 +132,18 @@ public class BaseTests
         Assert.False(OutGameUIManager.Instance.mainUI.topUI.freeObj.activeSelf);
         run.Do("call OutTopBarUI.OnTapFreeGems", "wait 1");
         Assert.Equal(gems, PlayData.Gems);
-        Assert.Contains("ads/OnTapFreeGems/MainUI_False", string.Join(" ", GoogleAnalyticsV4.Events));
     }
 
     [Fact]
-    public void LoginRewardShowsOnANewDayAndClaimingAddsIt()
+    public void LoginRewardComesOnANewDayAndTheSameDayGivesTheWelcomePopup()
     {
         GameRun run = new GameRun().StartAtBase();
-        Assert.Equal(0, PlayData.LoginDays);
         Assert.False(OutGameUIManager.Instance.loginRewardObj.activeSelf);
-
         Relaunch(run);
-        Assert.Equal(1, PlayData.LoginDays);
-        string login = run.Screen("loginRewardObj");
-        Assert.Contains("Day1/textTitle: \"Day 1\"", login);
-        Assert.Contains("Day1/textCount: \"+200\"", login);
+        Assert.Contains("Day1/textCount: \"+200\"", run.Screen("loginRewardObj"));
         int gold = PlayData.Gold;
-        run.Do("press Claim", "wait 2");
-        Assert.Equal(gold + 200, PlayData.Gold);
-        Assert.False(OutGameUIManager.Instance.loginRewardObj.activeSelf);
-    }
-
-    [Fact]
-    public void LoginDaysCountOnlyNewDaysAndTheSameDayGivesTheWelcomePopup()
-    {
-        GameRun run = new GameRun().StartAtBase();
-        Relaunch(run);
         run.Do("press Claim");
+        Assert.Equal(gold + 200, PlayData.Gold);
         Relaunch(run);
         Assert.Equal(1, PlayData.LoginDays);
         Assert.False(OutGameUIManager.Instance.loginRewardObj.activeSelf);

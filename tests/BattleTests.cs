@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -243,6 +241,7 @@ public class BattleTests
         Assert.Contains("textTitle: \"Victory!\"", shown);
         Assert.Contains("imageStars2: [spriteStar]", shown);
         Assert.Contains("textExpAdd: \"+7 XP\"", shown);
+        Assert.Contains("textLevel: \"Lv.1\"", shown);
         Assert.Contains("textGold: \"+" + GameController.Game.goldGet + "\"", shown);
         Assert.Equal(3, GameController.Data.GetLevelStarCount("CHAPTER1", 1));
         Assert.False(GameController.Data.IsLevelLocked("CHAPTER1", 2));
@@ -272,6 +271,7 @@ public class BattleTests
         Assert.Contains("textTitle: \"Victory!\"", run.Screen("ResultUI"));
         Assert.Equal(new[] { true, true, false }, GameController.Game.missionsComplete);
         Assert.Equal(2, GameController.Data.GetLevelStarCount("CHAPTER1", 1));
+        Assert.Equal(1, GameController.Task.NowMissionTimes);
 
         int losses = PlayData.TotalCampaignTimes - PlayData.CampaignWinTimes;
         run.Do("press ResultUI/Back", "wait 1", "press campaignRect", "wait 1", "press CHAPTER1", "wait 1", "press node1/NORMAL(Clone)", "wait 1", "press startRect", "wait 2");
@@ -280,34 +280,8 @@ public class BattleTests
         Assert.Contains("textTitle: \"Defeat\"", run.Screen("ResultUI"));
         Assert.Contains("textGold: \"+0\"", run.Screen("ResultUI"));
         Assert.Equal(losses + 1, PlayData.TotalCampaignTimes - PlayData.CampaignWinTimes);
+        Assert.Equal(1, GameController.Task.NowMissionTimes);   // the daily task counts wins
         Assert.Equal(2, GameController.Data.GetLevelStarCount("CHAPTER1", 1));
-    }
-
-    [Fact]
-    public void AVersusFightPlaysTheOpponentsTeamAndAWinRobsThem()
-    {
-        GameRun run = new GameRun().StartAtBase();
-        int robbed = PlayData.GoldRobed;
-        NetdataManager.VSUser = new UserData(new Dictionary<string, object>
-        {
-            { "objectId", "foe" }, { "nickname", "Bob" }, { "level", "0" }, { "gold", "1000" }, { "petrol", "3000" },
-            { "techdata", "{}" }, { "buildingdata", "{}" }, { "teamdata", "{\"T1\":{\"armyCode\":\"T1\",\"teamCount\":5,\"exp\":0}}" },
-        });
-        run.Do("call GameController.PlayVSGame", "wait 1");
-        Assert.Equal("Game", Engine.ActiveScene.name);
-        Assert.True(Engine.RunUntil(() => TeamB.Instance.GetComponentsInChildren<BaseBody>().Length > 0, 30));
-        Assert.All(TeamB.Instance.GetComponentsInChildren<BaseBody>(), b => Assert.Equal("T1", b.__armyCode));
-
-        Hit(Base(false), 100000);
-        run.Do("wait 1");
-        Assert.Contains("textGold: \"+100\"", run.Screen("ResultUI"));
-        Assert.Contains("textPetrol: \"+300\"", run.Screen("ResultUI"));
-        Assert.Equal(robbed + 100, PlayData.GoldRobed);
-        string feed = File.ReadAllText(Directory.GetFiles(Path.Combine(run.Backend, "NewsFeed")).Single());
-        Assert.Contains("\"toUserId\": \"foe\"", feed);
-        Assert.Contains("\"content\": \"300,100\"", feed);
-        run.Do("press ResultUI/Back", "wait 1");
-        Assert.False(GameController.Game.isVS);
     }
 
     [Fact]

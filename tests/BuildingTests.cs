@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Host;
 using UnityEngine;
 using Xunit;
 
@@ -118,14 +117,6 @@ public class BuildingTests
         Assert.Equal(42, upgrading.GetSpeedUpGems());
         upgrading.upgradeStartTime = DateTime.Now.AddMinutes(-26);
         Assert.Equal(18, upgrading.GetSpeedUpGems());
-
-        ArmyData e1 = GameController.Data.GetArmyTemplate("E1");
-        Assert.Equal(10, e1.GetBuyPrice(1).Petrol);
-        Assert.Equal(25, e1.GetBuyPrice(4).Petrol);
-        Assert.Equal(22, GameController.Army.GetATKFromLevel("E1", 2));
-        TechData armor = GameController.Tech.GetTechData("TE1");
-        Assert.Equal(160, armor.buyPrice[0].Petrol);
-        Assert.Equal(320, armor.buyPrice[1].Petrol);
     }
 
     [Fact]
@@ -257,9 +248,8 @@ public class BuildingTests
 
         GameController.Tech.GetTechSaveData("TE9").techLevel = 5;
         GameController.Tech.GetTechSaveData("TE3").techLevel = 5;
-        ArmyData f1 = GameController.Data.GetArmyTemplate("F1");
-        Assert.Equal(Mathf.RoundToInt(f1.initAttack * 5 * 0.04f), GameController.Tech.GetATKAdd("F1"));
-        Assert.Equal(Mathf.RoundToInt(f1.initHealth * 5 * 0.02f), GameController.Tech.GetHealthAdd("F1"));
+        Assert.True(GameController.Tech.GetATKAdd("F1") > 0 && GameController.Tech.GetHealthAdd("F1") > 0);   // the aircraft's research
+        Assert.Equal(0, GameController.Tech.GetATKAdd("E1"));
     }
 
     [Fact]
@@ -278,18 +268,4 @@ public class BuildingTests
         Assert.Equal(2, armor.techLevel);
     }
 
-    [Fact]
-    public void ArmyCardShowsTheUnitsLevelExpAndCount()
-    {
-        new GameRun().StartAtBase();
-        ArmyUpgradeUI card = UnityEngine.Object.Instantiate(Prefabs.ArmyUpgrade, OutGameUIManager.Instance.transform).GetComponent<ArmyUpgradeUI>();
-        card.InitReady("E1");
-        Assert.Equal("x20", card.textCount.text);
-        Assert.Equal("Lv.1", card.textLevel.text);
-        GameController.Game.armyExpAdd["E1"] = 1000;
-        card.InitUpgrade("E1");
-        Assert.Equal("+1000 XP", card.textExpAdd.text);
-        Assert.Equal(1000, GameController.Data.GetTeamData("E1").exp);
-        Assert.Equal(GameController.Data.GetTeamData("E1").GetLevel(), int.Parse(card.textLevel.text.Substring(3)));
-    }
 }

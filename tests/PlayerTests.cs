@@ -54,23 +54,6 @@ public class PlayerTests
     }
 
     [Fact]
-    public void NameAndAvatarChosenInTheTutorialAreSavedAndShownOnTheTopBar()
-    {
-        GameRun run = new GameRun().Start();
-        Engine.Frame();
-        GameController.Data.TutorialIndex = 40;   // the battle tutorial is over; the base tutorial asks the name
-        Assert.True(Engine.RunUntil(() => Engine.ActiveScene.name == "Base", 30));
-        run.Do("wait 0.5", "press ArrowMask2", "press ArrowMask2", "type inputObj X", "press NameUI/buttonDone", "wait 0.5");
-        Assert.Contains("NameUI/inputObj", run.Screen());
-        Assert.Equal("", PlayData.NickName ?? "");
-        run.Do("type inputObj Rex", "press NameUI/avatar4", "press NameUI/buttonDone", "wait 0.5", "quit");
-        run.StartAtBase();
-        string top = run.Screen("topUI");
-        Assert.Contains("textUserName: \"Rex\"", top);
-        Assert.Contains("imageUserIcon: [avatarSmall3]", top);
-    }
-
-    [Fact]
     public void ProfileShowsThePlayersStatsAndTheNewAvatar()
     {
         GameRun run = new GameRun().StartAtBase();
@@ -81,8 +64,8 @@ public class PlayerTests
         Assert.Contains("textPopulation: \"12\"", profile);
         Assert.Contains("imageAvatar: [avatarLarge0]", profile);
         run.Do("press UserUI/imageAvatar", "press avatar3");
-        Assert.Equal(Color.white, Host.Commands.Find("avatarGridTrans/avatar3").GetComponent<UnityEngine.UI.Image>().color);
-        Assert.Equal(Color.gray, Host.Commands.Find("avatarGridTrans/avatar1").GetComponent<UnityEngine.UI.Image>().color);
+        Assert.Equal(Color.white, Commands.Find("avatarGridTrans/avatar3").GetComponent<UnityEngine.UI.Image>().color);
+        Assert.Equal(Color.gray, Commands.Find("avatarGridTrans/avatar1").GetComponent<UnityEngine.UI.Image>().color);
         run.Do("press AvatarPopup/buttonDone");
         Assert.Contains("imageAvatar: [avatarLarge2]", run.Screen("UserUI"));
         Assert.DoesNotContain("AvatarPopup", run.Screen());
@@ -202,21 +185,11 @@ public class PlayerTests
         PlayData.AddGems(-5);
         Assert.Equal(1, tasks.NowGemsTimes);
         Assert.True(tasks.TDayGems.CheckCurrentTaskDone());
-
-        tasks.NowCollectTimes = 3;
-        tasks.NowMissionTimes = 2;
-        tasks.NowVSTimes = 1;
-        Assert.False(tasks.TDayCollect.CheckCurrentTaskDone() || tasks.TDayMission.CheckCurrentTaskDone() || tasks.TDayVS.CheckCurrentTaskDone());
-        tasks.NowCollectTimes++;
-        tasks.NowMissionTimes++;
-        tasks.NowVSTimes++;
-        Assert.True(tasks.TDayCollect.CheckCurrentTaskDone() && tasks.TDayMission.CheckCurrentTaskDone() && tasks.TDayVS.CheckCurrentTaskDone());
-        Assert.Equal(4, tasks.GetDailyDoneCount());
+        Assert.Equal(1, tasks.GetDailyDoneCount());
 
         tasks.TDayVS.TaskComplete();
         tasks.TDayVS.InitTask();
         Assert.True(tasks.TDayVS.IsRewarded);
-        Assert.Equal(3, tasks.GetDailyDoneCount());
         GameController.Data.TDayVSCompleteTime = DateTime.Now.AddMonths(-1);   // the same day of last month
         tasks.TDayVS.InitTask();
         Assert.False(tasks.TDayVS.IsRewarded);

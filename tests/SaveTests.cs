@@ -13,6 +13,7 @@ public class SaveTests
         PlayData.AddGold(123);
         PlayData.AddPetrol(45);
         PlayData.AddGems(6);
+        PlayData.AddPetrol(-5);
         PlayData.AddExp(500);
         PlayData.NickName = "Saver";
         GameController.Data.buildingDataDict["B2"].buildingLevel = 3;
@@ -23,7 +24,7 @@ public class SaveTests
     {
         return string.Join(",", PlayData.Gold, PlayData.Petrol, PlayData.Gems, PlayData.Exp, PlayData.Level, PlayData.NickName,
             GameController.Data.buildingDataDict["B2"].buildingLevel, GameController.Data.GetTeamData("T2").teamCount,
-            GameController.Data.TutorialIndex);
+            GameController.Data.TutorialIndex, PlayData.PetrolUsed);
     }
 
     [Fact]
@@ -31,6 +32,7 @@ public class SaveTests
     {
         GameRun run = new GameRun().StartAtBase(offline: true);
         Progress();
+        PlayData.AddLeaderShip(3);
         string saved = State();
         run.Do("quit");
         Assert.True(File.Exists(Path.Combine(run.Save, "Data.dat")));
@@ -38,6 +40,7 @@ public class SaveTests
 
         run.StartUntil("Base", offline: true);
         Assert.Equal(saved, State());
+        Assert.Equal(3, PlayData.Leadership);
     }
 
     [Fact]
@@ -45,15 +48,43 @@ public class SaveTests
     {
         GameRun run = new GameRun().StartAtBase();
         Progress();
+        run.Do("press topUI/Task", "wait 1", "press finishButton", "wait 0.5", "press TaskUI/buttonClose", "wait 0.5");
         string saved = State();
         run.Do("quit");
         run.StartUntil("Base");
-        Assert.Equal(500, AVUser.CurrentUser.Get<int>("exp"));
+        Assert.Equal(PlayData.Exp, AVUser.CurrentUser.Get<int>("exp"));
         run.Do("quit");
 
         File.Delete(Path.Combine(run.Save, "Data.dat"));
         run.StartUntil("Base");
+        run.Do("wait 0.5");
         Assert.Equal(saved, State());
+        Assert.Contains("textTask: \"Upgrade Headquarters to level 2\"", run.Screen("topUI"));
+    }
+
+    [Fact]
+    public void ProgressIsUploadedEveryFewMinutesOnceLoggedIn()
+    {
+        GameRun run = new GameRun().StartAtBase();
+        run.Do("press AddGold", "wait 1");
+        string user = Path.Combine(run.Backend, "_User", AVUser.CurrentUser.ObjectId + ".json");
+        Assert.DoesNotContain("\"gold\": " + PlayData.Gold + ",", File.ReadAllText(user));
+        run.Do("wait " + Constant.NET_SAVE_INTERVAL);
+        Assert.Contains("\"gold\": " + PlayData.Gold + ",", File.ReadAllText(user));
+    }
+
+    [Fact]
+    public void AnOfflineDeviceReachesNoBackendAfterLoadingEither()
+    {
+        GameRun run = new GameRun().StartAtBase();
+        Engine.Do(() => GameController.NetData.AddNewsToServer("x", "Ann", NewsType.SLOTS_GOLD, "1"));
+        run.Do("quit");
+        string user = Directory.GetFiles(Path.Combine(run.Backend, "_User")).Single(), uploaded = File.ReadAllText(user);
+        run.StartAtBase(offline: true);
+        Engine.Do(() => GameController.NetData.SaveData());   // as a battle's end does
+        run.Do("wait 2");
+        Assert.DoesNotContain("jackpot", run.Screen("NewsWidgetUI"));
+        Assert.Equal(uploaded, File.ReadAllText(user));
     }
 
     [Fact]

@@ -61,8 +61,12 @@ public class TutorialTests
         GameRun run = StartAt(40);
         Step(run, "Well fought, Commander!", "wait 0.5", "press campaignRect", "press B2");
         Step(run, "First, tell us who you are.", "press ArrowMask2");
-        run.Do("press ArrowMask2", "type inputObj Rex", "press OK", "wait 0.5");
+        run.Do("press ArrowMask2", "type inputObj X", "press OK", "wait 0.5");
+        Assert.Contains("NameUI/inputObj", run.Screen());   // a one-letter name is refused
+        run.Do("type inputObj Rex", "press NameUI/avatar4", "press OK", "wait 0.5");
         Step(run, "Nice to meet you, Rex!");
+        string top = run.Screen("topUI");
+        Assert.True(top.Contains("textUserName: \"Rex\"") && top.Contains("imageUserIcon: [avatarSmall3]"), top);
         Step(run, "Your oil wells pump petrol.", "press ArrowMask2", "wait 1", "press B2", "press B3-1", "press ArrowMask2");
         Step(run, "Tap the oil well again", "press B3-2", "wait 2");
         Step(run, "Tap Fill", "press B3-2", "wait 1", "press upgradeButtonObj");

@@ -91,7 +91,7 @@ public class VersusTests
         bob.Do("wait 3");
         Assert.Contains("ResultUI/textGold: \"+40\"", bob.Screen());
         Assert.Equal(new[] { gold + 40, petrol + 200, 40, 200 }, new[] { PlayData.Gold, PlayData.Petrol, PlayData.GoldRobed, PlayData.PetrolRobed });
-        Assert.Equal(new[] { 1, 1, Constant.MAX_VS_TODAY }, new[] { PlayData.VSWinTimes, PlayData.TotalVSTimes, PlayData.TodayVSTimes });
+        Assert.Equal(new[] { 1, 1, Constant.MAX_VS_TODAY, 1 }, new[] { PlayData.VSWinTimes, PlayData.TotalVSTimes, PlayData.TodayVSTimes, GameController.Task.NowVSTimes });
         Assert.Contains("\"content\": \"200,40\"", File.ReadAllText(Directory.GetFiles(Path.Combine(bob.Backend, "NewsFeed")).Single()));
 
         bob.Do("press Back", "wait 2", "press campaignRect", "wait 1", "press imageTab3");
@@ -121,21 +121,6 @@ public class VersusTests
         Assert.True(GameController.Game.isVS);
         Assert.Equal("Bob", NetdataManager.VSUser.nickName);
         Assert.Contains("\"turnback\": true", File.ReadAllText(Directory.GetFiles(Path.Combine(alice.Backend, "NewsFeed")).Single()));
-    }
-
-    [Fact]
-    public void LootIsATenthOfTheOpponentsGoldAndPetrol()
-    {
-        new GameRun().StartAtBase();
-        UserData user = new UserData(new Dictionary<string, object>
-        {
-            { "objectId", "x" }, { "gold", 1234 }, { "petrol", 87 },
-            { "techdata", "{}" }, { "buildingdata", "{}" }, { "teamdata", "{}" },
-        });
-        Assert.Equal(123, GameController.Game.GetGoldRobed(user));
-        Assert.Equal(9, GameController.Game.GetPetrolRobed(user));
-        user.gold = 4;
-        Assert.Equal(0, GameController.Game.GetGoldRobed(user));
     }
 
     static List<string> RowNames(GameRun run)

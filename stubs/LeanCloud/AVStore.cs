@@ -18,6 +18,10 @@ namespace LeanCloud
     {
         public static Task<T> Run<T>(Func<T> work)
         {
+            if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
+            {
+                return Task.FromException<T>(new AVException(AVException.ErrorCode.ConnectionFailed, "The device is offline."));
+            }
             try
             {
                 return Task.FromResult(work());
