@@ -1,23 +1,16 @@
-// Stands in for the Google Analytics V4 plugin: events are recorded and logged, never sent.
-using System.Collections.Generic;
+// Stands in for the Google Analytics V4 plugin: events are logged, never sent.
 using UnityEngine;
 
 public class GoogleAnalyticsV4 : MonoBehaviour
 {
     public static GoogleAnalyticsV4 instance;
-    static readonly List<string> s_Events = new List<string>();
 
-    /// "category/action/label/value" of every event logged so far.
-    public static IReadOnlyList<string> Events { get { return s_Events; } }
-
-    internal static void ResetState() { instance = null; s_Events.Clear(); }
+    internal static void ResetState() { instance = null; }
 
     void Awake() { instance = this; }
 
     public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value)
     {
-        string e = eventCategory + "/" + eventAction + "/" + eventLabel + "/" + value;
-        s_Events.Add(e);
-        Debug.Log("GoogleAnalytics.LogEvent " + e);
+        Debug.Log("GoogleAnalytics.LogEvent " + eventCategory + "/" + eventAction + "/" + eventLabel + "/" + value);
     }
 }
