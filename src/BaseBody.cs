@@ -299,11 +299,11 @@ public abstract class BaseBody : MonoBehaviour
     //! 停止移动
     public virtual void StopMomentum() {
         // 内容为空返回
-        if (GetComponent<Rigidbody>() == null) {
+        if (GetComponent<Rigidbody2D>() == null) {
             return;
         }
-        GetComponent<Rigidbody>().velocity = Vector3.zero;
-        GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+        GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        GetComponent<Rigidbody2D>().angularVelocity = 0;
     }
     //! 营寨处处理
     public virtual void StayInCamp(bool _isInCamp)
@@ -391,6 +391,7 @@ public abstract class BaseBody : MonoBehaviour
     public void SimulateBaseMissletHit(Vector3 tarPos, int expRange, int cnt ,int _power) {
         // __enermyLayer is the layer mask, so only colliders on those layers are found.
         Collider2D[] items = Physics2D.OverlapCircleAll(tarPos, expRange, __enermyLayer);
+        beHitInfo.ResetInfo();
         for (int i = 0, n = items.Length; i < n; ++i) {
             if (items[i] != null) {
                 BaseBody otherBody = items[i].GetComponent<BaseBody>();

@@ -191,7 +191,7 @@ public class BaseC1 : BaseLandBody
         UnityEngine.Vector3 firePos1PosForRot = gunTrans.position;
         tarPos.z = 0;
         firePos1PosForRot.z = 0;
-        // Marked before the turn tween ends, so no new Aim starts while the gun is still rotating.
+        // Marked when the turn starts; a turn outlasting the interval is replaced by the next Aim's.
         __lastAttackTime = UnityEngine.Time.time;
 
         float rot = CalAng(
@@ -207,6 +207,7 @@ public class BaseC1 : BaseLandBody
         {
             // Speed based: 15 is degrees per second, so a wide turn takes longer; Fire runs only
             // when the turn completes.
+            gunTrans.DOKill();
             gunTrans.DOLocalRotate(UnityEngine.Vector3.forward * rot, 15, DG.Tweening.RotateMode.Fast).SetSpeedBased().SetEase(DG.Tweening.Ease.Linear).OnComplete(AimOk);
         }
     }

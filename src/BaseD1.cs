@@ -68,6 +68,7 @@ public class BaseD1 : BaseLandBody
     private void BaseD1_OnBodyHit(BaseBody arg0)
     {
         // Reset to white first, so a hit during a running flash restarts the flash from white.
+        m_Renderer.DOKill();
         m_Renderer.color = Color.white;
         m_Renderer.DOColor(Color.red, 0.2f).OnComplete(()=> { m_Renderer.DOColor(Color.white, 0.1f); });
         // Only team B's base pays, at most once per 0.25 s; each payout adds 0.5 gold.

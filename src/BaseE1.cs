@@ -214,6 +214,7 @@ public class BaseE1 : BaseLandBody
             else
                 this.GetComponent<UnityEngine.Animation>().CrossFade("Stand", 0.2f);
             // Time based, 0.2 s whatever the angle, unlike the emplacement's speed-based turn.
+            gunTrans.DOKill();
             gunTrans.DOLocalRotate(UnityEngine.Vector3.forward * rot, 0.2f, DG.Tweening.RotateMode.Fast).SetEase(DG.Tweening.Ease.Linear).OnComplete(AimOk);            
         }
     }

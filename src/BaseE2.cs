@@ -171,7 +171,7 @@ public class BaseE2 : BaseLandBody
     public void Fire()
     {
         // Range is measured from the body, not the muzzle.
-        if(!Util.IsInAttackRange(__transform.position,__attackTarget.position ,_attackRange))
+        if(!Util.IsInAttackRange(__transform.position,__attackTarget.position ,_attackRange) || !__attackTarget.gameObject.activeInHierarchy)
         {
             __attackTarget = null;
         }

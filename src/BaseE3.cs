@@ -174,7 +174,7 @@ public class BaseE3 : BaseAirBody {
     public void Fire() {
         // Range is checked again before each shot, because the target may have moved away since it
         // was picked.
-        if (!Util.IsInAttackRange(__transform.position, __attackTarget.position, _attackRange)) __attackTarget = null;
+        if (!Util.IsInAttackRange(__transform.position, __attackTarget.position, _attackRange) || !__attackTarget.gameObject.activeInHierarchy) __attackTarget = null;
         if (__attackTarget == null) return;
         // Missiles are spawned only when the muzzle or the target gives 0 from Util.WhereThePos.
         // The cooldown below is reset either way, so a skipped volley still uses up the interval.

@@ -171,9 +171,10 @@ public class BaseE4 : BaseLandBody {
         Debug.DrawRay(__transform.position, __transform.TransformDirection(Vector3.right) * __direction * _attackRange, Color.red);
         Collider2D attackTargetCollider = Physics2D.OverlapCircle(__transform.position, _attackRange, __enermyLayer);
         if (attackTargetCollider != null) {
-            // There is no facing check, unlike the air units, so a target behind this unit can
-            // also start a charge.
-            if (!Physics2D.Linecast(__transform.position, attackTargetCollider.transform.position, BaseData.SCAN_LAYER_TERRAIN)) {
+            // Only a target ahead in the facing direction starts a charge, since the charge runs
+            // along the facing.
+            if (!Physics2D.Linecast(__transform.position, attackTargetCollider.transform.position, BaseData.SCAN_LAYER_TERRAIN)
+                && (attackTargetCollider.transform.position.x - __transform.position.x) * __direction > 0) {
                 __attackTarget = attackTargetCollider.transform;
             }
         }

@@ -214,6 +214,7 @@ public class BaseF1 : BaseAirBody {
         float angle = CalAng(gunPos0, tarPos0, __direction);
         // The turn is speed based at 50 degrees per second, and Fire runs only when it completes.
         // A 25 degree turn delays the shot by half a second.
+        gunTrans.DOKill();
         gunTrans.DOLocalRotate(Vector3.forward * angle, 50, RotateMode.Fast)
             .SetSpeedBased().SetEase(Ease.Linear).OnComplete(Fire);
     }
@@ -232,7 +233,7 @@ public class BaseF1 : BaseAirBody {
 
     public void Fire() {
         // The target can be lost while the aim tween runs, so it is checked again here.
-        if (__attackTarget == null) return;
+        if (__attackTarget == null || !__attackTarget.gameObject.activeInHierarchy) return;
 
         if (firePos != null) {
             if (Util.WhereThePos(firePos.position) == 0

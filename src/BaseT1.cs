@@ -252,6 +252,7 @@ public class BaseT1 : BaseLandBody
 
         // Turns at 50 degrees per second and fires on arrival; Fire checks the target again since
         // it may have been lost during the turn.
+        gunTrans.DOKill();
         gunTrans.DOLocalRotate(Vector3.forward * angle, 50, RotateMode.Fast).SetSpeedBased(true).OnComplete(Fire).SetEase(Ease.Linear);
 
     }

@@ -241,7 +241,8 @@ public class BaseT2 : BaseLandBody
         __lastAttackTime = Time.time;
         float angle = CalAng(posThis, posTar, __direction);
         // Turns at 15 degrees per second, slower than BaseT1, so a wide turn can outlast the
-        // interval and queue another aim; Fire checks the target again on completion.
+        // interval; the next aim then replaces it. Fire checks the target again on completion.
+        gunTrans.DOKill();
         gunTrans.DOLocalRotate(Vector3.forward * angle, 15, RotateMode.Fast).SetSpeedBased(true).OnComplete(Fire).SetEase(Ease.Linear);
 
     }

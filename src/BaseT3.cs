@@ -239,6 +239,7 @@ public class BaseT3 : BaseLandBody
         float angle = CalAng(posThis, posTar, __direction);
         // Turns at 15 degrees per second and fires on completion; Fire checks the target again
         // because it may be lost mid-turn.
+        gunTrans.DOKill();
         gunTrans.DOLocalRotate(Vector3.forward * angle, 15, RotateMode.Fast).SetSpeedBased(true).OnComplete(Fire).SetEase(Ease.Linear);
 
     }

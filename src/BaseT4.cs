@@ -174,7 +174,7 @@ public class BaseT4 : BaseAirBody
         }
         // When the turret is not yet raised, Fire waits for the one-second tween to finish, so the
         // target may be gone by then and Fire checks for that.
-        if (turret.localRotation.eulerAngles.z != 30)
+        if (Mathf.Abs(turret.localRotation.eulerAngles.z - 30) > 0.1f)
             turret.DOLocalRotate(Vector3.forward*30, 1).OnComplete(Fire);
         else Fire();
 

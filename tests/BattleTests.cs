@@ -322,4 +322,76 @@ public class BattleTests
         Assert.Equal(GameController.Army.GetATKFromLevel("E1", 2), soldier.__attack);
         Assert.Contains("TeamA/E1/Level: [level2]", run.Screen());
     }
+
+    [Fact]
+    public void AMissileBlastAfterABulletKillPaysOnlyForItsOwnKills()
+    {
+        GameRun run = StartLevel();
+        BaseBody first = DropEnemy("E1", -300), second = DropEnemy("E1", -280);
+        Engine.Do(() => TeamA.Instance.AddMember("E2", "E2", 1));
+        run.Do("wait 2");
+        BaseBody missiles = Troops(true, "E2").Single();
+        Engine.Do(() => missiles.SimulateBulletHit(first, 1, 1000));
+        Engine.Do(() => missiles.SimulateBaseMissletHit(second.transform.position, 1, 1, missiles.__attack));
+        Assert.True(second.__health > 0);
+        Assert.Equal(new[] { 7, 7, 2 }, new[] { missiles.__exp, GameController.Game.exp, (int)GameController.Game.gold });
+    }
+
+    [Fact]
+    public void ATurretTurningLongerThanItsIntervalFiresOneVolley()
+    {
+        GameRun run = StartLevel();
+        BaseBody turret = Troops(true, "C1").Single();
+        // A flyer 45 degrees above: the gun turns at 15 degrees a second, longer than the 1.2 s interval.
+        BaseBody flyer = DropEnemy("F1", turret.transform.position.x + 10);
+        Engine.Do(() => flyer.ForceStop(true));
+        int hits = 0;
+        flyer.OnBodyHit += b => hits++;
+        Assert.True(Engine.RunUntil(() => hits > 0, 10));
+        run.Do("wait 0.4");
+        Assert.Equal(2, hits);
+    }
+
+    [Fact]
+    public void AMissileSoldierDropsATargetThatEntersAPillbox()
+    {
+        GameRun run = StartLevel();
+        BaseBody enemy = DropEnemy("E1", -400);
+        Engine.Do(() => enemy.ForceStop(true));
+        Engine.Do(() => TeamA.Instance.AddMember("E2", "E2", 1));
+        BaseBody missiles = null;
+        Assert.True(Engine.RunUntil(() => (missiles = Troops(true, "E2").SingleOrDefault()) != null && missiles.__attackTarget != null, 5));
+        // Garrisoned in its side's pillbox, the target is hidden.
+        Engine.Do(() => BaseCampManager.Instance.transform.Find("3").GetComponent<BaseCamp>().SoldierColliderPillBox(enemy));
+        Assert.False(enemy.gameObject.activeSelf);
+        float x = missiles.transform.position.x;
+        run.Do("wait 3");
+        Assert.True(missiles.transform.position.x > x + 10);
+    }
+
+    [Fact]
+    public void ASuicideCarLeavesEnemiesBehindItAndBlowsUpAtTheOneAhead()
+    {
+        GameRun run = StartLevel();
+        Engine.Do(() => TeamA.Instance.AddMember("E4", "E4", 1));
+        run.Do("wait 2");
+        BaseBody car = Troops(true, "E4").Single();
+        BaseBody behind = DropEnemy("E1", car.transform.position.x - 20), ahead = DropEnemy("E1", car.transform.position.x + 100);
+        Engine.Do(() => { behind.ForceStop(true); ahead.ForceStop(true); });
+        float x = 0;
+        Assert.True(Engine.RunUntil(() => { if (car != null) x = car.transform.position.x; return car == null; }, 15));
+        Assert.InRange(x, ahead.transform.position.x - 6, ahead.transform.position.x);
+    }
+
+    [Fact]
+    public void StoppingAFallingUnitClearsItsMomentum()
+    {
+        GameRun run = StartLevel();
+        BaseBody enemy = DropEnemy("E1", -300);
+        run.Do("wait 0.5");
+        Rigidbody2D body = enemy.GetComponent<Rigidbody2D>();
+        Assert.True(body.velocity.y < 0);
+        Engine.Do(() => enemy.ForceStop(true));
+        Assert.Equal(Vector2.zero, body.velocity);
+    }
 }

@@ -12,6 +12,7 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity;
+        public float angularVelocity;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public RigidbodyConstraints2D constraints;
         [NonSerialized] internal Vector2? m_MoveTo;
