@@ -45,10 +45,10 @@ public class BaseCamp : MonoBehaviour
     {
         gameObject.layer = BaseData.LAYER_VALUE_CAMP;
         _range = 25;
-        visibleRange = 400;
         _size = Constant.MAX_CAMP_BODY_SIZE;
         campId = int.Parse(gameObject.name);
         SetDirection(dir);
+        visibleRange = 400;
 
         if (!MiniMap._instance.baseTrans.ContainsKey(GetInstanceID()))
         {
@@ -182,8 +182,8 @@ public class BaseCamp : MonoBehaviour
         direction = dir;
         if (direction == 1)
         {
-            // visibleRange is 0 until Init sets it, so the sounds and messages stay silent for any
-            // call made before Init.
+            // visibleRange is 0 until Init has set the starting side, so the sounds and messages stay
+            // silent for that side and for any call made before Init.
             if (visibleRange > 0)
             {
                 SoundManager.Instance.playSound(Resources.Load("Sound/8_Kill/Lost_Base") as AudioClip);

@@ -14,7 +14,8 @@ public class GoldAddFx : MonoBehaviour
     public void Init(Vector3 position)
     {
         transform.position = position + Vector3.up * 5f;
-        // Resets alpha, because the previous use faded it to zero.
+        // Stops a fade still running from the previous use and resets the alpha it faded to zero.
+        GetComponent<SpriteRenderer>().DOKill();
         GetComponent<SpriteRenderer>().color = Color.white;
         transform.DOMoveY(position.y + 10f, 0.5f).SetEase(Ease.OutSine).OnComplete(SelfDestroy);
         // Fade starts at 0.45 s and lasts 0.1 s, ending just after the 0.5 s rise that returns the

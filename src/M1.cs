@@ -128,11 +128,11 @@ public class M1 : MonoBehaviour
 		if(isExp)
 			return;
 		
-		// Must be set before DOKill(true). Completing the tween fires OnComplete, which calls this
-		// method again.
+		// Set first, so a later touch does not explode the bomber again. The flight is killed, not
+		// completed, so the blast is where the bomber is, not at the path's end.
 		isExp = true;
 		Hide(true);
-		transform.DOKill(true);
+		transform.DOKill(false);
 		FxManager.MakeYellowExploAtPoint(_transform.position);
 		FxManager.MakeMissleExploSound(_transform.position);
 		FxManager.ShakeCamera();

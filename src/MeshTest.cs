@@ -55,7 +55,8 @@ public class MeshTest : MonoBehaviour {
 	
 	void OnDestroy ()	
 	{
-		_instance = null;
+		if (_instance == this)
+			_instance = null;
 	}
 
 	public void DrawPoints(Vector2[] teamAPoints, Vector2[] teamBPoints, Vector2[] teamAPoints2, Vector2[] teamBPoints2, Vector2[] basePoints)

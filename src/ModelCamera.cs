@@ -530,8 +530,9 @@ public class ModelCamera : MonoBehaviour
         if (gesture.touchCount > 1)
         {
             // A multi-touch blocks scrolling for 0.5 s so that a two-finger order does not also
-            // pan the view.
-            StartCoroutine(BlockTouch(0.5f));
+            // pan the view; scrolling already blocked stays blocked.
+            if (canScroll)
+                StartCoroutine(BlockTouch(0.5f));
             return;
         }
         

@@ -29,7 +29,7 @@ public class Util
 	public static bool IsVisiable(Vector3 pos1,Vector3 pos2,float range)
 	{
 		
-		return Mathf.Abs(pos1.x-pos2.x)>range;
+		return Mathf.Abs(pos1.x-pos2.x)<=range;
 	}
 	
 	public static bool IsVisiableInMainCamera(Vector3 pos)
@@ -185,8 +185,8 @@ public class Util
 			int curMaxLimit = meles.Length;
 			bool[] existNames = new bool[curMaxLimit];
 			
-			if(curCnt>=meles.Length){
-				curCnt = meles.Length-1;
+			if(curCnt>meles.Length){
+				curCnt = meles.Length;
 				cntInGroup[i] = curCnt;
 			}
 			int pointer = 0;
@@ -200,6 +200,7 @@ public class Util
 				existNames[randomIndexer] = true;
 			}
 		}
+		Array.Resize(ref _names, useIndexer);
 		return _names;
 	}
 	public static int GetUpgradePriceWithNameAndLevel(string _armyName,int _level)

@@ -57,6 +57,7 @@ public class BattleTests
         Assert.DoesNotContain("BaseCampManager/2/Turret/C1", shown);
         Assert.Contains("topBarUI/textGold: \"0\"", shown);
         Assert.Contains("topBarUI/textPopulation: \"0/12\"", shown);
+        Assert.DoesNotContain("captured a camp", shown);   // camps owned from the start were not taken
         Assert.Equal(-500f, Base(true).transform.position.x);
         Assert.Equal(500f, Base(false).transform.position.x);
         Assert.True(Troops(true, "C1").Single().transform.position.x < 0 && Troops(false, "C1").Single().transform.position.x > 0);
