@@ -177,13 +177,13 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
     }
 
     void OnJoin(object sender, JoinEventArgs e) {
-        // The first join creates the buffer and a channel button. A join to a known channel only
-        // switches to it on the next frame.
+        // The first join creates the buffer and a channel button. The player's own join to a known
+        // channel only switches to it on the next frame; another user's join leaves the view alone.
         if (!mChannelsText.ContainsKey(e.Channel)) {
             mChannelsText[e.Channel] = string.Empty;
             AddChannelButton(e.Channel);
         }
-        else {
+        else if (e.Data.Nick == mIrc.Nickname) {
             mNextFrameChannel = e.Channel;
             mScrollUpdateCountdown = SKIP_UPDATE_FRAMES;
         }

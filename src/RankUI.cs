@@ -154,7 +154,7 @@ public class RankUI : BaseUI
     {
         this.gameObject.SetActive(true);
         transform.localPosition = Vector3.zero;
-        Init(RANK_TYPE.LEVEL);
+        OnTapLevelRank();
     }
 
     public override void OnDismiss()

@@ -115,6 +115,9 @@ public class UIPKItem : MonoBehaviour {
 		while (task.IsCompleted == false) {
 			yield return new WaitForSeconds (0.1f);
 		}
+		if (task.Exception != null) {
+			yield break;
+		}
 
 		GameController.Instance.PlayVSGame ();
 		yield return null;

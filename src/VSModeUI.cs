@@ -106,6 +106,13 @@ public class VSModeUI : BaseUI
     public override void OnBringIn()
     {
         UpdateUI();
+        // A search still running when the screen was left goes on, so its view comes back.
+        if (m_isSearching)
+        {
+            textCost.gameObject.SetActive(false);
+            searchObj.SetActive(false);
+            searchTrans.gameObject.SetActive(true);
+        }
         gameObject.SetActive(true);
         SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
     }

@@ -131,6 +131,35 @@ public class ChatTests : IDisposable
         string shown = m_Run.Screen("chatArea");
         Assert.Contains("<" + m_Other.Nickname + "> just for you", shown);
         Assert.DoesNotContain("to everyone", shown);
+
+        // The same chat again through the other's name in the channel's user list.
+        Tap(Channel);
+        m_Run.Do("wait 0.1");
+        List<string> users = m_Run.Screen("userListNode").Split('\n').Where(l => l.Contains("/Text:")).ToList();
+        m_Run.Do("press userListNode/ChatButton(Clone)#" + (users.FindIndex(l => l.Contains("\"" + m_Other.Nickname + "\"")) + 1), "wait 0.1");
+        Assert.Contains("<" + m_Other.Nickname + "> just for you", m_Run.Screen("chatArea"));
+    }
+
+    [Fact]
+    public void AnotherUserJoiningLeavesTheShownChat()
+    {
+        Start();
+        OpenChat();
+        Until(() => HeardPlayer(" JOIN :" + Channel), "the player never joined");
+        HostSettings server = new HostSettings();
+        IrcClient late = new IrcClient();
+        try
+        {
+            late.Connect(server.IrcHost, server.IrcPort);
+            late.Login(Nick("Cid"), "Cid", 0, "cid");
+            late.Join(Channel);
+            Until(() => m_Run.Screen("chatArea").Contains(late.Nickname), "the server buffer stopped showing");
+            Assert.Contains("Channel entry: " + Channel, m_Run.Screen("chatArea"));
+        }
+        finally
+        {
+            late.Disconnect();
+        }
     }
 
     [Fact]

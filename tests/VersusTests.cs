@@ -116,6 +116,12 @@ public class VersusTests
         Assert.Contains("PKItem(Clone)/textName: \"Bob\"", shown);
         Assert.Contains("PKItem(Clone)/textLevel: \"4\"", shown);
 
+        string broken = Path.Combine(alice.Backend, "_User", "broken.json");
+        File.WriteAllText(broken, "{ not json");
+        alice.Do("press vsObj", "wait 2");
+        Assert.Equal("Base", Engine.ActiveScene.name);
+        Assert.DoesNotContain("Exception", alice.Log);
+        File.Delete(broken);
         alice.Do("press vsObj", "wait 2");
         Assert.Equal("Game", Engine.ActiveScene.name);
         Assert.True(GameController.Game.isVS);

@@ -30,9 +30,12 @@ namespace TMPro
  
         public void Call()
         {
-            for (var node = delegates.First; node != null; node = node.Next)
+            for (var node = delegates.First; node != null;)
             {
+                // Next is read first, so a callback that removes itself does not end the loop.
+                var next = node.Next;
                 node.Value();
+                node = next;
             }
         }
     }
@@ -65,9 +68,11 @@ namespace TMPro
  
         public void Call(A a)
         {
-            for (var node = delegates.First; node != null; node = node.Next)
+            for (var node = delegates.First; node != null;)
             {
+                var next = node.Next;
                 node.Value(a);
+                node = next;
             }
         }
     }
@@ -99,9 +104,11 @@ namespace TMPro
  
         public void Call(A a, B b)
         {
-            for (var node = delegates.First; node != null; node = node.Next)
+            for (var node = delegates.First; node != null;)
             {
+                var next = node.Next;
                 node.Value(a, b);
+                node = next;
             }
         }
     }
@@ -134,9 +141,11 @@ namespace TMPro
  
         public void Call(A a, B b, C c)
         {
-            for (var node = delegates.First; node != null; node = node.Next)
+            for (var node = delegates.First; node != null;)
             {
+                var next = node.Next;
                 node.Value(a, b, c);
+                node = next;
             }
         }
     }
