@@ -75,21 +75,24 @@ public class ArmyUpgradeUI : MonoBehaviour
 
         textExpAdd.enabled = false;
         TeamSaveData data = GameController.Data.GetTeamData(armyCode);
-        // Assigned even when textCount is null, unlike the guards above.
-        textCount.text = string.Format("x{0}",data.teamCount);
+        // A card without a count text shows the rest, as the guard above allows.
+        if (textCount != null)
+        {
+            textCount.text = string.Format("x{0}",data.teamCount);
 
-        // Red at or below ARMY_LESS_COUNT, yellow up to ARMY_MEDIUM_COUNT, green above.
-        if (data.teamCount <= Constant.ARMY_LESS_COUNT)
-        {
-            textCount.color = Color.red;
-        }
-        else if (data.teamCount <= Constant.ARMY_MEDIUM_COUNT)
-        {
-            textCount.color = Color.yellow; 
-        }
-        else
-        {
-            textCount.color = Color.green; 
+            // Red at or below ARMY_LESS_COUNT, yellow up to ARMY_MEDIUM_COUNT, green above.
+            if (data.teamCount <= Constant.ARMY_LESS_COUNT)
+            {
+                textCount.color = Color.red;
+            }
+            else if (data.teamCount <= Constant.ARMY_MEDIUM_COUNT)
+            {
+                textCount.color = Color.yellow; 
+            }
+            else
+            {
+                textCount.color = Color.green; 
+            }
         }
 
         imageIcon.sprite = GameController.Asset.GetArmyByCode(armyCode);

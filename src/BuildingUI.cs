@@ -83,6 +83,9 @@ public class BuildingUI : MonoBehaviour {
 		OutGameUIManager.OnPanelBringIn -= OutGameUIManager_OnPanelBringIn;
 		ProgressBarUI.OnBuildingProgressComplete -= ProgressBarUI_OnBuildingProgressComplete;
 		FactoryManager.OnFactoryComplete -= ProgressBarUI_OnFactoryProgressComplete;
+		// The running car and plane moves stop with their loops; OnEnable starts both loops again.
+		carTrans.DOKill ();
+		planeTrans.DOKill ();
 	}
 
 	public void UpdateUI() {

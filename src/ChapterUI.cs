@@ -61,7 +61,7 @@ public class ChapterUI : BaseUI
     /// </summary>
     public void UpdateTabsUI()
     {
-        ChapterItemUI[] itemList1 = this.chap1Obj.GetComponentsInChildren<ChapterItemUI>();
+        ChapterItemUI[] itemList1 = this.chap1Obj.GetComponentsInChildren<ChapterItemUI>(true);
 
         int countItem1 = 0;
 
@@ -73,7 +73,7 @@ public class ChapterUI : BaseUI
             }
         }
 
-        ChapterItemUI[] itemList2 = this.chap2Obj.GetComponentsInChildren<ChapterItemUI>();
+        ChapterItemUI[] itemList2 = this.chap2Obj.GetComponentsInChildren<ChapterItemUI>(true);
         
         int countItem2 = 0;
 

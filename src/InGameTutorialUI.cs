@@ -63,12 +63,13 @@ public class InGameTutorialUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Only two of the three handlers subscribed in OnEnable are removed here.
+    /// Removes the three handlers subscribed in OnEnable.
     /// </summary>
     void OnDisable()
     {
         EasyTouch.On_SwipeEnd -= EasyTouch_On_SwipeEnd;
         BaseBody.OnTroopAdded -= BaseBody_OnTroopAdded;
+        GameManager.OnGameStart -= GameManager_OnGameStart;
     }
 
 	void TUT_WELCOME()

@@ -30,6 +30,8 @@ public class NewsWidgetUI : MonoBehaviour {
 	}
 
 	private void RefreshMessage(){
+		// A move still running (news updated mid-scroll) gives way to the new one.
+		textMessage.rectTransform.DOKill (false);
 		if (m_isComplete) {
 			textMessage.text = GameController.News.NextMessage ();
 		}
@@ -69,6 +71,9 @@ public class NewsWidgetUI : MonoBehaviour {
 			RefreshMessage ();
 		} else {
 			textMessage.text = string.Empty;
+			// The move stops with the ticker, and the next showing starts on a new message.
+			textMessage.rectTransform.DOKill (false);
+			m_isComplete = true;
 		}
 
         textMessage.enabled = ifShouldShow;

@@ -110,7 +110,7 @@ public class OutBottomBarUI : MonoBehaviour {
 
         // 100 px per army type, capped at 700; for example, 3 types gives a bar 300 wide with
         // content 250 wide.
-        int maxCount = Mathf.Clamp(index * 100, 0,700);
+        int maxCount = Mathf.Clamp(armyCountItemDict.Count * 100, 0,700);
         imageArmyBarRect.sizeDelta = new Vector2(maxCount, 100);
         armyContentRect.sizeDelta = new Vector2(maxCount - 50, 100);
     }

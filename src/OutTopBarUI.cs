@@ -119,11 +119,13 @@ public class OutTopBarUI : MonoBehaviour {
         }
         for (int ind = 0; ind < scharpCount; ind++)
         {
-            int tempStart = taskContent.LastIndexOf('<');
+            // The tag is the last '>' and the nearest '<' before it; a '<' with no '>' after it is
+            // plain text and stays.
             int tempEnd = taskContent.LastIndexOf('>');
+            int tempStart = tempEnd < 0 ? -1 : taskContent.LastIndexOf('<', tempEnd);
 
-            // Both indices match only when neither bracket is left (both -1), so the loop stops.
-            if (tempStart == tempEnd)
+            // No '>' left, or no '<' before it: no tag is left, so the loop stops.
+            if (tempStart < 0)
             {
                 break;
             }

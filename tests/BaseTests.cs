@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Issue: the base screen (panels, navigation, buildings bar, petrol collection, login reward, news).</summary>
@@ -178,5 +179,25 @@ public class BaseTests
         Assert.NotEqual(first, second);
         Assert.Contains("hit the jackpot", first + second);
         Assert.Contains("bought", first + second);
+    }
+
+    [Fact]
+    public void NewsTickerStopsWhileTheMainPanelIsHiddenAndRunsOnceWhenBack()
+    {
+        GameRun run = new GameRun().StartAtBase();
+        Engine.Do(() =>
+        {
+            GameController.NetData.AddNewsToServer("x", "Ann", NewsType.SLOTS_GOLD, "1");
+            GameController.NetData.AddNewsToServer("x", "Bob", NewsType.SLOTS_GOLD, "2");
+        });
+        Relaunch(run);
+        Text ticker = OutGameUIManager.Instance.mainUI.GetComponentInChildren<NewsWidgetUI>().textMessage;
+        run.Do("wait 1", "press campaignRect", "wait 30");
+        Assert.Equal("", ticker.text);
+        run.Do("call ChapterUI.OnTapClose", "wait 1");
+        Assert.Contains("hit the jackpot", ticker.text);
+        float x = ticker.rectTransform.anchoredPosition.x;
+        run.Do("wait 5");
+        Assert.True(ticker.rectTransform.anchoredPosition.x < x, "the ticker stands or jumps back");
     }
 }

@@ -44,6 +44,17 @@ public class CampaignTests
     }
 
     [Fact]
+    public void BadgesCountTheChaptersOfTheTabNotShown()
+    {
+        GameRun run = new GameRun().StartAtBase();
+        Engine.Do(() => PlayData.AddExp(Utils.GetMaxEXP(14) + 1 - PlayData.Exp));
+        run.Do("press campaignRect", "wait 1", "call ChapterUI.OnTapClose", "wait 0.5", "press campaignRect", "wait 1");
+        Assert.Contains("chap2CountObj/text: \"1\"", run.Screen("chapterUI"));
+        run.Do("press imageTab2", "call ChapterUI.OnTapClose", "wait 0.5", "press campaignRect", "wait 1");
+        Assert.Contains("chap1CountObj/text: \"3\"", run.Screen("chapterUI"));
+    }
+
+    [Fact]
     public void LevelMapShowsNodesMarkerAndDrags()
     {
         GameRun run = OpenChapter1(2);
@@ -87,6 +98,8 @@ public class CampaignTests
     {
         GameRun run = OpenChapter1(15);
         run.Do("press box3", "wait 1");
+        Assert.Contains("getButton/Text: \"Not ready\"", run.Screen("RewardPopup"));
+        run.Do("press box2", "wait 1");
         Assert.Contains("getButton/Text: \"Not ready\"", run.Screen("RewardPopup"));
         int gold = PlayData.Gold;
         run.Do("press box1", "wait 1", "press getButton", "wait 1");
