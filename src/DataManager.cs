@@ -461,9 +461,10 @@ public class DataManager : MonoBehaviour
 
         // Re-encodes with the same 1/10/100 scheme that GetLevelSaveDataArr decodes.
         int saveResult = (oldSave[0] ? 1 : 0) + (oldSave[1] ? 10 : 0) + (oldSave[2] ? 100 : 0);
+        // A level never won keeps what it had: unplayed (0) or locked (-1).
         if (!oldSave[0])
         {
-            saveResult = -1;
+            saveResult = levelSaveDataDict[chapterCode][level - 1];
         }
 
         levelSaveDataDict[chapterCode][level - 1] = saveResult;

@@ -102,7 +102,7 @@ public class FactoryData
 		int remainSeconds = 0;
         
 		//训练的部队已经超过总部队数
-		if(finishWithTime > totalCount)
+		if(finishWithTime >= totalCount)
 		{
 			//传送
 			GameController.Data.AddTeamData(armyCode, totalCount);

@@ -50,7 +50,8 @@ public class FactoryManager : MonoBehaviour
         // GameController.Data must have lastSaveTime and factoryDataDict set before this Start
         // runs.
         int passedSeconds = (int)DateTime.Now.Subtract(GameController.Data.lastSaveTime).TotalSeconds;
-        foreach (FactoryData data in GameController.Data.factoryDataDict.Values)
+        // A copy, since a factory that finishes removes itself from the dictionary.
+        foreach (FactoryData data in new List<FactoryData>(GameController.Data.factoryDataDict.Values))
         {
             // The offline time is shared out in dictionary enumeration order. Whatever each
             // factory returns is passed to the next, and the loop stops once nothing is left.

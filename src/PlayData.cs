@@ -366,6 +366,8 @@ public class PlayData : MonoBehaviour
             reader = new BinaryReader(fs);
 
             string data = reader.ReadString();
+            // Closed before ImportData, which overwrites a file it cannot parse.
+            fs.Close();
 
             ImportData(data);
         }
@@ -579,6 +581,7 @@ public class PlayData : MonoBehaviour
 			GameController.Data.TDayMissionCompleteTime = saveData.TDayMissionCompleteTime;
 
             GameController.NetData.lastReadNewsFeedDataTime = saveData.lastReadNewsFeedDataTime;
+            GameController.Data.lastWheelRefreshTime = saveData.lastWheelRefreshTime;
 
             m_avatar = saveData.Avatar;
             m_Medal = (MEDAL)saveData.Medal;
@@ -830,11 +833,10 @@ public class PlayData : MonoBehaviour
         }
 
         var lastSaveTime = GameController.Data.lastSaveTime;
-        var tsp = DateTime.Now.Subtract(lastSaveTime);
+        var tsp = DateTime.Now.Date.Subtract(lastSaveTime.Date);
 
-        // tsp.Days counts whole 24-hour spans since the last save, not calendar days. Saved at
-        // 20:00 and reopened at 19:00 the next day gives Days = 0, so the same-day branch runs.
-        // Any save, including the one on pause, moves this reference time.
+        // tsp.Days counts calendar days since the last save: saved at 23:00 and reopened at 01:00
+        // gives Days = 1. Any save, including the one on pause, moves this reference time.
         if (tsp.Days > 0 || m_LoginDays == 0)
         {
             m_LoginDays++;
@@ -854,7 +856,7 @@ public class PlayData : MonoBehaviour
             }
 
             // The daily VS counter resets only on this new-day branch, so it follows the same
-            // 24-hour rule as the login streak.
+            // calendar-day rule as the login streak.
             TodayVSTimes = 0;
         }
         else

@@ -30,8 +30,7 @@ public class TaskDaySlots : BaseTask
     public override bool CheckCurrentTaskDone()
     {
         bool isDone = false;
-        // Strictly greater, so the counter must reach 5.
-        if (GameController.Task.NowSlotsTimes > targetTimes)
+        if (GameController.Task.NowSlotsTimes >= targetTimes)
         {
             if (DateTime.Now.Subtract(GameController.Data.TDaySlotsCompleteTime).TotalDays > 0)
             {
@@ -55,8 +54,7 @@ public class TaskDaySlots : BaseTask
     public override void NextTask()
     {
         IsRewarded = true;
-        // Unlike the other daily tasks, this one stays flagged as new.
-        IsNew = true;
+        IsNew = false;
     }
 
     public override void TaskComplete()

@@ -281,7 +281,7 @@ public class Utils
     public static int GetArmyLevelByExp(int exp)
     {
 		int curLevel = 1;
-		for(int i=0;i<=Constant.MAX_ARMY_LEVEL;i++){
+		for(int i=1;i<Constant.MAX_ARMY_LEVEL;i++){
 			if(exp<curLevel*curLevel*curLevel*20+10)
 				break;
 			curLevel++;

@@ -158,6 +158,13 @@ public class BaseTests
         int gems = PlayData.Gems;
         run.Do("press Claim");
         Assert.Equal(gems + 10, PlayData.Gems);
+
+        // Saved late yesterday and back early today: under a day, but a new calendar day.
+        run.Do("quit");
+        run.StartUntil("Base");
+        GameController.Data.lastSaveTime = DateTime.Today.AddMinutes(-1);
+        Engine.Run(0.5f);
+        Assert.Equal(3, PlayData.LoginDays);
     }
 
     [Fact]

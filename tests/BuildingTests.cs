@@ -117,6 +117,9 @@ public class BuildingTests
         Assert.Equal(42, upgrading.GetSpeedUpGems());
         upgrading.upgradeStartTime = DateTime.Now.AddMinutes(-26);
         Assert.Equal(18, upgrading.GetSpeedUpGems());
+        Assert.False(upgrading.IsFinishBuilding());
+        upgrading.upgradeStartTime = DateTime.Now.AddMinutes(-31);
+        Assert.True(upgrading.IsFinishBuilding());
     }
 
     [Fact]
@@ -201,6 +204,17 @@ public class BuildingTests
         Assert.Equal(30, GameController.Data.GetTeamData("E1").teamCount);
         Assert.Equal(18, GameController.Data.GetTeamData("E2").teamCount);
         Assert.DoesNotContain("Exception", run.Log);
+
+        // Time away that covers an order exactly ends it, and what is left over goes to the next.
+        GameController.Factory.AddBuild("E2", 2);
+        GameController.Factory.AddBuild("E1", 1);
+        run.Do("quit");
+        run.Start();
+        GameController.Data.lastSaveTime = GameController.Data.lastSaveTime.AddSeconds(-40);
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene.name == "Base", 30));
+        Assert.Null(GameController.Factory.GetFactoryData("E2"));
+        Assert.Equal(20, GameController.Data.GetTeamData("E2").teamCount);
+        Assert.Equal(31, GameController.Data.GetTeamData("E1").teamCount);
     }
 
     [Fact]

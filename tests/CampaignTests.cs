@@ -114,6 +114,7 @@ public class CampaignTests
         // A lost level stays as it was; objectives once met are never taken back.
         data.UpdateLevelSaveData("CHAPTER1", 2, false, true, true);
         Assert.Equal(0, data.GetLevelStarCount("CHAPTER1", 2));
+        Assert.False(data.IsLevelLocked("CHAPTER1", 2));
         data.UpdateLevelSaveData("CHAPTER1", 2, true, false, true);
         Assert.Equal(new[] { true, false, true }, data.GetLevelSaveDataArr("CHAPTER1", 2));
         data.UpdateLevelSaveData("CHAPTER1", 2, true, true, false);

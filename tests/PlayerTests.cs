@@ -186,6 +186,8 @@ public class PlayerTests
         Assert.Equal(1, tasks.NowGemsTimes);
         Assert.True(tasks.TDayGems.CheckCurrentTaskDone());
         Assert.Equal(1, tasks.GetDailyDoneCount());
+        tasks.NowSlotsTimes = 4;   // as many spins as the title asks; no slots game counts them here
+        Assert.True(tasks.TDaySlots.CheckCurrentTaskDone());
 
         tasks.TDayVS.TaskComplete();
         tasks.TDayVS.InitTask();

@@ -33,6 +33,8 @@ public class SaveTests
         GameRun run = new GameRun().StartAtBase(offline: true);
         Progress();
         PlayData.AddLeaderShip(3);
+        System.DateTime wheel = System.DateTime.Today.AddHours(-5);
+        GameController.Data.lastWheelRefreshTime = wheel;
         string saved = State();
         run.Do("quit");
         Assert.True(File.Exists(Path.Combine(run.Save, "Data.dat")));
@@ -41,6 +43,7 @@ public class SaveTests
         run.StartUntil("Base", offline: true);
         Assert.Equal(saved, State());
         Assert.Equal(3, PlayData.Leadership);
+        Assert.Equal(wheel, GameController.Data.lastWheelRefreshTime);
     }
 
     [Fact]
