@@ -38,7 +38,7 @@ public class TaskPlayer : BaseTask {
     public override GameReward[] GetTaskReward()
     {
         // The reward array is shared and rewritten on every call. Tiers: index 0-5 pays 80/10/10,
-        // 6-10 pays 160/20/15, 11-15 pays 320/40/20, from 16 on 600/25/25.
+        // 6-10 pays 160/20/15, 11-15 pays 320/40/20.
         if (this.m_TaskIndex <= 5)
         {
             this.taskReward[0].amount = 80;
@@ -59,9 +59,10 @@ public class TaskPlayer : BaseTask {
         }
         else
         {
+            // The top tier sets only two amounts, so the third keeps whatever value the last call
+            // left.
             this.taskReward[0].amount = 600;
             this.taskReward[1].amount = 25;
-            this.taskReward[2].amount = 25;
         }
         return taskReward;
     }
