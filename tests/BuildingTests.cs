@@ -113,7 +113,7 @@ public class BuildingTests
         Assert.Equal(12, barracks.GetUpgradeGems(0));
         Assert.Equal(18, barracks.GetUpgradeGems(1));
         Assert.Equal(Utils.GetSpeedUpGems(86400 / 60f), barracks.GetUpgradeGems(20));
-        BuildingSaveData upgrading = new BuildingSaveData("B2") { upgradeTimeLeft = 1800, upgradeStartTime = DateTime.Now };
+        BuildingSaveData upgrading = new BuildingSaveData("B2") { upgradeTimeLeft = 1830, upgradeStartTime = DateTime.Now };
         Assert.Equal(42, upgrading.GetSpeedUpGems());
         upgrading.upgradeStartTime = DateTime.Now.AddMinutes(-26);
         Assert.Equal(18, upgrading.GetSpeedUpGems());
