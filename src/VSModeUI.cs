@@ -106,12 +106,10 @@ public class VSModeUI : BaseUI
     public override void OnBringIn()
     {
         UpdateUI();
-        // A search still running when the screen was left goes on, so its view comes back.
+        // A search still running when the screen was left goes on, as a retry with its view.
         if (m_isSearching)
         {
-            textCost.gameObject.SetActive(false);
-            searchObj.SetActive(false);
-            searchTrans.gameObject.SetActive(true);
+            DoSearch();
         }
         gameObject.SetActive(true);
         SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);

@@ -183,16 +183,22 @@ public class BuildingTests
         Assert.Equal(30, GameController.Data.GetTeamData("E1").teamCount);
     }
 
+    /// <summary>Quits, and starts again as if the given seconds had passed since the save.</summary>
+    static void ComeBackAfter(GameRun run, int seconds)
+    {
+        run.Do("quit");
+        run.Start();
+        GameController.Data.lastSaveTime = GameController.Data.lastSaveTime.AddSeconds(-seconds);
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene.name == "Base", 30));
+    }
+
     [Fact]
     public void TimeAwayDeliversFinishedUnitsOnceAtTheNextStart()
     {
         GameRun run = new GameRun().StartAtBase();
         GameController.Factory.AddBuild("E2", 2);
         GameController.Factory.AddBuild("E1", 10);
-        run.Do("quit");
-        run.Start();
-        GameController.Data.lastSaveTime = GameController.Data.lastSaveTime.AddSeconds(-65);
-        Assert.True(Engine.RunUntil(() => Engine.ActiveScene.name == "Base", 30));
+        ComeBackAfter(run, 65);
         run.Do("wait 1");
         Assert.Equal(23, GameController.Data.GetTeamData("E1").teamCount);
         FactoryData e1 = GameController.Factory.GetFactoryData("E1");
@@ -208,10 +214,7 @@ public class BuildingTests
         // Time away that covers an order exactly ends it, and what is left over goes to the next.
         GameController.Factory.AddBuild("E2", 2);
         GameController.Factory.AddBuild("E1", 1);
-        run.Do("quit");
-        run.Start();
-        GameController.Data.lastSaveTime = GameController.Data.lastSaveTime.AddSeconds(-40);
-        Assert.True(Engine.RunUntil(() => Engine.ActiveScene.name == "Base", 30));
+        ComeBackAfter(run, 40);
         Assert.Null(GameController.Factory.GetFactoryData("E2"));
         Assert.Equal(20, GameController.Data.GetTeamData("E2").teamCount);
         Assert.Equal(31, GameController.Data.GetTeamData("E1").teamCount);
