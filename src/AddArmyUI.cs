@@ -16,7 +16,7 @@ public class AddArmyUI : MonoBehaviour
 
     private TeamSaveData m_Data;
     private ArmyData m_ArmyData;
-    private float m_processVal;
+    private float m_cooldownLeft;
     private int count;
     private int level;
 
@@ -28,14 +28,14 @@ public class AddArmyUI : MonoBehaviour
     {
         // Any value at or below zero means idle; EndFreeze parks it at -1 so this branch stays
         // off.
-        if (m_processVal > 0f)
+        if (m_cooldownLeft > 0f)
         {
-            m_processVal -= Time.deltaTime;
+            m_cooldownLeft -= Time.deltaTime;
             // Fill falls from 1 to 0, e.g. 3 s cooldown with 1.5 s left gives 0.5. A zero cooldown
             // would divide by zero here and in StartFreeze.
-            imageProgress.fillAmount = m_processVal / m_ArmyData.coolDownSeconds;
+            imageProgress.fillAmount = m_cooldownLeft / m_ArmyData.coolDownSeconds;
 
-            if (m_processVal <= 0f)
+            if (m_cooldownLeft <= 0f)
             {
                 EndFreeze();
             }
@@ -80,20 +80,20 @@ public class AddArmyUI : MonoBehaviour
 
     void StartFreeze()
     {
-        m_processVal = m_ArmyData.coolDownSeconds;
-        imageProgress.fillAmount = m_processVal / m_ArmyData.coolDownSeconds;
+        m_cooldownLeft = m_ArmyData.coolDownSeconds;
+        imageProgress.fillAmount = m_cooldownLeft / m_ArmyData.coolDownSeconds;
         imageProgress.enabled = true;
     }
 
     void EndFreeze()
     {
         imageProgress.enabled = false;
-        m_processVal = -1;
+        m_cooldownLeft = -1;
     }
 
     bool CanBuild()
     {
-        if (m_processVal > 0f)
+        if (m_cooldownLeft > 0f)
         {
             return false;
         }
@@ -149,13 +149,13 @@ public class AddArmyUI : MonoBehaviour
         {
             // Flashes red then back to white over 0.8 s; nothing kills earlier tweens, so repeated
             // taps stack them.
-            Sequence mySequence1 = DOTween.Sequence();
-            mySequence1.Append(imageIcon.DOColor(Color.red, 0.5f));
-            mySequence1.Append(imageIcon.DOColor(Color.white, 0.3f));
+            Sequence iconFlash = DOTween.Sequence();
+            iconFlash.Append(imageIcon.DOColor(Color.red, 0.5f));
+            iconFlash.Append(imageIcon.DOColor(Color.white, 0.3f));
 
-            Sequence mySequence2 = DOTween.Sequence();
-            mySequence2.Append(textCount.DOColor(Color.red, 0.5f));
-            mySequence2.Append(textCount.DOColor(Color.white, 0.3f));
+            Sequence countFlash = DOTween.Sequence();
+            countFlash.Append(textCount.DOColor(Color.red, 0.5f));
+            countFlash.Append(textCount.DOColor(Color.white, 0.3f));
         }
         else
         {

@@ -14,7 +14,7 @@ public class AddSuperUI : MonoBehaviour
     public Text countDownText;
 
     private SuperData m_SuperData;
-    private float m_processVal;
+    private float m_cooldownLeft;
     private float coolDownTime;
 
     void Awake()
@@ -38,14 +38,14 @@ public class AddSuperUI : MonoBehaviour
 
     void Update()
     {
-        if (m_processVal > 0f)
+        if (m_cooldownLeft > 0f)
         {
-            m_processVal -= Time.deltaTime;
-            imageProgress.fillAmount = m_processVal / coolDownTime;
+            m_cooldownLeft -= Time.deltaTime;
+            imageProgress.fillAmount = m_cooldownLeft / coolDownTime;
             // Rounded up so the label reads 1 until the timer actually reaches zero.
-            countDownText.text = Mathf.CeilToInt(m_processVal).ToString();
+            countDownText.text = Mathf.CeilToInt(m_cooldownLeft).ToString();
 
-            if (m_processVal <= 0f)
+            if (m_cooldownLeft <= 0f)
             {
                 EndFreeze();
             }
@@ -72,8 +72,8 @@ public class AddSuperUI : MonoBehaviour
 
     void StartFreeze()
     {
-        m_processVal = coolDownTime;
-        imageProgress.fillAmount = m_processVal / coolDownTime;
+        m_cooldownLeft = coolDownTime;
+        imageProgress.fillAmount = m_cooldownLeft / coolDownTime;
         imageProgress.enabled = true;
 
         countDownText.text = string.Empty;
@@ -92,7 +92,7 @@ public class AddSuperUI : MonoBehaviour
         countDownText.DOFade(0.25f,0.8f).SetLoops(-1,LoopType.Yoyo).SetEase(Ease.InOutSine);
 
         imageProgress.enabled = false;
-        m_processVal = -1;
+        m_cooldownLeft = -1;
 
         GetComponent<Image>().color = new Color(40f/255f,1f,0,1);
         transform.DOPunchScale(Vector3.one*1.05f,0.5f,2,1f);
@@ -102,7 +102,7 @@ public class AddSuperUI : MonoBehaviour
 
     bool CanSpawn()
     {
-        if (m_processVal > 0f)
+        if (m_cooldownLeft > 0f)
         {
             return false;
         }
@@ -135,7 +135,7 @@ public class AddSuperUI : MonoBehaviour
     {
     }
 
-    void SpawnMaskUI_OnSpawnEnd(SuperWeapon obj)
+    void SpawnMaskUI_OnSpawnEnd(SuperWeapon weapon)
     {
         RestartFreeze();
     }

@@ -24,14 +24,14 @@ public class B7Light : MonoBehaviour {
     {
         // The light fades in over 0.5s, and the fade-out tween starts 1.5s later, so it stays
         // fully lit for about 1s. For example, a red blink is lit from 1.5s to 2.5s.
-        DOTween.ToAlpha(GetRedColor, DoRedColor, 1, 0.5f);
-        DOTween.ToAlpha(GetRedColor, DoRedColor, 0, 0.5f).SetDelay(1.5f);
+        DOTween.ToAlpha(GetRedColor, SetRedColor, 1, 0.5f);
+        DOTween.ToAlpha(GetRedColor, SetRedColor, 0, 0.5f).SetDelay(1.5f);
     }
 
     void DoBlueLight()
     {
-        DOTween.ToAlpha(GetBlueColor, DoBlueColor, 1, 0.5f);
-        DOTween.ToAlpha(GetBlueColor, DoBlueColor, 0, 0.5f).SetDelay(1.5f);
+        DOTween.ToAlpha(GetBlueColor, SetBlueColor, 1, 0.5f);
+        DOTween.ToAlpha(GetBlueColor, SetBlueColor, 0, 0.5f).SetDelay(1.5f);
     }
 
     /// <summary>
@@ -47,7 +47,7 @@ public class B7Light : MonoBehaviour {
     {
         return blueLights[0].color;
     }
-    void DoRedColor(Color color)
+    void SetRedColor(Color color)
     {
         for (int i = 0; i < redLights.Length; ++i)
         {
@@ -55,7 +55,7 @@ public class B7Light : MonoBehaviour {
         }
     }
 
-    void DoBlueColor(Color color)
+    void SetBlueColor(Color color)
     {
         for (int i = 0; i < blueLights.Length; ++i)
         {

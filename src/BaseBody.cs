@@ -351,14 +351,14 @@ public abstract class BaseBody : MonoBehaviour
     public static GameObject __levelPref = null;
     //// 显示等级标志
     public void SetupLevel(float posY) {
-        Transform leveTra = __transform.Find("Level");
+        Transform levelTransform = __transform.Find("Level");
         // An existing Level child is reused, so repeated level-ups do not stack markers.
-        if (leveTra == null) { 
-            leveTra = ObjectPoolManager.createPooled((Resources.Load("UI/Level") as GameObject), __transform.position + Vector3.up * posY, __transform.rotation).transform;
+        if (levelTransform == null) { 
+            levelTransform = ObjectPoolManager.createPooled((Resources.Load("UI/Level") as GameObject), __transform.position + Vector3.up * posY, __transform.rotation).transform;
         }
-        leveTra.SetParent(__transform);
-        leveTra.gameObject.name = "Level";
-        SpriteRenderer renderer = leveTra.GetComponent<SpriteRenderer>();
+        levelTransform.SetParent(__transform);
+        levelTransform.gameObject.name = "Level";
+        SpriteRenderer renderer = levelTransform.GetComponent<SpriteRenderer>();
         renderer.sprite = GameController.Army.GetLevelSprite(__level);
         // Odd levels are tinted with Constant.levelColor; even levels are white.
         if (__level % 2 == 1)
@@ -388,7 +388,7 @@ public abstract class BaseBody : MonoBehaviour
         GetHitInfo(beHitInfo);
     }
 
-    public void SimulateBaseMissletHit(Vector3 tarPos, int expRange, int cnt ,int _power) {
+    public void SimulateMissileHit(Vector3 tarPos, int expRange, int cnt ,int _power) {
         // __enermyLayer is the layer mask, so only colliders on those layers are found.
         Collider2D[] items = Physics2D.OverlapCircleAll(tarPos, expRange, __enermyLayer);
         beHitInfo.ResetInfo();
@@ -415,16 +415,16 @@ public abstract class BaseBody : MonoBehaviour
         }
 		// __armyCode must be non-empty or Substring throws. Its first letter picks the death
 		// sound.
-		string idx = __armyCode.Substring (0 , 1);
-        if (idx == "E") {
+		string codePrefix = __armyCode.Substring (0 , 1);
+        if (codePrefix == "E") {
             // Integer Random.Range excludes the upper bound, so the clip is 1 or 2. Codes starting
             // with C use the T clips too.
             GameController.Sound.PlaySound("Sound/6_Die/Die_E_" + UnityEngine.Random.Range(1,3) , __transform.position);
-        } else if (idx == "T") {
+        } else if (codePrefix == "T") {
             GameController.Sound.PlaySound("Sound/6_Die/Die_T_" + UnityEngine.Random.Range(1,3) , __transform.position);
-        } else if (idx == "C") {
+        } else if (codePrefix == "C") {
             GameController.Sound.PlaySound("Sound/6_Die/Die_T_" + UnityEngine.Random.Range(1,3) , __transform.position);
-        } else if (idx == "D") {
+        } else if (codePrefix == "D") {
             GameController.Sound.PlaySound("Sound/6_Die/Die_C" , __transform.position);
         }
         if (OnTroopRemoved != null) {
@@ -466,8 +466,8 @@ public abstract class BaseBody : MonoBehaviour
             return 0;
         }
             // Equal x values give 90 degrees, or NaN when the two points coincide.
-            float res = Mathf.Abs((tarPos.y - curPos.y) / (tarPos.x - curPos.x));
-            float angle = Mathf.Atan(res) * Mathf.Rad2Deg;
+            float slope = Mathf.Abs((tarPos.y - curPos.y) / (tarPos.x - curPos.x));
+            float angle = Mathf.Atan(slope) * Mathf.Rad2Deg;
             float ret = 0;
             dir = -1;
             switch (dir) {
@@ -499,17 +499,17 @@ public abstract class BaseBody : MonoBehaviour
 
         if (collision.gameObject.layer == hitLayer) {
             
-            BaseBody theOtherBodyScript = collision.gameObject.GetComponent<BaseBody>();
+            BaseBody otherBody = collision.gameObject.GetComponent<BaseBody>();
             
             // Suicide units are left out of this health exchange.
-            if (theOtherBodyScript != null && !theOtherBodyScript.isSuicide) {
+            if (otherBody != null && !otherBody.isSuicide) {
                     
                 // Read before the other unit takes damage, because each side loses the other's
                 // full remaining health. 30 against 50 leaves 0 and 20.
-                int theOtherBodyHealth = theOtherBodyScript.__health;
+                int otherHealth = otherBody.__health;
                 BeHitInfo hitInfo = new BeHitInfo();
-                theOtherBodyScript.BeHit(__health, ref hitInfo);
-                BeHit(theOtherBodyHealth, ref hitInfo);
+                otherBody.BeHit(__health, ref hitInfo);
+                BeHit(otherHealth, ref hitInfo);
 
             }
         }

@@ -21,12 +21,7 @@ public class BaseC1 : BaseLandBody
     /// Raised from SelfDestroy before the base teardown runs, so subscribers still see this object
     /// alive.
     /// </summary>
-    System.Action __EnventOnC1Destroy;
-    public event System.Action OnC1Destroy
-    {
-        add { __EnventOnC1Destroy += value; }
-        remove { __EnventOnC1Destroy -= value; }
-    }
+    public event System.Action OnC1Destroy;
 
     public void BuildBody()
     {
@@ -131,8 +126,8 @@ public class BaseC1 : BaseLandBody
     protected override void SelfDestroy()
     {
         FxManager.MakeSoldierDieAtPoint(__transform.position);
-        if (__EnventOnC1Destroy != null)
-            __EnventOnC1Destroy();
+        if (OnC1Destroy != null)
+            OnC1Destroy();
         base.SelfDestroy();
     }
 
@@ -141,18 +136,18 @@ public class BaseC1 : BaseLandBody
         if(__attackTarget != null)
             return;
         UnityEngine.Debug.DrawRay(__transform.position, __transform.TransformDirection(UnityEngine.Vector3.right) * __direction * _attackRange, UnityEngine.Color.red);
-        UnityEngine.Collider2D another = UnityEngine.Physics2D.OverlapCircle(__transform.position, _attackRange, __enermyLayer);
-        if (another != null)
+        UnityEngine.Collider2D enemyCollider = UnityEngine.Physics2D.OverlapCircle(__transform.position, _attackRange, __enermyLayer);
+        if (enemyCollider != null)
         {
             //另一合法目标找到 再进行Linecast判断 目标是否被阻碍
-            if (UnityEngine.Physics2D.Linecast(gunTrans.position, another.transform.position, BaseData.SCAN_LAYER_TERRAIN))
+            if (UnityEngine.Physics2D.Linecast(gunTrans.position, enemyCollider.transform.position, BaseData.SCAN_LAYER_TERRAIN))
                 return;
-            var posOther = another.transform.position;
+            var posOther = enemyCollider.transform.position;
             // Only targets ahead in the facing direction are taken; a hit behind the gun is
             // ignored and the scan repeats later.
             if ((posOther.x - __transform.position.x) * __direction > 0)
             {
-                __attackTarget = another.transform;
+                __attackTarget = enemyCollider.transform;
             }
         }
     }
@@ -188,14 +183,14 @@ public class BaseC1 : BaseLandBody
         }
 
         UnityEngine.Vector3 tarPos = __attackTarget.position;
-        UnityEngine.Vector3 firePos1PosForRot = gunTrans.position;
+        UnityEngine.Vector3 gunPos = gunTrans.position;
         tarPos.z = 0;
-        firePos1PosForRot.z = 0;
+        gunPos.z = 0;
         // Marked when the turn starts; a turn outlasting the interval is replaced by the next Aim's.
         __lastAttackTime = UnityEngine.Time.time;
 
         float rot = CalAng(
-             firePos1PosForRot
+             gunPos
             , tarPos
             , __direction);
 

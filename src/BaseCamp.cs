@@ -58,8 +58,8 @@ public class BaseCamp : MonoBehaviour
         stayButton.gameObject.SetActive(false);
         goButton.gameObject.SetActive(false);
 
-        pillBoxTrans.GetComponent<Pillbox>().SoldierEnterEvent += new Pillbox.SoldierEnterEventHandler(SoldierColliderPillBox);
-        pillBoxTrans.GetComponent<Pillbox>().BodyExitEvent += new Pillbox.BodyExitEventHandler(BodyExitPillBox);
+        pillBoxTrans.GetComponent<Pillbox>().SoldierEnterEvent += SoldierColliderPillBox;
+        pillBoxTrans.GetComponent<Pillbox>().BodyExitEvent += BodyExitPillBox;
     }
 
     //平时Basecamp里不会有东西
@@ -75,13 +75,13 @@ public class BaseCamp : MonoBehaviour
             other.SendMessage("NearBasecamp", null, SendMessageOptions.DontRequireReceiver);
         }
 
-        bool direc = direction == 1 ? true : false;
+        bool ownedByA = direction == 1;
         curBodyCnt = 0;
         for (int i = 0; i < _size; ++i)
         {
             // Counts only living, in-camp bodies of the owning side; for side B, bodies flagged
             // ignoreCamp (garrisoned) are not counted as resting troops.
-            if (bodys[i] != null && bodys[i].__health > 0 && bodys[i].isInCamp && bodys[i].__ifA == direc)
+            if (bodys[i] != null && bodys[i].__health > 0 && bodys[i].isInCamp && bodys[i].__ifA == ownedByA)
             {
                 if (direction == -1)
                 {
@@ -166,12 +166,12 @@ public class BaseCamp : MonoBehaviour
         }
 
         // Side A turrets use the B6 building level and side B turrets use the level's baseLevel.
-        GameObject soldierObj = BaseTeam.MakeObject("C1", direction == 1 ? GameController.Building.GetBuildingLevel("B6") : GameController.Game.LevelData.baseLevel, direction == 1 ? true : false, turretTrans.position);
-        soldierObj.transform.SetParent(turretTrans);
-        soldierObj.GetComponent<BaseC1>().InitGame();
+        GameObject turretObj = BaseTeam.MakeObject("C1", direction == 1 ? GameController.Building.GetBuildingLevel(Constant.BUILDING_PAOTAI) : GameController.Game.LevelData.baseLevel, direction == 1, turretTrans.position);
+        turretObj.transform.SetParent(turretTrans);
+        turretObj.GetComponent<BaseC1>().InitGame();
         // Subscribing here is what starts the rebuild cycle in OnTurretDestroy once this turret
         // dies.
-        soldierObj.GetComponent<BaseC1>().OnC1Destroy += OnTurretDestroy;
+        turretObj.GetComponent<BaseC1>().OnC1Destroy += OnTurretDestroy;
     }
 
     public void SetDirection(int dir)
@@ -291,21 +291,20 @@ public class BaseCamp : MonoBehaviour
         if (dir == 1)
         {
             // Side A uses the team query; only BaseE1 and BaseE2 types are garrisoned.
-            List<BaseBody> blockList = TeamA.Instance.GetBodysAtPosWithRange(pos, _range);
-            foreach (BaseBody block in blockList)
+            List<BaseBody> nearBodies = TeamA.Instance.GetBodysAtPosWithRange(pos, _range);
+            foreach (BaseBody body in nearBodies)
             {
-                string name = block.GetType().ToString();
-                if (name == "BaseE1" || name == "BaseE2")
+                string typeName = body.GetType().ToString();
+                if (typeName == "BaseE1" || typeName == "BaseE2")
                 {
-                    AddSoldierInPillbox(block);
+                    AddSoldierInPillbox(body);
                 }
             }
         }
         else if (dir == -1)
         {
-            Collider2D[] colliders = null;
             // Side B uses a physics overlap on SCAN_LAYER_B and only accepts the type named E1.
-            colliders = Physics2D.OverlapCircleAll(pos, _range, BaseData.SCAN_LAYER_B);
+            Collider2D[] colliders = Physics2D.OverlapCircleAll(pos, _range, BaseData.SCAN_LAYER_B);
             if (colliders != null)
             {
                 for (int i = 0; i < colliders.Length; ++i)
@@ -313,8 +312,8 @@ public class BaseCamp : MonoBehaviour
                     BaseBody enemyBody = colliders[i].gameObject.GetComponent<BaseBody>();
                     if (enemyBody != null)
                     {
-                        string name = enemyBody.GetType().ToString();
-                        if (name == "E1")
+                        string typeName = enemyBody.GetType().ToString();
+                        if (typeName == "E1")
                         {
                             AddSoldierInPillbox(enemyBody);
                         }
@@ -355,8 +354,8 @@ public class BaseCamp : MonoBehaviour
 
     public void BodyExitPillBox(BaseBody body)
     {
-        string name = body.GetType().ToString();
-        if (name == "BaseE1")
+        string typeName = body.GetType().ToString();
+        if (typeName == "BaseE1")
         {
             body.isInBastion = false;
         }
@@ -604,8 +603,8 @@ public class BaseCamp : MonoBehaviour
 
     public bool IsAnyTeamANearHere()
     {
-        List<BaseBody> blockList = TeamA.Instance.GetBodysAtPosWithRange(transform.position, _range + 30);
-        if (blockList.Count > 0)
+        List<BaseBody> nearBodies = TeamA.Instance.GetBodysAtPosWithRange(transform.position, _range + 30);
+        if (nearBodies.Count > 0)
         {
             return true;
         }

@@ -66,28 +66,28 @@ public class BaseCampManager : MonoBehaviour {
 
     public int GetCampACount()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 1; i <= campArr.Length; i++)
         {
             if (campArr[i - 1].direction == 1)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     public int GetCampBCount()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 1; i <= campArr.Length; i++)
         {
             if (campArr[i - 1].direction == -1)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
 
     //Static

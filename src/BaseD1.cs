@@ -9,21 +9,11 @@ public class BaseD1 : BaseLandBody
 {
     
 
-    private System.Action _EnventOnD1Destroy;
-    public event  System.Action OnD1Destroy
-    {
-        add { _EnventOnD1Destroy += value; }
-        remove { _EnventOnD1Destroy -= value; }
-    }
+    public event System.Action OnD1Destroy;
     /// <summary>
     /// Static, so it fires for every base; the bool tells which team's base was hit.
     /// </summary>
-    private static System.Action<bool> _EnventOnD1Hit;
-    public static event System.Action<bool> OnD1Hit
-    {
-        add { _EnventOnD1Hit += value; }
-        remove { _EnventOnD1Hit -= value; }
-    }
+    public static event System.Action<bool> OnD1Hit;
 
 
    
@@ -65,7 +55,7 @@ public class BaseD1 : BaseLandBody
         light2Render.DOFade(0.4f, 1.5f).SetEase(Ease.InSine).SetLoops(-1, LoopType.Yoyo);
     }
 
-    private void BaseD1_OnBodyHit(BaseBody arg0)
+    private void BaseD1_OnBodyHit(BaseBody body)
     {
         // Reset to white first, so a hit during a running flash restarts the flash from white.
         m_Renderer.DOKill();
@@ -78,8 +68,8 @@ public class BaseD1 : BaseLandBody
             LastGoldFxTime = Time.time;
             GameController.Game.AddGold(0.5f);
         }
-        if (_EnventOnD1Hit != null)
-            _EnventOnD1Hit(__ifA);
+        if (OnD1Hit != null)
+            OnD1Hit(__ifA);
     }
     float LastGoldFxTime;
 
@@ -123,8 +113,8 @@ public class BaseD1 : BaseLandBody
     protected override void SelfDestroy()
     {
         FxManager.MakeTankDieAtPoint(__transform.position);
-        if(_EnventOnD1Destroy != null)
-            _EnventOnD1Destroy();
+        if(OnD1Destroy != null)
+            OnD1Destroy();
         base.SelfDestroy();
         // Board object is destroyed separately after the base teardown.
         GameObject.Destroy(boardObj);

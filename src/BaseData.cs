@@ -333,7 +333,7 @@ public partial class BaseData {
     public static int TITAN_Y = 330;
 
     public static int Y_DIS = 35;
-    public static int RUNING_SPEED = 150;
+    public static int RUNNING_SPEED = 150;
 
     public static int COIN_NEED_1 = 2000;
     public static int COIN_NEED_2 = 60000;
@@ -422,8 +422,8 @@ public partial class BaseData {
 
     public static int TITAN_BIG_VIZ_OFFSET = 200;
 
-    public static int VIZ_A_MGIC_BIG_TANK = 120;
-    public static int VIZ_A_MGIC_NORMAL = 80;
+    public static int VIZ_A_MAGIC_BIG_TANK = 120;
+    public static int VIZ_A_MAGIC_NORMAL = 80;
 
     public static int HIT_EXP_A = 3;
     public static int HIT_EXP_B = 1;
@@ -443,7 +443,7 @@ public partial class BaseData {
 
     public static int LAYER_TOWER = 16;
     public static int LAYER_BASE_TOWER_A = 17;
-    public static int LAYER_BARRRLE_A = 18;
+    public static int LAYER_BARREL_A = 18;
     public static int LAYER_BOSS_TOWER = 19;
 
 }

@@ -150,17 +150,17 @@ public class BaseE1 : BaseLandBody
         if(__attackTarget != null)
             return;
         UnityEngine.Debug.DrawRay(__transform.position, __transform.TransformDirection(UnityEngine.Vector3.right) * __direction * _attackRange, UnityEngine.Color.red);
-        UnityEngine.Collider2D another = UnityEngine.Physics2D.OverlapCircle(__transform.position, _attackRange, __enermyLayer);
-        if(another != null)
+        UnityEngine.Collider2D enemyCollider = UnityEngine.Physics2D.OverlapCircle(__transform.position, _attackRange, __enermyLayer);
+        if(enemyCollider != null)
         {
             //另一合法目标找到 再进行Linecast判断 目标是否被阻碍
             if (UnityEngine.Physics2D.Linecast(
-                gunTrans.position, another.transform.position, BaseData.SCAN_LAYER_TERRAIN))
+                gunTrans.position, enemyCollider.transform.position, BaseData.SCAN_LAYER_TERRAIN))
                 return;
-            var posOther = another.transform.position;
+            var posOther = enemyCollider.transform.position;
             if ((posOther.x - __transform.position.x) * __direction > 0)
             {
-                __attackTarget = another.transform;
+                __attackTarget = enemyCollider.transform;
             }
         }
     }
@@ -194,12 +194,12 @@ public class BaseE1 : BaseLandBody
         }
 
         UnityEngine.Vector3 tarPos = __attackTarget.position;
-        UnityEngine.Vector3 firePos1PosForRot = gunTrans.position;
+        UnityEngine.Vector3 gunPos = gunTrans.position;
         tarPos.z = 0;
-        firePos1PosForRot.z = 0;        
+        gunPos.z = 0;        
         __lastAttackTime = UnityEngine.Time.time;
         float rot = CalAng(
-             firePos1PosForRot
+             gunPos
             , tarPos ,__direction);
 
         if (isAimOk)

@@ -15,7 +15,7 @@ public class BaseE2 : BaseLandBody
     /// Shared prefab, loaded on first need and reused by every instance.
     /// </summary>
     static UnityEngine.GameObject missleObj;
-    UnityEngine.Animation m_Animator;
+    UnityEngine.Animation m_Animation;
     bool isAimOk;
 
     public override void ResetDirection(int dir)
@@ -46,7 +46,7 @@ public class BaseE2 : BaseLandBody
     /// Experience values are not used in this class.
     /// </summary>
     public static int initExperience = 100;
-    public static float experirenceRatio = 0.1f;
+    public static float experienceRatio = 0.1f;
 
     /**********************  engine functions *************************/
     protected void Awake()
@@ -60,7 +60,7 @@ public class BaseE2 : BaseLandBody
         Util.Log("Init() " + level + " " + ifA);
         this.gameObject.layer = BaseData.LAYER_VALUE_IGNORE;
         // Cached here, so StartWalk before InitData would hit a null animator.
-        m_Animator = (this.GetComponent("Animation") as Animation);
+        m_Animation = GetComponent<Animation>();
         this.__armyCode = armyCode;
         this.__ifA = ifA;
         this.__level = level;
@@ -133,7 +133,7 @@ public class BaseE2 : BaseLandBody
 
     public override void StartWalk()
     {
-        m_Animator.CrossFade("Walk");
+        m_Animation.CrossFade("Walk");
         base.StartWalk();
     }
 
@@ -148,16 +148,16 @@ public class BaseE2 : BaseLandBody
         if (__attackTarget != null)
             return;
         UnityEngine.Debug.DrawRay(__transform.position, __transform.TransformDirection(UnityEngine.Vector3.right) * __direction * _attackRange, UnityEngine.Color.red);
-        UnityEngine.Collider2D another = UnityEngine.Physics2D.OverlapCircle(__transform.position, _attackRange, __enermyLayer);
-        if (another != null)
+        UnityEngine.Collider2D enemyCollider = UnityEngine.Physics2D.OverlapCircle(__transform.position, _attackRange, __enermyLayer);
+        if (enemyCollider != null)
         {   
             //另一合法目标找到 再进行Linecast判断 目标是否被阻碍
-            if (UnityEngine.Physics2D.Linecast(firePos1.position, another.transform.position, BaseData.SCAN_LAYER_TERRAIN))
+            if (UnityEngine.Physics2D.Linecast(firePos1.position, enemyCollider.transform.position, BaseData.SCAN_LAYER_TERRAIN))
                 return;
-            var posOther = another.transform.position;
+            var posOther = enemyCollider.transform.position;
             if ((posOther.x - __transform.position.x) * __direction > 0)
             {
-                __attackTarget = another.transform;
+                __attackTarget = enemyCollider.transform;
             }
         }
     }
@@ -184,9 +184,9 @@ public class BaseE2 : BaseLandBody
         if (!isAimOk)
         {
             if (UnityEngine.Random.Range(0, 100) % 2 == 0)
-                m_Animator.CrossFade("Sit", 0.3f);
+                m_Animation.CrossFade("Sit", 0.3f);
             else
-                m_Animator.CrossFade("Stand", 0.3f);
+                m_Animation.CrossFade("Stand", 0.3f);
             isAimOk = true;
         }
         // No missile when neither muzzle nor target passes WhereThePos, but the attack time still

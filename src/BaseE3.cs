@@ -21,7 +21,7 @@ public class BaseE3 : BaseAirBody {
 
     private float lastMakeGunFireTime = 0;
     public static int initExperience = 100;
-    public static float experirenceRatio = 0.1f;
+    public static float experienceRatio = 0.1f;
 
     #region impliment
     
@@ -187,11 +187,11 @@ public class BaseE3 : BaseAirBody {
                 missleObj = Resources.Load("Missle/E3Missle") as GameObject;
             }
 
-            E3Missle E3MissleObj1 = ObjectPoolManager.createPooled(missleObj, firePos1.position, firePos1.rotation).GetComponent<E3Missle>();
-            E3MissleObj1.Init(firePos1.position, __attackTarget.position , __direction, __attack, this);
+            E3Missle missile1 = ObjectPoolManager.createPooled(missleObj, firePos1.position, firePos1.rotation).GetComponent<E3Missle>();
+            missile1.Init(firePos1.position, __attackTarget.position , __direction, __attack, this);
 
-            E3Missle E3MissleObj2 = ObjectPoolManager.createPooled(missleObj, firePos2.position, firePos2.rotation).GetComponent<E3Missle>();
-            E3MissleObj2.Init(firePos2.position, __attackTarget.position , __direction, __attack, this);
+            E3Missle missile2 = ObjectPoolManager.createPooled(missleObj, firePos2.position, firePos2.rotation).GetComponent<E3Missle>();
+            missile2.Init(firePos2.position, __attackTarget.position , __direction, __attack, this);
 
             GameController.Sound.PlaySound("Sound/4_Fire/E3", firePos1.position);
         }

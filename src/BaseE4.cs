@@ -77,7 +77,7 @@ public class BaseE4 : BaseLandBody {
         gameObject.tag = BaseData.GROUND_TAG;
         gameObject.layer = !__ifA ? BaseData.LAYER_VALUE_B : BaseData.LAYER_VALUE_A;
 
-        // This unit only attacks by exploding, and the shown code never reads the attack time.
+        // This unit only attacks by exploding, and nothing reads its attack time.
         __lastAttackTime = -ATTACK_INTERVAL;
         if ( __level > 1 ) SetupLevel( 7 );
 

@@ -191,8 +191,8 @@ public class BaseF2 : BaseAirBody {
             missleObj = Resources.Load("Missle/F2Missle") as GameObject;
         }
 
-        E3Missle E3MissleObj1 = ObjectPoolManager.createPooled(missleObj, firePos1.position, firePos1.rotation).GetComponent<E3Missle>();
-        E3MissleObj1.Init(firePos1.position, __attackTarget.position, __direction, __attack, this);
+        E3Missle missile1 = ObjectPoolManager.createPooled(missleObj, firePos1.position, firePos1.rotation).GetComponent<E3Missle>();
+        missile1.Init(firePos1.position, __attackTarget.position, __direction, __attack, this);
 
         GameController.Sound.PlaySound("Sound/4_Fire/T4", __transform.position);
 
@@ -202,8 +202,8 @@ public class BaseF2 : BaseAirBody {
 		
         if (missleObj != null && gameObject != null && __attackTarget != null)
         {
-            E3Missle E3MissleObj2 = ObjectPoolManager.createPooled(missleObj, firePos1.position, firePos1.rotation).GetComponent<E3Missle>();
-            E3MissleObj2.Init(firePos1.position, __attackTarget.position, __direction, __attack, this);
+            E3Missle missile2 = ObjectPoolManager.createPooled(missleObj, firePos1.position, firePos1.rotation).GetComponent<E3Missle>();
+            missile2.Init(firePos1.position, __attackTarget.position, __direction, __attack, this);
         }
 
         // This second sound plays even when the second missile was skipped.

@@ -91,7 +91,7 @@ public abstract class BaseMissle : MonoBehaviour
         FxManager.MakeYellowExploAtPoint(__transform.position - Vector3.forward);
         FxManager.MakeMissleExploSound(__transform.position);
         // The owner is used here without a null check, so area damage needs a live owner.
-        __ownerBaseBody.SimulateBaseMissletHit(__transform.position, __exploRange, 1, __attack);
+        __ownerBaseBody.SimulateMissileHit(__transform.position, __exploRange, 1, __attack);
         InternalDestroy();
     }
 }

@@ -8,7 +8,7 @@ using DG.Tweening;
 public class BaseT3 : BaseLandBody
 {
     public static int initExperience = 100;
-    public static float experirenceRatio = 0.1f;
+    public static float experienceRatio = 0.1f;
     private static byte _BULLET_COUNT = 1;
 
     public float ATTACK_INTERVAL;
@@ -170,20 +170,20 @@ public class BaseT3 : BaseLandBody
         Debug.DrawRay(__transform.position, __transform.TransformDirection(Vector3.right) * __direction * _attackRange, Color.red);
         // Only the first collider found is checked; a non-ground, blocked or rearward one means no
         // target this scan.
-        Collider2D enermyCollider2D = Physics2D.OverlapCircle(__transform.position, _attackRange, __enermyLayer);
+        Collider2D enemyCollider = Physics2D.OverlapCircle(__transform.position, _attackRange, __enermyLayer);
 
-        if (enermyCollider2D != null)
+        if (enemyCollider != null)
         {
-            if (enermyCollider2D.gameObject.tag == BaseData.GROUND_TAG)
+            if (enemyCollider.gameObject.tag == BaseData.GROUND_TAG)
             {
-                if (!Physics2D.Linecast(gunTrans.position, enermyCollider2D.transform.position, BaseData.SCAN_LAYER_TERRAIN))
+                if (!Physics2D.Linecast(gunTrans.position, enemyCollider.transform.position, BaseData.SCAN_LAYER_TERRAIN))
                 {
-                    var pos = enermyCollider2D.transform.position;
+                    var pos = enemyCollider.transform.position;
 
                     // Positive only when the enemy lies ahead along the facing direction.
                     if ((pos.x - __transform.position.x) * __direction > 0)
                     {
-                        __attackTarget = enermyCollider2D.transform;
+                        __attackTarget = enemyCollider.transform;
 
                         Debug.Log("FindTarget: " + __attackTarget.gameObject.name);
                     }
@@ -194,11 +194,9 @@ public class BaseT3 : BaseLandBody
 
     private void Aim()
     {
-        float x = __attackTarget.position.x;
-        float y = gunTrans.position.x;
         // Negative once the target has passed behind the gun, e.g. target x 3, gun x 5, direction
         // 1 gives -2.
-        var distanceResidual = (x - y) * __direction;
+        var distanceResidual = (__attackTarget.position.x - gunTrans.position.x) * __direction;
 
         if (distanceResidual < 0
             || !(__attackTarget.gameObject.activeInHierarchy)
@@ -229,14 +227,14 @@ public class BaseT3 : BaseLandBody
             __tarPrePos = __attackTarget.position;
         }
 
-        Vector3 posTar = __attackTarget.position;
-        Vector3 posThis = gunTrans.position;
-        posTar.z = 0;
-        posThis.z = 0;
+        Vector3 targetPos = __attackTarget.position;
+        Vector3 gunPos = gunTrans.position;
+        targetPos.z = 0;
+        gunPos.z = 0;
 
         // Stamped before the turn, so the interval counts from aim start.
         __lastAttackTime = Time.time;
-        float angle = CalAng(posThis, posTar, __direction);
+        float angle = CalAng(gunPos, targetPos, __direction);
         // Turns at 15 degrees per second and fires on completion; Fire checks the target again
         // because it may be lost mid-turn.
         gunTrans.DOKill();

@@ -163,8 +163,8 @@ public class BaseT4 : BaseAirBody
     /// </summary>
     private void Aim()
     {
-        var first = __attackTarget.position;
-        if ((first.x - __transform.position.x)*__direction < 0 ||
+        var targetPos = __attackTarget.position;
+        if ((targetPos.x - __transform.position.x)*__direction < 0 ||
             !__attackTarget.gameObject.activeInHierarchy ||
             !Util.IsInAttackRange(__transform.position, __attackTarget.position, _attackRange))
         {

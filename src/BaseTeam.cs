@@ -25,20 +25,7 @@ public abstract class BaseTeam : MonoBehaviour
 #region 事件
     public delegate void EnermyEnterEventHandler(bool direction, BaseBody body);
 
-    /// <summary>
-    /// Kept private so outside code can only subscribe or unsubscribe, never raise it.
-    /// </summary>
-    private EnermyEnterEventHandler td;
-    public event EnermyEnterEventHandler enermyEnter {
-        add
-        {
-            td += value;
-        }
-        remove
-        {
-            td -= value;
-        }
-    }
+    public event EnermyEnterEventHandler enermyEnter;
 #endregion
 
     public abstract void InitTeam();
@@ -56,14 +43,14 @@ public abstract class BaseTeam : MonoBehaviour
     /// <summary>
     /// 加入生命
     /// </summary>
-    public string AddMember(string attackName, string gameObjName, int level)
+    public string AddMember(string armyCode, string gameObjName, int level)
     {
         // Troops spawn offset from the team: to the right when direction is false, to the left
         // when it is true.
-        Vector3 tarPos = direction == false ? Vector3.right * Constant.BORN_X_ADD : -Vector3.right * Constant.BORN_X_ADD;//变化位置
-        Vector3 _pos = transform.position + tarPos;
+        Vector3 spawnOffset = direction == false ? Vector3.right * Constant.BORN_X_ADD : -Vector3.right * Constant.BORN_X_ADD;//变化位置
+        Vector3 spawnPos = transform.position + spawnOffset;
 
-        var result = BaseTeam.MakeObject(attackName, level, direction, _pos);
+        var result = BaseTeam.MakeObject(armyCode, level, direction, spawnPos);
         if (result != null)
         {
             var body = result.GetComponent<BaseBody>();
@@ -83,12 +70,12 @@ public abstract class BaseTeam : MonoBehaviour
         GameObject ret = null;
 
         // The prefab must sit under Resources/Troop and carry a BaseBody, or the next lines throw.
-        var go = Resources.Load("Troop/" + _name);
-        if (go != null)
+        var prefab = Resources.Load("Troop/" + _name);
+        if (prefab != null)
         {
             // Pooled objects are reused, so InitData must reset all state left from an earlier
             // life.
-            ret = ObjectPoolManager.createPooled(go as GameObject, _initPos, Quaternion.identity);
+            ret = ObjectPoolManager.createPooled(prefab as GameObject, _initPos, Quaternion.identity);
             var body = ret.GetComponent<BaseBody>();
             body.InitData(_name, _level, _direction);
         }
@@ -130,9 +117,9 @@ public abstract class BaseTeam : MonoBehaviour
             }
 
             // Listeners are told about every unit body that leaves, whether it was turned or not.
-            if (td != null)
+            if (enermyEnter != null)
             {
-                td(direction, body);
+                enermyEnter(direction, body);
             }
         }
     }

@@ -14,15 +14,15 @@ public class BottomBarUI : MonoBehaviour
     {
         // One button per saved team entry, in dictionary order; GetArmyButton indexes follow that
         // order.
-        foreach (var tpl in GameController.Data.teamDataDict.Values)
+        foreach (var teamData in GameController.Data.teamDataDict.Values)
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(armyButtonPref);
-            obj.transform.SetParent(armyListTrans);
+            GameObject buttonObj = Instantiate(armyButtonPref);
+            buttonObj.transform.SetParent(armyListTrans);
             // Reset scale after reparenting, since the parent's scale would otherwise be
             // compensated into it.
-            obj.transform.rectTransform().localScale = Vector3.one;
-            AddArmyUI ui = obj.GetComponent<AddArmyUI>();
-            ui.Init(tpl);
+            buttonObj.transform.rectTransform().localScale = Vector3.one;
+            AddArmyUI ui = buttonObj.GetComponent<AddArmyUI>();
+            ui.Init(teamData);
         }
     }
 

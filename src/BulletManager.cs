@@ -45,33 +45,33 @@ public class BulletManager : MonoBehaviour {
         shortBulletArr = new Bullet[pollSize];
         gunFireArr = new SpriteRenderer[pollSize];
 
-        Bullet go = null;
+        Bullet bullet = null;
         for (int i = 0; i < pollSize; i++)
 		{
-			go = Instantiate<Bullet>(longBulletRef);
-			go.transform.parent = transform;
-			go.transform.localPosition = Vector3.zero;
-			go.gameObject.SetActive(false);
-            longBulletArr[i] = go;
+			bullet = Instantiate<Bullet>(longBulletRef);
+			bullet.transform.parent = transform;
+			bullet.transform.localPosition = Vector3.zero;
+			bullet.gameObject.SetActive(false);
+            longBulletArr[i] = bullet;
 
 		}
         for (int i = 0; i < pollSize; i++)
         {
-            go = Instantiate<Bullet>(shortBulletRef);
-            go.transform.parent = transform;
-            go.transform.localPosition = Vector3.zero;
-            go.gameObject.SetActive(false);
-            shortBulletArr[i] = go;
+            bullet = Instantiate<Bullet>(shortBulletRef);
+            bullet.transform.parent = transform;
+            bullet.transform.localPosition = Vector3.zero;
+            bullet.gameObject.SetActive(false);
+            shortBulletArr[i] = bullet;
 
         }
-		SpriteRenderer sprt = null;
+		SpriteRenderer gunFire = null;
 		for (int i = 0; i < pollSize; i++)
 		{
-			sprt = Instantiate<SpriteRenderer>(gunFireRef);
-			sprt.transform.parent = transform;
-			sprt.transform.localPosition = Vector3.zero;
-			sprt.gameObject.SetActive(false);
-			gunFireArr[i] = sprt;
+			gunFire = Instantiate<SpriteRenderer>(gunFireRef);
+			gunFire.transform.parent = transform;
+			gunFire.transform.localPosition = Vector3.zero;
+			gunFire.gameObject.SetActive(false);
+			gunFireArr[i] = gunFire;
 		}
 	}
 	void OnDestroy()
@@ -99,25 +99,25 @@ public class BulletManager : MonoBehaviour {
 
 	public void SparkOne(bool _ifShortBullet, GameObject _owner, GameObject _target, Vector3 _startPos, Vector3 _endPos, Quaternion _quat, int _power)
 	{
-        Bullet[] p = null;
+        Bullet[] pool = null;
 	    if (_ifShortBullet)
 	    {
-	        p = shortBulletArr;
+	        pool = shortBulletArr;
 	    }
 	    else
 	    {
-	        p = longBulletArr;
+	        pool = longBulletArr;
 	    }
-		Bullet go = null;
+		Bullet bullet = null;
 		// Takes the first inactive bullet. When all are in use the shot is dropped silently.
 		for (int i = 0; i < pollSize; i++)
 		{
-			if(!p[i].gameObject.activeSelf){
-			    go = p[i];
-				go.Init(_owner, _target, _startPos, _endPos, _quat, _power);
+			if(!pool[i].gameObject.activeSelf){
+			    bullet = pool[i];
+				bullet.Init(_owner, _target, _startPos, _endPos, _quat, _power);
 			    // ifShortBullet is set after Init, but the value is first read in DestroyBullet
 			    // later, so it is in place when needed.
-			    go.ifShortBullet = _ifShortBullet;
+			    bullet.ifShortBullet = _ifShortBullet;
 				return;
 			}
 		}
@@ -137,8 +137,8 @@ public class BulletManager : MonoBehaviour {
 			}
 		}
 	}
-	void RecycleSprite(SpriteRenderer sprt)
+	void RecycleSprite(SpriteRenderer gunFire)
 	{
-		sprt.gameObject.SetActive(false);
+		gunFire.gameObject.SetActive(false);
 	}
 }

@@ -58,13 +58,13 @@ public class E3Missle : BaseMissle
 		{
 			float offsetX = this.__transform.position.x - prevVec.x;
 			float offsetY = 0;
-			float atan = 0;
+			float slope = 0;
 			if(offsetX != 0)
 			{
 				offsetY = __transform.position.y - prevVec.y;
-				atan = offsetY / offsetX;
+				slope = offsetY / offsetX;
 			}
-			float angle = Mathf.Atan(atan) * Mathf.Rad2Deg;
+			float angle = Mathf.Atan(slope) * Mathf.Rad2Deg;
 			this.__transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
 			prevVec = __transform.position;
 		}

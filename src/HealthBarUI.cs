@@ -77,10 +77,7 @@ public class HealthBarUI : MonoBehaviour
         base.gameObject.SetActive(!ifShouldHide);
     }
 
-    /// <summary>
-    /// Returns true while the bar is shown, the opposite of what the name suggests.
-    /// </summary>
-    public bool IsHidden()
+    public bool IsShown()
     {
         return base.gameObject.activeSelf;
     }
@@ -112,13 +109,13 @@ public class HealthBarUI : MonoBehaviour
     /// </summary>
     public static Vector3 WorldToCanvasPosition(RectTransform canvas, Camera camera, Vector3 position)
     {
-        Vector3 temp = camera.WorldToViewportPoint(position);
-        temp.x *= canvas.sizeDelta.x;
-        temp.y *= canvas.sizeDelta.y;
-        temp.x -= canvas.sizeDelta.x * canvas.pivot.x;
-        temp.y -= canvas.sizeDelta.y * canvas.pivot.y;
-        temp.z = 0;
+        Vector3 canvasPos = camera.WorldToViewportPoint(position);
+        canvasPos.x *= canvas.sizeDelta.x;
+        canvasPos.y *= canvas.sizeDelta.y;
+        canvasPos.x -= canvas.sizeDelta.x * canvas.pivot.x;
+        canvasPos.y -= canvas.sizeDelta.y * canvas.pivot.y;
+        canvasPos.z = 0;
 
-        return temp;
+        return canvasPos;
     }
 }

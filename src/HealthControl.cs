@@ -9,10 +9,10 @@ public class HealthControl : MonoBehaviour
 	
 	HealthBarUI _bar;
 	
-	Color co;
+	Color color;
 	Transform _transform;
 	Vector2 offSet;
-	float al;
+	float alpha;
 	
 	int offsetX;
 	int offsetY;
@@ -21,7 +21,7 @@ public class HealthControl : MonoBehaviour
 	
 	public bool IsHide()
 	{
-		if( al == 0 )
+		if( alpha == 0 )
 			return true;
 		else
 			return false;
@@ -34,9 +34,9 @@ public class HealthControl : MonoBehaviour
 	public void Hide( bool _isHide )
 	{
 		if( _isHide )
-			al = 0;
+			alpha = 0;
 		else
-			al = 1;
+			alpha = 1;
 		
 		ResetValue( curValue );
 	}
@@ -54,18 +54,18 @@ public class HealthControl : MonoBehaviour
 		// At or below 25% red, at or below 50% yellow, otherwise green.
 		if( _bar.Value <= 0.25 )
 		{
-			co = new Color( 1, 0, 0, al );
-			_bar.SetColor( co );
+			color = new Color( 1, 0, 0, alpha );
+			_bar.SetColor( color );
 		}
 		else if( _bar.Value <= 0.5 )
 		{
-			co = new Color( 1, 1, 0, al );
-			_bar.SetColor( co );
+			color = new Color( 1, 1, 0, alpha );
+			_bar.SetColor( color );
 		}
 		else
 		{
-			co = new Color( 0, 1, 0, al );
-			_bar.SetColor( co );
+			color = new Color( 0, 1, 0, alpha );
+			_bar.SetColor( color );
 		}
 	}
 	
@@ -78,13 +78,13 @@ public class HealthControl : MonoBehaviour
 	{
 		offSet = _offSet;
 		// Starts invisible at full health.
-		al = 0;
+		alpha = 0;
 		fullValue = _fullValue;
 		curValue = fullValue;
 		
 		_bar = GetComponent<HealthBarUI>();
-		co = new Color( 0, 1, 0, al );
-		_bar.SetColor( co );
+		color = new Color( 0, 1, 0, alpha );
+		_bar.SetColor( color );
 		
 		_bar.Value = 1;
 		

@@ -45,10 +45,10 @@ public class HealthManager : MonoBehaviour
         {
             return;
         }
-        GameObject obj = ObjectPoolManager.createPooled(healthBarPref);
-        obj.transform.SetParent(barsTrans);
-        obj.transform.localScale = Vector3.one;
-        HealthBarUI bar = obj.GetComponent<HealthBarUI>();
+        GameObject barObj = ObjectPoolManager.createPooled(healthBarPref);
+        barObj.transform.SetParent(barsTrans);
+        barObj.transform.localScale = Vector3.one;
+        HealthBarUI bar = barObj.GetComponent<HealthBarUI>();
         bar.Init(body);
         m_Bars.Add(body, bar);
     }

@@ -360,11 +360,11 @@ public class InGameTutorialUI : MonoBehaviour
         }
     }
 
-    void BaseBody_OnTroopAdded(BaseBody obj)
+    void BaseBody_OnTroopAdded(BaseBody body)
     {
         // Only troops with __direction 1 advance the tutorial, so troops added with any other
         // direction are ignored.
-        if(obj.__direction == 1){
+        if(body.__direction == 1){
         if (toturialIndex == TUTORIAL.TUT_ADD_ARMY1)
         {
             TUT_ADD_ARMY2();

@@ -23,7 +23,7 @@ public class M1 : MonoBehaviour
 	private Quaternion endRo;
 	private SpriteRenderer sprite;
 
-	private bool isExp = false;
+	private bool isExploded = false;
 
 	BeHitInfo beHitInfo = new BeHitInfo();
 
@@ -42,14 +42,14 @@ public class M1 : MonoBehaviour
 		// Direction 1 hits SCAN_LAYER_B and any other direction hits SCAN_LAYER_A.
 		attackLayer = _direction != 1 ? BaseData.SCAN_LAYER_A : BaseData.SCAN_LAYER_B;
 		attackType = BaseData.ATTACK_TYPE_Z;
-		SuperData code = GameController.Data.GetSuperTemplate(SuperWeapon.M1);
-		int initAttackVal = code.initAttack;
-		moveSpeed = code.speed;
-		_attackRange = code.range;
+		SuperData superData = GameController.Data.GetSuperTemplate(SuperWeapon.M1);
+		int initAttackVal = superData.initAttack;
+		moveSpeed = superData.speed;
+		_attackRange = superData.range;
 		// Each level adds 10 percent. Base 100 at level 3 gives 130.
 		attack = initAttackVal + initAttackVal * level * 0.1f;
 
-		isExp = false;
+		isExploded = false;
 		// A reused pooled object may still have a Recycle pending from its last flight.
 		CancelInvoke("Recycle");
 		float startPosX;
@@ -77,10 +77,10 @@ public class M1 : MonoBehaviour
 		}
 	}
 
-	public void MoveInLine(Vector3 st, Vector3 en)
+	public void MoveInLine(Vector3 startPos, Vector3 endPos)
 	{
-		_transform.position = st;
-		_transform.DOMove(en, moveSpeed).SetSpeedBased().SetEase(Ease.Linear).OnComplete(AimAtTarget);
+		_transform.position = startPos;
+		_transform.DOMove(endPos, moveSpeed).SetSpeedBased().SetEase(Ease.Linear).OnComplete(AimAtTarget);
 
 	}
 
@@ -89,8 +89,8 @@ public class M1 : MonoBehaviour
 		// Teleports 800 units before the target, flies level to 400 units before it, then descends
 		// onto it.
 		_transform.position = new Vector3(_tarPos.x + -_direction * 800, flyHeight, _tarPos.z);
-		Vector3 tar = new Vector3(_tarPos.x -_direction * 400, flyHeight, _tarPos.z);
-		movePath = new Vector3[]{_transform.position, tar, _tarPos};
+		Vector3 diveStartPos = new Vector3(_tarPos.x -_direction * 400, flyHeight, _tarPos.z);
+		movePath = new Vector3[]{_transform.position, diveStartPos, _tarPos};
 		transform.DOPath(movePath, moveSpeed, PathType.Linear, PathMode.Sidescroller2D, 10)
 			.SetSpeedBased().OnComplete(MakeExplosion);
 		// Resetting here stops Update from reading the teleport jump as flight slope.
@@ -125,36 +125,36 @@ public class M1 : MonoBehaviour
 
 	private void MakeExplosion()
 	{
-		if(isExp)
+		if(isExploded)
 			return;
 		
 		// Set first, so a later touch does not explode the bomber again. The flight is killed, not
 		// completed, so the blast is where the bomber is, not at the path's end.
-		isExp = true;
+		isExploded = true;
 		Hide(true);
 		transform.DOKill(false);
 		FxManager.MakeYellowExploAtPoint(_transform.position);
 		FxManager.MakeMissleExploSound(_transform.position);
 		FxManager.ShakeCamera();
 		Collider2D[] cols = Physics2D.OverlapCircleAll(_transform.position, _attackRange, attackLayer);
-		BaseBody bBody = null;
-		int valueAttack = 0;
+		BaseBody body = null;
+		int damage = 0;
 		if(cols.Length > 0)
 		{
 			
 			foreach(Collider2D col in cols)
 			{
-				bBody = col.gameObject.GetComponent<BaseBody>();
-				if(bBody != null)
+				body = col.gameObject.GetComponent<BaseBody>();
+				if(body != null)
 				{
 					// The damage ratio is indexed by attack type plus the target's armor type.
-					valueAttack = (int)(BaseData.REAL_ATTACK_RATIO[attackType + bBody.__armorType] * attack);
-					if(bBody.__armyCode == "D1")
+					damage = (int)(BaseData.REAL_ATTACK_RATIO[attackType + body.__armorType] * attack);
+					if(body.__armyCode == "D1")
 					{
 						// D1 takes a quarter of the damage, so 400 becomes 100.
-						valueAttack = Mathf.RoundToInt(valueAttack * 0.25f);
+						damage = Mathf.RoundToInt(damage * 0.25f);
 					}
-					bBody.BeHit(valueAttack, ref beHitInfo);
+					body.BeHit(damage, ref beHitInfo);
 					SuperSpawner.ControlHitInfo(beHitInfo, _direction, _transform.position);
 					// Reset after each target so every kill is reported on its own.
 					beHitInfo.ResetInfo();

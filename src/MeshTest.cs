@@ -30,14 +30,14 @@ public class MeshTest : MonoBehaviour {
 	Vector2[] points2B;
 	Vector2[] pointsBase;
 
-	Vector3[] pointVetices;
+	Vector3[] pointVertices;
 	int[] pointTriangles;
 	Color[] pointColors;
 
 	int end;
 	int idx;
 	ushort i;
-	Vector3 tmpVec;
+	Vector3 point;
 
 	void Awake ()
 	{
@@ -99,23 +99,23 @@ public class MeshTest : MonoBehaviour {
 		// Number of quads; each needs 4 vertices and 6 indices, each base 3 of both.
 		end = pointsA.Length + pointsB.Length + points2A.Length + points2B.Length;
 
-		pointVetices = new Vector3[4 * end + 3 * pointsBase.Length];
+		pointVertices = new Vector3[4 * end + 3 * pointsBase.Length];
 		pointTriangles = new int[6 * end + 3 * pointsBase.Length];
 		pointColors = new Color[4 * end + 3 * pointsBase.Length];
 
 		i = 0;
 		while(i < pointsA.Length)
 		{
-			tmpVec = pointsA[i];
+			point = pointsA[i];
 
-			pointVetices[idx] = (tmpVec + v2);
-			pointVetices[idx + 1] = (tmpVec - v1);
-			pointVetices[idx + 2] = (tmpVec + v1);
-			pointVetices[idx + 3] = (tmpVec - v2);
+			pointVertices[idx] = (point + v2);
+			pointVertices[idx + 1] = (point - v1);
+			pointVertices[idx + 2] = (point + v1);
+			pointVertices[idx + 3] = (point - v2);
             
 			// Points whose y equals the out-of-range marker still get geometry but are fully
 			// transparent.
-			if (tmpVec.y == MiniMap.mini_OUT_OF_RANGE)
+			if (point.y == MiniMap.mini_OUT_OF_RANGE)
 				pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = pointColors[idx + 3] = transColor;
 			else
 				pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = pointColors[idx + 3] = teamAcolor;
@@ -127,14 +127,14 @@ public class MeshTest : MonoBehaviour {
 		i = 0;
 		while(i < pointsB.Length)
 		{
-			tmpVec = pointsB[i];
+			point = pointsB[i];
 
-			pointVetices[idx] = (tmpVec + v2);
-			pointVetices[idx + 1] = (tmpVec - v1);
-			pointVetices[idx + 2] = (tmpVec + v1);
-			pointVetices[idx + 3] = (tmpVec - v2);
+			pointVertices[idx] = (point + v2);
+			pointVertices[idx + 1] = (point - v1);
+			pointVertices[idx + 2] = (point + v1);
+			pointVertices[idx + 3] = (point - v2);
             
-			if (tmpVec.y == MiniMap.mini_OUT_OF_RANGE)
+			if (point.y == MiniMap.mini_OUT_OF_RANGE)
 				pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = pointColors[idx + 3] = transColor;
 			else
 				pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = pointColors[idx + 3] = teamBcolor;
@@ -146,14 +146,14 @@ public class MeshTest : MonoBehaviour {
 		i = 0;
 		while (i < points2A.Length)
 		{
-			tmpVec = points2A[i];
+			point = points2A[i];
 
-			pointVetices[idx] = (tmpVec + v2_2);
-			pointVetices[idx + 1] = (tmpVec - v1_2);
-			pointVetices[idx + 2] = (tmpVec + v1_2);
-			pointVetices[idx + 3] = (tmpVec - v2_2);
+			pointVertices[idx] = (point + v2_2);
+			pointVertices[idx + 1] = (point - v1_2);
+			pointVertices[idx + 2] = (point + v1_2);
+			pointVertices[idx + 3] = (point - v2_2);
 			
-			if (tmpVec.y == MiniMap.mini_OUT_OF_RANGE)
+			if (point.y == MiniMap.mini_OUT_OF_RANGE)
 				pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = pointColors[idx + 3] = transColor;
 			else
 				pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = pointColors[idx + 3] = teamAcolor;
@@ -165,14 +165,14 @@ public class MeshTest : MonoBehaviour {
 		i = 0;
 		while (i < points2B.Length)
 		{
-			tmpVec = points2B[i];
+			point = points2B[i];
 
-			pointVetices[idx] = (tmpVec + v2_2);
-			pointVetices[idx + 1] = (tmpVec - v1_2);
-			pointVetices[idx + 2] = (tmpVec + v1_2);
-			pointVetices[idx + 3] = (tmpVec - v2_2);
+			pointVertices[idx] = (point + v2_2);
+			pointVertices[idx + 1] = (point - v1_2);
+			pointVertices[idx + 2] = (point + v1_2);
+			pointVertices[idx + 3] = (point - v2_2);
 			
-			if (tmpVec.y == MiniMap.mini_OUT_OF_RANGE)
+			if (point.y == MiniMap.mini_OUT_OF_RANGE)
 				pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = pointColors[idx + 3] = transColor;
 			else
 				pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = pointColors[idx + 3] = teamBcolor;
@@ -184,15 +184,15 @@ public class MeshTest : MonoBehaviour {
 		i = 0;
 		while (i < pointsBase.Length) 
 		{
-			tmpVec = pointsBase[i];
+			point = pointsBase[i];
 			// The y value carries the camp index and is used for color before being replaced by
 			// the terrain height.
-			pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = campColors[(int)tmpVec.y];
-			tmpVec.y = MiniMap.mini_Y_TERRAIN;
+			pointColors[idx] = pointColors[idx + 1] = pointColors[idx + 2] = campColors[(int)point.y];
+			point.y = MiniMap.mini_Y_TERRAIN;
 
-			pointVetices[idx] = tmpVec;
-			pointVetices[idx + 1] = (tmpVec + v3_1);
-			pointVetices[idx + 2] = (tmpVec + v3_2);
+			pointVertices[idx] = point;
+			pointVertices[idx + 1] = (point + v3_1);
+			pointVertices[idx + 2] = (point + v3_2);
 			
 			idx += 3;
 			++i;
@@ -279,7 +279,7 @@ public class MeshTest : MonoBehaviour {
 
 		// Vertices are set before triangles because assigning triangles checks indices against the
 		// current vertex count.
-		mesh.vertices = pointVetices;
+		mesh.vertices = pointVertices;
 		mesh.triangles = pointTriangles;
 		mesh.colors = pointColors;
 

@@ -26,7 +26,7 @@ public class MiniMap : MonoBehaviour
     private float miniX;
     public float teamAx, teamBx;
     private int index;
-    private float tmpA, tmpB;
+    private float miniScale, miniOffset;
 
     public static float mini_Y_TERRAIN = -20;
     private float mini_Y_SKY = 20;
@@ -53,8 +53,8 @@ public class MiniMap : MonoBehaviour
     {
         mainCameraTrans = Camera.main.transform;
 
-        // Requires TeamA and TeamB to exist by the time Start runs. tmpA and tmpB stay 0 until
-        // this runs, so every dot lands on lEdge before then.
+        // Requires TeamA and TeamB to exist by the time Start runs. miniScale and miniOffset stay 0
+        // until this runs, so every dot lands on lEdge before then.
         teamAx = TeamA.Instance.transform.position.x;
         teamBx = TeamB.Instance.transform.position.x;
         // The map span is widened by half of BORN_X_ADD on each side so that units at the spawn
@@ -68,11 +68,11 @@ public class MiniMap : MonoBehaviour
         mapWidth = teamBx - teamAx;
 
         //用在坐标换算中
-        tmpA = miniWidth / mapWidth;
-        // Precomputed so a world x maps to the minimap as x * tmpA - tmpB + lEdge.localPosition.x.
+        miniScale = miniWidth / mapWidth;
+        // Precomputed so a world x maps to the minimap as x * miniScale - miniOffset + lEdge.localPosition.x.
         // For example, with teamAx 0, mapWidth 1000 and miniWidth 200, a unit at x 500 lands 100
         // units right of lEdge.
-        tmpB = teamAx * tmpA;
+        miniOffset = teamAx * miniScale;
     }
     void OnEnable()
     {
@@ -83,7 +83,7 @@ public class MiniMap : MonoBehaviour
 
         GameManager.OnGameEnd += GameManager_OnGameEnd;
     }
-    void GameManager_OnGameEnd(bool obj)
+    void GameManager_OnGameEnd(bool ifWin)
     {
         CancelInvoke("RefreshMiniMap");
     }
@@ -100,11 +100,11 @@ public class MiniMap : MonoBehaviour
     void Update()
     {
         //根据相机位置修改小地图视野框
-        float xx = Camera.main.transform.position.x;
+        float cameraX = Camera.main.transform.position.x;
         // Maps the camera's world x into the viewport frame's anchored x, centred on the minimap.
         // A camera at teamAx gives -miniWidth/2, one at teamBx gives +miniWidth/2, and the
         // midpoint gives 0.
-        float posX = (((xx - teamAx) / mapWidth) - 0.5f) * miniWidth;
+        float posX = (((cameraX - teamAx) / mapWidth) - 0.5f) * miniWidth;
         positionRect.anchoredPosition = Vector2.right * posX;
 
     }
@@ -115,17 +115,17 @@ public class MiniMap : MonoBehaviour
         if (gesture.pickedObject == gameObject)
         {
            
-           float x;
+           float tapX;
           
            // The tap has to be converted with the UI camera, because the minimap is drawn by it
            // and not by the main camera.
            Vector3 posInMap = uiCamera.ScreenToWorldPoint(gesture.position); 
-           x=posInMap.x;
+           tapX=posInMap.x;
 
             // Converts the tap from the minimap's world span (lEdge to rEdge) back into a map x,
             // which is the inverse of the dot mapping. A tap on lEdge moves the camera to teamAx.
-            float xx = ((x - lEdge.position.x) / (rEdge.position.x - lEdge.position.x)) * mapWidth + teamAx;
-            ModelCamera.Instance.MoveX(xx);
+            float mapX = ((tapX - lEdge.position.x) / (rEdge.position.x - lEdge.position.x)) * mapWidth + teamAx;
+            ModelCamera.Instance.MoveX(mapX);
         }
     }
 
@@ -146,55 +146,55 @@ public class MiniMap : MonoBehaviour
         }
     }
 
-    void BaseBody_OnTroopAdded(BaseBody obj)
+    void BaseBody_OnTroopAdded(BaseBody body)
     {
         // Sky-tagged units go into the "2" dictionaries. Those are the only ones that get the sky
         // row in the refresh.
-        if (obj.__ifA)
+        if (body.__ifA)
         {
-            if (obj.tag == BaseData.SKY_TAG)
+            if (body.tag == BaseData.SKY_TAG)
             {
                 // Dictionary.Add throws if the same instance ID is added twice, so each troop must
                 // be announced only once.
-                teamATrans2.Add(obj.gameObject.GetInstanceID(), obj.__transform);
+                teamATrans2.Add(body.gameObject.GetInstanceID(), body.__transform);
             }
             else
             {
-                teamATrans.Add(obj.gameObject.GetInstanceID(), obj.__transform);
+                teamATrans.Add(body.gameObject.GetInstanceID(), body.__transform);
             }
         }
         else
         {
-            if (obj.tag == BaseData.SKY_TAG)
+            if (body.tag == BaseData.SKY_TAG)
             {
-                teamBTrans2.Add(obj.gameObject.GetInstanceID(), obj.__transform);
+                teamBTrans2.Add(body.gameObject.GetInstanceID(), body.__transform);
             }
             else
             {
-                teamBTrans.Add(obj.gameObject.GetInstanceID(), obj.__transform);               
+                teamBTrans.Add(body.gameObject.GetInstanceID(), body.__transform);               
             }
         }
     }
-    void BaseBody_OnTroopRemoved(BaseBody obj)
+    void BaseBody_OnTroopRemoved(BaseBody body)
     {
 
 
-        if (obj.__ifA)
+        if (body.__ifA)
         {
 
             // A troop lives in only one of its team's two dictionaries, so the removal stops at
             // the first match. An unknown ID is ignored.
-            if (teamATrans.ContainsKey(obj.gameObject.GetInstanceID()))
-                teamATrans.Remove(obj.gameObject.GetInstanceID());
-            else if (teamATrans2.ContainsKey(obj.gameObject.GetInstanceID()))
-                teamATrans2.Remove(obj.gameObject.GetInstanceID());
+            if (teamATrans.ContainsKey(body.gameObject.GetInstanceID()))
+                teamATrans.Remove(body.gameObject.GetInstanceID());
+            else if (teamATrans2.ContainsKey(body.gameObject.GetInstanceID()))
+                teamATrans2.Remove(body.gameObject.GetInstanceID());
         }
         else
         {
-            if (teamBTrans.ContainsKey(obj.gameObject.GetInstanceID()))
-                teamBTrans.Remove(obj.gameObject.GetInstanceID());
-            else if (teamBTrans2.ContainsKey(obj.gameObject.GetInstanceID()))
-                teamBTrans2.Remove(obj.gameObject.GetInstanceID());
+            if (teamBTrans.ContainsKey(body.gameObject.GetInstanceID()))
+                teamBTrans.Remove(body.gameObject.GetInstanceID());
+            else if (teamBTrans2.ContainsKey(body.gameObject.GetInstanceID()))
+                teamBTrans2.Remove(body.gameObject.GetInstanceID());
         }
 
     }
@@ -238,7 +238,7 @@ public class MiniMap : MonoBehaviour
             {                
                 continue;
             }          
-            miniX = item.position.x * tmpA - tmpB + lEdge.localPosition.x;            
+            miniX = item.position.x * miniScale - miniOffset + lEdge.localPosition.x;            
             teamAPoints[index].x = miniX;
             // Units outside the teamAx..teamBx span get the out-of-range y instead of a row
             // height.
@@ -256,7 +256,7 @@ public class MiniMap : MonoBehaviour
             {                
                 continue;
             }       
-            miniX = item.position.x * tmpA - tmpB + lEdge.localPosition.x;
+            miniX = item.position.x * miniScale - miniOffset + lEdge.localPosition.x;
             teamBPoints[index].x = miniX;
             if (item.position.x > teamBx || item.position.x < teamAx)
                 teamBPoints[index].y = mini_OUT_OF_RANGE;
@@ -273,7 +273,7 @@ public class MiniMap : MonoBehaviour
             {
                 continue;
             }
-            miniX = item.position.x * tmpA - tmpB + lEdge.localPosition.x;
+            miniX = item.position.x * miniScale - miniOffset + lEdge.localPosition.x;
             teamAPoints2[index].x = miniX;
             if (item.position.x > teamBx || item.position.x < teamAx)
                 teamAPoints2[index].y = mini_OUT_OF_RANGE;
@@ -298,7 +298,7 @@ public class MiniMap : MonoBehaviour
             {
                 continue;
             }
-            miniX = item.position.x * tmpA - tmpB + lEdge.localPosition.x;
+            miniX = item.position.x * miniScale - miniOffset + lEdge.localPosition.x;
             teamBPoints2[index].x = miniX;
             if (item.position.x > teamBx || item.position.x < teamAx)
                 teamBPoints2[index].y = mini_OUT_OF_RANGE;
@@ -324,7 +324,7 @@ public class MiniMap : MonoBehaviour
             {
                 continue;
             }
-            miniX = item.position.x * tmpA - tmpB + lEdge.localPosition.x;
+            miniX = item.position.x * miniScale - miniOffset + lEdge.localPosition.x;
             baseItemPoints[index].x = miniX;                     
             // For a base, y carries its direction plus one instead of a row height.
             baseItemPoints[index].y = item.GetComponent<BaseCamp>().direction + 1;
@@ -341,22 +341,22 @@ public class MiniMap : MonoBehaviour
         // Only team B units within 80 world units on x, in either direction, are asked to help.
         // The y position is ignored.
         int _range = 80;
-        foreach (KeyValuePair<int, Transform> _td in teamBTrans)
+        foreach (KeyValuePair<int, Transform> entry in teamBTrans)
         {
-            BaseBody _body = _td.Value.GetComponent<BaseBody>();
+            BaseBody _body = entry.Value.GetComponent<BaseBody>();
             if (_body != null)
             {
-                Vector3 _bpos = _body.transform.position;
-                if (Mathf.Abs(_bpos.x - pos.x) < _range)
+                Vector3 bodyPos = _body.transform.position;
+                if (Mathf.Abs(bodyPos.x - pos.x) < _range)
                 {
                     _body.HelpTeammate();
                 }
             }
         }
       
-        foreach (KeyValuePair<int, Transform> _td in teamBTrans2)
+        foreach (KeyValuePair<int, Transform> entry in teamBTrans2)
         {
-            BaseBody _body = _td.Value.GetComponent<BaseBody>();
+            BaseBody _body = entry.Value.GetComponent<BaseBody>();
             if (_body != null)
             {
 

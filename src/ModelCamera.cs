@@ -64,7 +64,7 @@ public class ModelCamera : MonoBehaviour
         {
             // The upper bound of the int Random.Range is exclusive, so this picks one of the first
             // 17 MAP values.
-            gameMap = (MAP)Random.Range(0, 17);
+            gameMap = (MAP)Random.Range(0, (int)MAP.RANDOM);
         }
 
         string _mapName = gameMap.ToString();
@@ -105,11 +105,11 @@ public class ModelCamera : MonoBehaviour
     void Start() 
     {
         touchPosArea = new Vector3[5];
-        Vector3 _line = Camera.main.ViewportToWorldPoint(new Vector3(1, 0));
+        Vector3 bottomRight = Camera.main.ViewportToWorldPoint(new Vector3(1, 0));
         // The scroll limit is set from TeamB's x minus half the viewport's right-edge world x,
         // minus a further 45.
-        limitX=TeamB.Instance.transform.position.x-_line.x * 0.5f-45;
-        Debug.Log("----------------"+_line);
+        limitX=TeamB.Instance.transform.position.x-bottomRight.x * 0.5f-45;
+        Debug.Log("----------------"+bottomRight);
         //初始化定位位置为TeamA
         MoveX(TeamA.Instance.transform.position.x+70f);
 	}
@@ -174,7 +174,7 @@ public class ModelCamera : MonoBehaviour
         dragTarget = null;
     }
 
-    void GameManager_OnGameEnd(bool obj)
+    void GameManager_OnGameEnd(bool ifWin)
     {
         canScroll = false;
         detectTouch = false;
@@ -234,7 +234,7 @@ public class ModelCamera : MonoBehaviour
     {
         if (!detectTouch)
             return;
-        Vector3 __cur = m_Transform.position;
+        Vector3 cameraPos = m_Transform.position;
 
         // m_Offset is clamped to ±limitX before easing, so repeated pans or MoveX calls cannot
         // take the camera past the bounds.
@@ -247,11 +247,11 @@ public class ModelCamera : MonoBehaviour
         }      
         // Each frame the camera covers a quarter of the remaining gap, so it eases toward the
         // target instead of jumping there.
-        __cur.x = Mathf.Lerp(__cur.x, m_Offset, 0.25f);       
-        m_Transform.position = __cur;
+        cameraPos.x = Mathf.Lerp(cameraPos.x, m_Offset, 0.25f);       
+        m_Transform.position = cameraPos;
 
         // The background moves at -0.1 times the camera x to give a parallax effect.
-        bgTrans.localPosition = new Vector3(-__cur.x * 0.1f, 0, BG_Z_INDEX);
+        bgTrans.localPosition = new Vector3(-cameraPos.x * 0.1f, 0, BG_Z_INDEX);
 
         if (deltaX != 0 && Input.touchCount > 0)
         {
@@ -415,11 +415,11 @@ public class ModelCamera : MonoBehaviour
     {
         SetEnemyName(_name);
     }
-    public void SetEnemyName(string _enemyName)
+    public void SetEnemyName(string armyCode)
     {
-        armyName = _enemyName;       
-        string baseCode = _enemyName; 
-        switch (_enemyName)
+        armyName = armyCode;       
+        string baseCode = armyCode; 
+        switch (armyCode)
         {
             case "E1":
                 baseCode = "BaseE1";
@@ -456,7 +456,7 @@ public class ModelCamera : MonoBehaviour
                 break;               
         }
         // Names not in the switch are used as the component name unchanged.
-        if (_enemyName == "All")
+        if (armyCode == "All")
         {
             baseCode = "BaseBody";
         }       
@@ -485,16 +485,16 @@ public class ModelCamera : MonoBehaviour
             }
         }
     }
-    void ResetMoveDirection(string _enemyName, int dir)
+    void ResetMoveDirection(string armyCode, int dir)
     {
         // "None" is handled as "All", so a mass order always has something to select.
-        if (_enemyName == "None")
+        if (armyCode == "None")
         {
             SetEnemyName("All");
         }
         else
         {
-            SetEnemyName(_enemyName);
+            SetEnemyName(armyCode);
         }
         List<BaseBody> bodyList = TeamA.Instance.GetBodys();
 

@@ -17,10 +17,10 @@ public class Pillbox : MonoBehaviour {
     {
         BaseBody body = other.gameObject.GetComponent<BaseBody>();
         if (body != null) {
-            string name = body.GetType().ToString();
+            string typeName = body.GetType().ToString();
             // isInBastion keeps a body already inside from firing the enter event twice while its
             // colliders overlap.
-            if (name == "BaseE1" || name == "BaseE2")
+            if (typeName == "BaseE1" || typeName == "BaseE2")
             {
                 if (!body.isInBastion)
                 {

@@ -30,10 +30,10 @@ public class ResultUI : BaseUI
 
         foreach (string armyCode in game.armyExpAdd.Keys)
         {
-            GameObject obj = Instantiate(armyUpgradePref);
-            obj.transform.SetParent(armyListTrans);
-            obj.transform.localScale = Vector3.one;
-            obj.GetComponent<ArmyUpgradeUI>().InitUpgrade(armyCode);
+            GameObject upgradeObj = Instantiate(armyUpgradePref);
+            upgradeObj.transform.SetParent(armyListTrans);
+            upgradeObj.transform.localScale = Vector3.one;
+            upgradeObj.GetComponent<ArmyUpgradeUI>().InitUpgrade(armyCode);
         }
     }
 

@@ -31,7 +31,7 @@ public class RobotAI : MonoBehaviour
 		GameManager.OnGameEnd += GameManager_OnGameEnd;
     }
 
-    private void GameManager_OnGameEnd(bool obj)
+    private void GameManager_OnGameEnd(bool ifWin)
     {
         CancelInvoke();
     }
@@ -107,25 +107,25 @@ public class RobotAI : MonoBehaviour
 		{
 			return;
 		}
-		Dictionary<int, Transform> teamATrans = MiniMap._instance.teamBTrans;
-		Dictionary<int, Transform> teamATrans2 = MiniMap._instance.teamBTrans2;
+		Dictionary<int, Transform> teamBTrans = MiniMap._instance.teamBTrans;
+		Dictionary<int, Transform> teamBTrans2 = MiniMap._instance.teamBTrans2;
 		int memberCount = 0;
-		foreach (KeyValuePair<int, Transform> p in teamATrans)
+		foreach (KeyValuePair<int, Transform> entry in teamBTrans)
 		{
-			if(p.Value == null)
+			if(entry.Value == null)
 				continue;
-			BaseBody bbody = p.Value.GetComponent<BaseBody>();
-			if(bbody != null && !bbody.ignoreCamp)
+			BaseBody body = entry.Value.GetComponent<BaseBody>();
+			if(body != null && !body.ignoreCamp)
 			{
 				memberCount++;
 			}
 		}
-		foreach (KeyValuePair<int, Transform> p in teamATrans2)
+		foreach (KeyValuePair<int, Transform> entry in teamBTrans2)
 		{
-			if(p.Value == null)
+			if(entry.Value == null)
 				continue;
-			BaseBody bbody = p.Value.GetComponent<BaseBody>();
-			if(bbody != null && !bbody.ignoreCamp)
+			BaseBody body = entry.Value.GetComponent<BaseBody>();
+			if(body != null && !body.ignoreCamp)
 			{
 				memberCount++;
 			}
@@ -134,33 +134,33 @@ public class RobotAI : MonoBehaviour
 		{
 			// Each unit over 10 adds 5 percent. For example, 14 units give a 70 percent chance.
 			int prob = 50 + (memberCount - 10) * 5;
-			int probality =Random.Range(0, 100);
-			if(probality < prob)
+			int roll =Random.Range(0, 100);
+			if(roll < prob)
 			{
-				foreach (KeyValuePair<int, Transform> p in teamATrans)
+				foreach (KeyValuePair<int, Transform> entry in teamBTrans)
 				{
-					if(p.Value == null)
+					if(entry.Value == null)
 						continue;
-					BaseBody bbody = p.Value.GetComponent<BaseBody>();
-					if(bbody != null && !bbody.ignoreCamp)
+					BaseBody body = entry.Value.GetComponent<BaseBody>();
+					if(body != null && !body.ignoreCamp)
 					{
-						bbody.StayInCamp(false, 0f);
-						bbody.ResetDirection(-1);
+						body.StayInCamp(false, 0f);
+						body.ResetDirection(-1);
 						// Marking the unit keeps it out of later counts and stops it from being
 						// sent again.
-						bbody.ignoreCamp = true;
+						body.ignoreCamp = true;
 					}
 				}
-				foreach (KeyValuePair<int, Transform> p in teamATrans2)
+				foreach (KeyValuePair<int, Transform> entry in teamBTrans2)
 				{
-					if(p.Value == null)
+					if(entry.Value == null)
 						continue;
-					BaseBody bbody = p.Value.GetComponent<BaseBody>();
-					if(bbody != null && !bbody.ignoreCamp)
+					BaseBody body = entry.Value.GetComponent<BaseBody>();
+					if(body != null && !body.ignoreCamp)
 					{
-						bbody.StayInCamp(false, 0f);
-						bbody.ResetDirection(-1);
-						bbody.ignoreCamp = true;
+						body.StayInCamp(false, 0f);
+						body.ResetDirection(-1);
+						body.ignoreCamp = true;
 					}
 				}
 			}
@@ -214,13 +214,13 @@ public class RobotAI : MonoBehaviour
 		int prob = Random.Range(0, 100);
 		if( prob < curCreateProb)
 		{
-			int amount = GetAmount();
+			int waveSize = GetAmount();
 			// Only waves of 4 or more units show the reinforcement warning.
-			if(amount > 3)
+			if(waveSize > 3)
 			{
 				MessageManager.Instance.Message(LocalizationManager.GetTermTranslation("ENERMY_REINFORCE_APPROCH"), MessageManager.redColor);
 			}
-			StartCoroutine(AddEnemy(amount));
+			StartCoroutine(AddEnemy(waveSize));
 			curCreateProb = 50;
 			Invoke("AddEnemyMain", createInterval);
 		}
@@ -250,33 +250,32 @@ public class RobotAI : MonoBehaviour
 
 	public void AutoBuildE1()
 	{
-		string code = "E1";
 		int level = GetE1Level();
 		if(TeamB.Instance)
 		{
-			TeamB.Instance.AddMember(code, null, (byte)level);		
+			TeamB.Instance.AddMember("E1", null, (byte)level);		
 		}
 	}
 
 	public void SparkSuperWeapon()
 	{
-		bool check = false;
+		bool fired = false;
 		int cnt = 0;
 		int attackValue = 300;
-		Vector3 _pos = Util.GetSuperWeaponTarPosInTeamA(attackValue, ref cnt);
+		Vector3 targetPos = Util.GetSuperWeaponTarPosInTeamA(attackValue, ref cnt);
 		Debug.Log("------ SparkSuperWeapon() --------  " + cnt);
 		// Needs at least 5 units counted near the chosen point.
 		if( cnt >= 5)
 		{
 			// Fires on rolls 0 to prob. For example, cnt 8 gives prob 35.
 			int prob = 20 + (cnt - 5) * 5;
-			int probality = UnityEngine.Random.Range(0, 100);
-			if( probality <= prob )
+			int roll = UnityEngine.Random.Range(0, 100);
+			if( roll <= prob )
 			{
 				MessageManager.Instance.Message(LocalizationManager.GetTermTranslation("TEAMB_SUPER_READY"), MessageManager.redColor);
-				StartCoroutine(FireSuperWeapon(_pos, 0.1f));
+				StartCoroutine(FireSuperWeapon(targetPos, 0.1f));
 
-				Vector3 centerPos = _pos;
+				Vector3 centerPos = targetPos;
 				centerPos.y += 320;
 				RaycastHit hit;
 				if( Physics.Raycast( centerPos, -Vector3.up, out hit, 320 * 2, BaseData.SCAN_LAYER_TERRAIN))
@@ -284,14 +283,14 @@ public class RobotAI : MonoBehaviour
 					centerPos = hit.point;
 					centerPos.y += 55;
 				}
-				check = true;
+				fired = true;
 					
 			}
 		}
 
 		// After a strike the next try waits 60 - round(level * 0.4) s. Otherwise it tries again in
 		// 10 s.
-		if( check)
+		if( fired)
 		{
 			Invoke("SparkSuperWeapon", 60 - Mathf.RoundToInt(cmdLevel * 0.4f));
 		}

@@ -66,14 +66,14 @@ public class SuperSpawner : MonoBehaviour
 			M1_ref = Resources.Load("Super/M1") as GameObject;
 		}
 
-		M1 _m1 = null;
+		M1 bomber = null;
 		// Tech level 0 gives 2 bombers, level 3 gives 3 and level 6 gives 4.
 		int count = Mathf.CeilToInt((_level + 1) / 3f) + 1;
 		Debug.Log(count);
 		for(int i = 0; i < count; ++i)
 		{
-			GameObject gb = ObjectPoolManager.createPooled(M1_ref.gameObject,  Vector3.zero,  Quaternion.identity);
-			_m1 = gb.GetComponent<M1>();
+			GameObject bomberObj = ObjectPoolManager.createPooled(M1_ref,  Vector3.zero,  Quaternion.identity);
+			bomber = bomberObj.GetComponent<M1>();
 			if(i != 0)
 			{
 				// The offsets add up across bombers, because tarPos keeps each one. The integer
@@ -81,7 +81,7 @@ public class SuperSpawner : MonoBehaviour
 				tarPos.x += UnityEngine.Random.Range(-5, 5);
 				tarPos.y += UnityEngine.Random.Range(-5, 5);
 			}
-			_m1.Init(_level, _direction, tarPos);
+			bomber.Init(_level, _direction, tarPos);
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0.25f, 0.5f));
 		}
 		SoundManager.Instance.playSound(Resources.Load("Sound/4_Fire/M1_M2_Fall") as AudioClip);

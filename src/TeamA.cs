@@ -50,14 +50,14 @@ public class TeamA : BaseTeam
     /// <summary>
     /// A full team takes no one; otherwise the troop is spent from the saved team.
     /// </summary>
-    public new string AddMember(string attackName, string gameObjName, int level)
+    public new string AddMember(string armyCode, string gameObjName, int level)
     {
         if (IsTeamFull())
         {
             return null;
         }
-        GameController.Data.AddTeamData(attackName, -1);
-        return base.AddMember(attackName, gameObjName, level);
+        GameController.Data.AddTeamData(armyCode, -1);
+        return base.AddMember(armyCode, gameObjName, level);
     }
 
     /// <summary>

@@ -76,20 +76,20 @@ public class Util
 		return result;
 	}
 	
-	public static bool IsSmallAngle(float an)
+	public static bool IsSmallAngle(float angle)
 	{
 		int range = 20;
 		bool  result = false;
-		if(an<0)
+		if(angle<0)
 		{
-			if(an>-range)
+			if(angle>-range)
 				result = true;
 		}
 		else 
 		{
-			if(an<range)
+			if(angle<range)
 				result = true;
-			else if(an>360-range)
+			else if(angle>360-range)
 				result = true;
 		}
 		return result;
@@ -122,8 +122,8 @@ public class Util
 		{
 			return 0;
 		}
-		float y = Mathf.Abs((tarPos.y-curPos.y)/(tarPos.x-curPos.x));
-		float ang = Mathf.Atan(y)*180/Mathf.PI;
+		float slope = Mathf.Abs((tarPos.y-curPos.y)/(tarPos.x-curPos.x));
+		float ang = Mathf.Atan(slope)*180/Mathf.PI;
 		float result = 0;
 		if(ang>30)
 			ang = 30;
@@ -156,7 +156,7 @@ public class Util
 		return initVal+nextLevel*(nextLevel-1)*0.5f*initVal*ratio;
 	}
 	
-	public static Vector3 GetSuperWeaponTarPosInTeamA(int _width,ref int coverCntRef)
+	public static Vector3 GetSuperWeaponTarPosInTeamA(int _width,ref int coverCount)
 	{
 		List<BaseBody> bodys = TeamA.Instance.GetBodys();
 		List<Vector3> posList = new List<Vector3>();
@@ -166,7 +166,7 @@ public class Util
 				posList.Add(bodys[i].transform.position);
 		}
 		
-		return GetTarPos(posList,_width,ref coverCntRef);
+		return GetTarPos(posList,_width,ref coverCount);
 	}
 	
 	public static string[] GetRealNames(string[] nameGroups,int[] cntInGroup)
@@ -176,31 +176,31 @@ public class Util
 		for(int i=0;i<cntInGroup.Length;i++)
 			totalCnt += cntInGroup[i];
 			
-		int useIndexer = 0;
+		int nameCount = 0;
 		_names = new string[totalCnt];
 		for(int i=0;i<cntInGroup.Length;i++)
 		{
 			int curCnt = cntInGroup[i];
-			string[] meles = nameGroups[i].Split(new char[]{','});
-			int curMaxLimit = meles.Length;
+			string[] groupNames = nameGroups[i].Split(new char[]{','});
+			int curMaxLimit = groupNames.Length;
 			bool[] existNames = new bool[curMaxLimit];
 			
-			if(curCnt>meles.Length){
-				curCnt = meles.Length;
+			if(curCnt>groupNames.Length){
+				curCnt = groupNames.Length;
 				cntInGroup[i] = curCnt;
 			}
-			int pointer = 0;
-			while(pointer<curCnt) {
-				int randomIndexer = UnityEngine.Random.Range(0,curMaxLimit);
-				if(existNames[randomIndexer])
+			int picked = 0;
+			while(picked<curCnt) {
+				int randomIndex = UnityEngine.Random.Range(0,curMaxLimit);
+				if(existNames[randomIndex])
 					continue;
-				_names[useIndexer] = meles[randomIndexer];
-				pointer++;
-				useIndexer++;
-				existNames[randomIndexer] = true;
+				_names[nameCount] = groupNames[randomIndex];
+				picked++;
+				nameCount++;
+				existNames[randomIndex] = true;
 			}
 		}
-		Array.Resize(ref _names, useIndexer);
+		Array.Resize(ref _names, nameCount);
 		return _names;
 	}
 	public static int GetUpgradePriceWithNameAndLevel(string _armyName,int _level)
@@ -225,46 +225,46 @@ public class Util
 		string[] _names = _name.Split(new char[]{'_'});
 		return int.Parse(_names[1]);
 	}
-	public static Vector3 GetTarPos(List<Vector3> posList,int _width,ref int coverCntRef)
+	public static Vector3 GetTarPos(List<Vector3> posList,int _width,ref int coverCount)
 	{
 		if(posList == null || posList.Count == 0)
 		{
-			coverCntRef = 0;
+			coverCount = 0;
 			return Vector3.zero;
 		}
 			
 		posList.Sort(new Vector3Sorter());
-		int maxCend = 0;
-		int foreP = 0;
-		Vector3 foreV = posList[0];
-		Vector3 lastV = posList[0];
+		int bestCount = 0;
+		int windowEnd = 0;
+		Vector3 bestFirst = posList[0];
+		Vector3 bestLast = posList[0];
 		for(int i=0;i<posList.Count;i++)
 		{
-			int curCend = foreP-i;
-			for(int j=foreP;j<posList.Count;j++)
+			int count = windowEnd-i;
+			for(int j=windowEnd;j<posList.Count;j++)
 			{
-				Vector3 dst = posList[j];
-				if((dst.x-posList[i].x)>_width)
+				Vector3 pos = posList[j];
+				if((pos.x-posList[i].x)>_width)
 				{
 					break;
 				}
 				else
 				{
-					curCend++;
-					foreP++;
+					count++;
+					windowEnd++;
 				}
 			}
 			
-			if(curCend>=maxCend)
+			if(count>=bestCount)
 			{
-				maxCend = curCend ;
-				foreV = posList[i];
-				lastV = posList[foreP-1];
+				bestCount = count ;
+				bestFirst = posList[i];
+				bestLast = posList[windowEnd-1];
 			}
 		}
 		
-		coverCntRef = maxCend;
-		return (foreV+lastV)*0.5f;
+		coverCount = bestCount;
+		return (bestFirst+bestLast)*0.5f;
 	}
 	public static bool IsInControlArea(Vector3 pos)
 	{

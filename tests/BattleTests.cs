@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: the battle scene "Game" from deploy to win or loss, and the combat rules under it.</summary>
+/// <summary>The battle scene "Game" from deploy to win or loss, and the combat rules under it.</summary>
 public class BattleTests
 {
     /// <summary>A player at the base starts CHAPTER1 level 1 from the campaign map.</summary>
@@ -333,7 +333,7 @@ public class BattleTests
         run.Do("wait 2");
         BaseBody missiles = Troops(true, "E2").Single();
         Engine.Do(() => missiles.SimulateBulletHit(first, 1, 1000));
-        Engine.Do(() => missiles.SimulateBaseMissletHit(second.transform.position, 1, 1, missiles.__attack));
+        Engine.Do(() => missiles.SimulateMissileHit(second.transform.position, 1, 1, missiles.__attack));
         Assert.True(second.__health > 0);
         Assert.Equal(new[] { 7, 7, 2 }, new[] { missiles.__exp, GameController.Game.exp, (int)GameController.Game.gold });
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 10: the first-run tutorials, walked by a player's taps from their first step to their last.</summary>
+/// <summary>The first-run tutorials, walked by a player's taps from their first step to their last.</summary>
 public class TutorialTests
 {
     /// <summary>Runs the commands, after which the tutorial's message must begin with says.</summary>
