@@ -105,19 +105,19 @@ namespace Host
                     {
                         continue;
                     }
-                    Type ft = f.FieldType;
-                    if (ft.IsArray && lengths.ContainsKey(f.Name) && IsPart(ft.GetElementType()))
+                    Type fieldType = f.FieldType;
+                    if (fieldType.IsArray && lengths.ContainsKey(f.Name) && IsPart(fieldType.GetElementType()))
                     {
-                        Array parts = Array.CreateInstance(ft.GetElementType(), lengths[f.Name]);
+                        Array parts = Array.CreateInstance(fieldType.GetElementType(), lengths[f.Name]);
                         for (int i = 0; i < parts.Length; i++)
                         {
-                            parts.SetValue(NewPart(c.transform, f.Name + i, ft.GetElementType()), i);
+                            parts.SetValue(NewPart(c.transform, f.Name + i, fieldType.GetElementType()), i);
                         }
                         f.SetValue(c, parts);
                     }
-                    else if (IsPart(ft) && (f.GetValue(c) as UnityEngine.Object) == null)
+                    else if (IsPart(fieldType) && (f.GetValue(c) as UnityEngine.Object) == null)
                     {
-                        f.SetValue(c, NewPart(c.transform, f.Name, ft));
+                        f.SetValue(c, NewPart(c.transform, f.Name, fieldType));
                     }
                 }
             }

@@ -50,37 +50,37 @@ namespace Host
             return output.ToString();
         }
 
-        static void Run(List<string> w, StringBuilder output)
+        static void Run(List<string> words, StringBuilder output)
         {
-            switch (w[0])
+            switch (words[0])
             {
                 case "wait":
-                    if (w.Count > 2 && w[2] == "real")
+                    if (words.Count > 2 && words[2] == "real")
                     {
-                        WaitReal(Float(w[1]));
+                        WaitReal(Float(words[1]));
                     }
                     else
                     {
-                        Engine.Run(Float(Arg(w, 1)));
+                        Engine.Run(Float(Arg(words, 1)));
                     }
                     break;
                 case "call":
-                    Call(w, output);
+                    Call(words, output);
                     break;
                 case "press":
-                    Button button = Find(Arg(w, 1)).GetComponent<Button>();
+                    Button button = Find(Arg(words, 1)).GetComponent<Button>();
                     if (button == null)
                     {
-                        throw new HostException(w[1] + " has no button");
+                        throw new HostException(words[1] + " has no button");
                     }
                     Engine.Do(() => button.OnPointerClick(null));
                     break;
                 case "tap":
-                    Tap(w);
+                    Tap(words);
                     break;
                 case "drag":
-                    GameObject dragged = Find(Arg(w, 1));
-                    Gesture drag = NewGesture(dragged, ScreenPoint(dragged.transform.position), new Vector2(Float(Arg(w, 2)), Float(Arg(w, 3))), 1);
+                    GameObject dragged = Find(Arg(words, 1));
+                    Gesture drag = NewGesture(dragged, ScreenPoint(dragged.transform.position), new Vector2(Float(Arg(words, 2)), Float(Arg(words, 3))), 1);
                     EasyTouch.RaiseDragStart(drag);
                     EasyTouch.RaiseDrag(drag);
                     EasyTouch.RaiseDragEnd(drag);
@@ -90,22 +90,22 @@ namespace Host
                     ExecuteEvents.Execute(dragged, pointer, ExecuteEvents.endDragHandler);
                     break;
                 case "swipe":
-                    Swipe(new Vector2(Float(Arg(w, 1)), Float(Arg(w, 2))), w.Count > 3 ? (int)Float(w[3]) : 1);
+                    Swipe(new Vector2(Float(Arg(words, 1)), Float(Arg(words, 2))), words.Count > 3 ? (int)Float(words[3]) : 1);
                     break;
                 case "type":
-                    InputField field = Find(Arg(w, 1)).GetComponent<InputField>();
+                    InputField field = Find(Arg(words, 1)).GetComponent<InputField>();
                     if (field == null)
                     {
-                        throw new HostException(w[1] + " has no input field");
+                        throw new HostException(words[1] + " has no input field");
                     }
-                    string typed = string.Join(" ", w.Skip(2));
+                    string typed = string.Join(" ", words.Skip(2));
                     Engine.Do(() => field.SubmitText(typed));
                     break;
                 case "key":
-                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), Arg(w, 1), true));
+                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), Arg(words, 1), true));
                     break;
                 case "print":
-                    Print(w.Count > 1 ? w[1] : null, output);
+                    Print(words.Count > 1 ? words[1] : null, output);
                     break;
                 case "pause":
                     Engine.Pause(true);
@@ -121,7 +121,7 @@ namespace Host
                     output.Append(Help);
                     break;
                 default:
-                    throw new HostException("unknown command " + w[0] + " (help lists them)");
+                    throw new HostException("unknown command " + words[0] + " (help lists them)");
             }
         }
 
@@ -140,9 +140,9 @@ namespace Host
             }
         }
 
-        static void Call(List<string> w, StringBuilder output)
+        static void Call(List<string> words, StringBuilder output)
         {
-            string target = Arg(w, 1);
+            string target = Arg(words, 1);
             string objectName = null;
             int at = target.IndexOf('@');
             if (at >= 0)
@@ -156,7 +156,7 @@ namespace Host
                 throw new HostException("call takes Class.Method");
             }
             string className = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-            string[] args = w.Skip(2).ToArray();
+            string[] args = words.Skip(2).ToArray();
             Component component = AllActive()
                 .SelectMany(go => go.GetComponents<Component>())
                 .Where(c => c != null && IsA(c.GetType(), className) && (!(c is Behaviour) || ((Behaviour)c).enabled))
@@ -225,20 +225,20 @@ namespace Host
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
-        static void Tap(List<string> w)
+        static void Tap(List<string> words)
         {
             GameObject picked;
             Vector2 screen;
-            if (w.Count > 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x))
+            if (words.Count > 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x))
             {
-                Vector2 world = new Vector2(x, Float(w[2]));
+                Vector2 world = new Vector2(x, Float(words[2]));
                 Collider2D hit = Physics2D.OverlapCircle(world, 0.5f);
                 picked = hit != null ? hit.gameObject : null;
                 screen = ScreenPoint(world);
             }
             else
             {
-                picked = Find(Arg(w, 1));
+                picked = Find(Arg(words, 1));
                 screen = picked.transform is RectTransform
                     ? (Vector2)picked.transform.position + new Vector2(Engine.ScreenWidth / 2f, Engine.ScreenHeight / 2f)
                     : ScreenPoint(picked.transform.position);
@@ -450,13 +450,13 @@ namespace Host
             return words;
         }
 
-        static string Arg(List<string> w, int i)
+        static string Arg(List<string> words, int i)
         {
-            if (i >= w.Count)
+            if (i >= words.Count)
             {
-                throw new HostException(w[0] + " needs more arguments (help lists them)");
+                throw new HostException(words[0] + " needs more arguments (help lists them)");
             }
-            return w[i];
+            return words[i];
         }
 
         static float Float(string text)

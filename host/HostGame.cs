@@ -44,19 +44,19 @@ namespace Host
 
         public static HostSettings Parse(string[] args, out string commandFile)
         {
-            HostSettings s = new HostSettings();
+            HostSettings settings = new HostSettings();
             commandFile = null;
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
                 switch (args[i])
                 {
-                    case "--save": s.SaveFolder = Need(value, args[i]); i++; break;
-                    case "--backend": s.BackendFolder = Need(value, args[i]); i++; break;
-                    case "--offline": s.Offline = true; break;
-                    case "--language": s.Language = Need(value, args[i]); i++; break;
-                    case "--irc": s.SetIrc(Need(value, args[i])); i++; break;
-                    case "--seed": s.Seed = int.Parse(Need(value, args[i])); i++; break;
+                    case "--save": settings.SaveFolder = Need(value, args[i]); i++; break;
+                    case "--backend": settings.BackendFolder = Need(value, args[i]); i++; break;
+                    case "--offline": settings.Offline = true; break;
+                    case "--language": settings.Language = Need(value, args[i]); i++; break;
+                    case "--irc": settings.SetIrc(Need(value, args[i])); i++; break;
+                    case "--seed": settings.Seed = int.Parse(Need(value, args[i])); i++; break;
                     default:
                         if (args[i].StartsWith("--") || commandFile != null)
                         {
@@ -66,7 +66,7 @@ namespace Host
                         break;
                 }
             }
-            return s;
+            return settings;
         }
 
         static string Need(string value, string name)

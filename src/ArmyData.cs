@@ -25,7 +25,7 @@ public class ArmyData:ScriptableObject
 	public Price GetBuyPrice(int level){
 		if(level<=1)
 			return buyPrice;
-		Price price = new Price(buyPrice.Petrol + (level-1)*5, (buyPrice.Gold!=0)?((int)buyPrice.Gold + (level-1)*2):0, 0);
+		Price price = new Price(buyPrice.Petrol + (level-1)*5, (buyPrice.Gold!=0)?(buyPrice.Gold + (level-1)*2):0, 0);
 		return price;
 	}
 }

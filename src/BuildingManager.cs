@@ -93,10 +93,10 @@ public class BuildingManager : MonoBehaviour
         if (!GameController.Data.buildingDataDict.ContainsKey(buildCode)) return;
 
         var data = GameController.Data.buildingDataDict[buildCode];
-        var tempData = GameController.Data.GetBuildingTemplate(buildCode);
+        var template = GameController.Data.GetBuildingTemplate(buildCode);
         // Level is 1-based, so upgradeSecond[level - 1] is the time for the next step; level 1
         // reads upgradeSecond[0]. A level of 0 or below would index out of range.
-        data.upgradeTimeLeft = (float)tempData.upgradeSecond[data.buildingLevel - 1];
+        data.upgradeTimeLeft = (float)template.upgradeSecond[data.buildingLevel - 1];
         data.upgradeStartTime = System.DateTime.Now;
     }
 

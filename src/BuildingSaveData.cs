@@ -50,13 +50,13 @@ public class BuildingSaveData
 
     public bool CanCollect()
     {
-        if (GetCollecVal() > Constant.MIN_COLLECT_VAL && !IsBuilding())
+        if (GetCollectVal() > Constant.MIN_COLLECT_VAL && !IsBuilding())
             return true;
         else
             return false;
     }
 
-    public int GetCollecVal()
+    public int GetCollectVal()
     {
         float speed = BaseData.GetPetrolCollectBaseSpeed(buildingLevel);
         // Elapsed seconds are truncated before multiplying by the level's rate, and the result is
@@ -73,7 +73,7 @@ public class BuildingSaveData
     /// </summary>
     public float GetCollectScale()
     {
-        int val = GetCollecVal();
+        int val = GetCollectVal();
         int max = BaseData.GetPetrolCapacity(buildingLevel);
         if (val >= max)
             return 1.3f;
@@ -88,7 +88,7 @@ public class BuildingSaveData
         int total;
         float speed = BaseData.GetPetrolCollectBaseSpeed(buildingLevel);
         // Uses the uncapped amount, so left reaches 0 once storage is full.
-        total = (int)Mathf.RoundToInt((int)DateTime.Now.Subtract(lastCollectTime).TotalSeconds * speed);
+        total = Mathf.RoundToInt((int)DateTime.Now.Subtract(lastCollectTime).TotalSeconds * speed);
         int left = BaseData.GetPetrolCapacity(buildingLevel) - total;
         if (left < 0)
             left = 0;
@@ -97,7 +97,7 @@ public class BuildingSaveData
 
     public void RefreshCollect()
     {
-        Debug.Log("DoCollect() " + GetCollecVal());
+        Debug.Log("DoCollect() " + GetCollectVal());
         lastCollectTime = DateTime.Now;
     }
 

@@ -415,19 +415,19 @@ public class DataManager : MonoBehaviour
     public bool[] GetLevelSaveDataArr(string chapterCode, int level)
     {
         int saveResult = GetLevelSaveData(chapterCode, level);
-        bool[] destroys = new bool[3];
+        bool[] missionsComplete = new bool[3];
         // Locked and unplayed levels report no objective met.
         if (saveResult <= 0)
         {
-            return destroys;
+            return missionsComplete;
         }
         // Each digit is 0 or 1, because only 1, 10 and 100 are ever summed. The tens digit is
         // found by removing the hundreds and the odd unit: 111 gives (111 - 100 - 1) / 10 = 1, and
         // 101 gives 0 / 10 = 0. saveResult / 100 is already integer division.
-        destroys[0] = saveResult % 2 == 1;
-        destroys[2] = saveResult / 100 >= 1;
-        destroys[1] = (saveResult - Mathf.FloorToInt(saveResult / 100) * 100 - saveResult % 2) / 10 >= 1;
-        return destroys;
+        missionsComplete[0] = saveResult % 2 == 1;
+        missionsComplete[2] = saveResult / 100 >= 1;
+        missionsComplete[1] = (saveResult - Mathf.FloorToInt(saveResult / 100) * 100 - saveResult % 2) / 10 >= 1;
+        return missionsComplete;
     }
 
     /// <summary>

@@ -63,16 +63,16 @@ public class FactoryData
 	public void RefreshFactory()
 	{
 		
-		int timeLeft;
+		int elapsedSeconds;
         
 		DateTime now = DateTime.Now;
 		TimeSpan tsRange = now.Subtract(startTime);
 		// Adds one second to the elapsed time before counting finished units.
-		timeLeft = (int)(tsRange.TotalSeconds) + 1;	//誤差修正
-        int finishWithTime = Mathf.FloorToInt((float)timeLeft / GameController.Factory.GetSecondsForOne(armyCode) );
-        Debug.Log(timeLeft + " / " + GameController.Factory.GetSecondsForOne(armyCode));
+		elapsedSeconds = (int)(tsRange.TotalSeconds) + 1;	//誤差修正
+        int finishedCount = Mathf.FloorToInt((float)elapsedSeconds / GameController.Factory.GetSecondsForOne(armyCode) );
+        Debug.Log(elapsedSeconds + " / " + GameController.Factory.GetSecondsForOne(armyCode));
 		//训练的部队已经超过总部队数
-		if(finishWithTime >= totalCount)
+		if(finishedCount >= totalCount)
 		{
 			//传送
 			GameController.Data.AddTeamData(armyCode, totalCount);
@@ -85,29 +85,28 @@ public class FactoryData
 		{
 			// Otherwise finished units are delivered, and their time moves from the remaining total
 			// to the start, so they are not counted again.
-			totalCount -= finishWithTime;
-			int deliveredSeconds = finishWithTime * GameController.Factory.GetSecondsForOne(armyCode);
+			totalCount -= finishedCount;
+			int deliveredSeconds = finishedCount * GameController.Factory.GetSecondsForOne(armyCode);
 			secondsTotal -= deliveredSeconds;
 			startTime = startTime.AddSeconds(deliveredSeconds);
-			GameController.Data.AddTeamData(armyCode, finishWithTime);
+			GameController.Data.AddTeamData(armyCode, finishedCount);
 		}
 	}//RefreshFactory
 
 	//刷新兵營, 已完成的兵传送回GameController.Data, 处理时间过剩的情况
 	public int RefreshFactory(int seconds)
 	{
-		int timeLeft = seconds;
         
-		int finishWithTime = Mathf.FloorToInt((float)timeLeft / GameController.Factory.GetSecondsForOne(armyCode));
+		int finishedCount = Mathf.FloorToInt((float)seconds / GameController.Factory.GetSecondsForOne(armyCode));
 		int remainSeconds = 0;
         
 		//训练的部队已经超过总部队数
-		if(finishWithTime >= totalCount)
+		if(finishedCount >= totalCount)
 		{
 			//传送
 			GameController.Data.AddTeamData(armyCode, totalCount);
 			//余余下来的时间
-			remainSeconds = timeLeft - secondsTotal;
+			remainSeconds = seconds - secondsTotal;
 
 			totalCount = 0;
 			secondsTotal = 0;
@@ -116,11 +115,11 @@ public class FactoryData
 		}
 		else
 		{
-			totalCount -= finishWithTime;
-			int deliveredSeconds = finishWithTime * GameController.Factory.GetSecondsForOne(armyCode);
+			totalCount -= finishedCount;
+			int deliveredSeconds = finishedCount * GameController.Factory.GetSecondsForOne(armyCode);
 			secondsTotal -= deliveredSeconds;
 			startTime = startTime.AddSeconds(deliveredSeconds);
-			GameController.Data.AddTeamData(armyCode, finishWithTime);
+			GameController.Data.AddTeamData(armyCode, finishedCount);
             remainSeconds = 0;
 		}
         
@@ -131,8 +130,8 @@ public class FactoryData
 	{
 		DateTime now = DateTime.Now;
 		// Remaining time is the end of the batch minus now, negative once it is overdue.
-		DateTime completeTime_formDate = startTime.AddSeconds((double)secondsTotal);
-		TimeSpan tsRange = completeTime_formDate - now;
+		DateTime completeTime = startTime.AddSeconds((double)secondsTotal);
+		TimeSpan tsRange = completeTime - now;
         
 		float buildMin = (float)tsRange.TotalMinutes;
         
@@ -142,8 +141,8 @@ public class FactoryData
 	public int GetTimeLeftSeconds()
 	{
 		DateTime now = DateTime.Now;
-		DateTime completeTime_formDate = startTime.AddSeconds((double)secondsTotal);
-		TimeSpan tsRange = completeTime_formDate - now;
+		DateTime completeTime = startTime.AddSeconds((double)secondsTotal);
+		TimeSpan tsRange = completeTime - now;
 		
 		return (int)tsRange.TotalSeconds;
 	}

@@ -230,55 +230,46 @@ public class NetdataManager : MonoBehaviour
         // save Json
 
         fsData data;
-        fsResult r1 = _serializer.TrySerialize<Dictionary<string, BuildingSaveData>>(GameController.Data.buildingDataDict, out data);
-        r1.AssertSuccessWithoutWarnings();
+        _serializer.TrySerialize<Dictionary<string, BuildingSaveData>>(GameController.Data.buildingDataDict, out data).AssertSuccessWithoutWarnings();
         string jsonData = fsJsonPrinter.CompressedJson(data);
         AVUser.CurrentUser["buildingdata"] = jsonData;
 
 
-        var r2 = _serializer.TrySerialize<Dictionary<string, TeamSaveData>>(GameController.Data.teamDataDict, out data);
-        r2.AssertSuccessWithoutWarnings();
+        _serializer.TrySerialize<Dictionary<string, TeamSaveData>>(GameController.Data.teamDataDict, out data).AssertSuccessWithoutWarnings();
         jsonData = fsJsonPrinter.CompressedJson(data);
         AVUser.CurrentUser["teamdata"] = jsonData;
 
 
-        var r3 = _serializer.TrySerialize<Dictionary<string, FactoryData>>(GameController.Data.factoryDataDict, out data);
-        r3.AssertSuccessWithoutWarnings();
+        _serializer.TrySerialize<Dictionary<string, FactoryData>>(GameController.Data.factoryDataDict, out data).AssertSuccessWithoutWarnings();
         jsonData = fsJsonPrinter.CompressedJson(data);
         AVUser.CurrentUser["factorydata"] = jsonData;
 
 
-        var r4 = _serializer.TrySerialize<Dictionary<string, int>>(GameController.Data.chapterRewardDict, out data);
-        r4.AssertSuccessWithoutWarnings();
+        _serializer.TrySerialize<Dictionary<string, int>>(GameController.Data.chapterRewardDict, out data).AssertSuccessWithoutWarnings();
         jsonData = fsJsonPrinter.CompressedJson(data);
         AVUser.CurrentUser["rewarddata"] = jsonData;
 
 
-        var r5 = _serializer.TrySerialize(GameController.Data.levelSaveDataDict, out data);
-        r5.AssertSuccessWithoutWarnings();
+        _serializer.TrySerialize(GameController.Data.levelSaveDataDict, out data).AssertSuccessWithoutWarnings();
         jsonData = fsJsonPrinter.CompressedJson(data);
         AVUser.CurrentUser["leveldata"] = jsonData;
 
 
-        var r6 = _serializer.TrySerialize(GameController.Data.techSaveDataDict, out data);
-        r6.AssertSuccessWithoutWarnings();
+        _serializer.TrySerialize(GameController.Data.techSaveDataDict, out data).AssertSuccessWithoutWarnings();
         jsonData = fsJsonPrinter.CompressedJson(data);
         AVUser.CurrentUser["techdata"] = jsonData;
 
 
-        var r7 = _serializer.TrySerialize(GameController.Data.TaskBuildingIndex, out data);
-        r7.AssertSuccessWithoutWarnings();
+        _serializer.TrySerialize(GameController.Data.TaskBuildingIndex, out data).AssertSuccessWithoutWarnings();
         jsonData = fsJsonPrinter.CompressedJson(data);
         AVUser.CurrentUser["taskbuildingindex"] = jsonData;
 
-        var r8 = _serializer.TrySerialize(GameController.Data.TaskTechIndex, out data);
-        r8.AssertSuccessWithoutWarnings();
+        _serializer.TrySerialize(GameController.Data.TaskTechIndex, out data).AssertSuccessWithoutWarnings();
         jsonData = fsJsonPrinter.CompressedJson(data);
         AVUser.CurrentUser["tasktechindex"] = jsonData;
 
 
-        var r9 = _serializer.TrySerialize(GameController.Data.AchievementIndex, out data);
-        r9.AssertSuccessWithoutWarnings();
+        _serializer.TrySerialize(GameController.Data.AchievementIndex, out data).AssertSuccessWithoutWarnings();
         jsonData = fsJsonPrinter.CompressedJson(data);
         AVUser.CurrentUser["achievementindex"] = jsonData;
 
@@ -343,7 +334,7 @@ public class NetdataManager : MonoBehaviour
                 {
                     if (result is AVObject)
                     {
-                        newsfeedList.Add((AVObject)result);
+                        newsfeedList.Add(result);
                     }
                 }
                 HasLoadedNewFeedData = true;
@@ -389,7 +380,7 @@ public class NetdataManager : MonoBehaviour
             {
                 if (result is AVObject)
                 {
-                    var news = new News((AVObject)result);
+                    var news = new News(result);
                     Util.Log(news.ToString());
                     NewsManager.newsList.Add(news);
                 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
-using Enum = System.Enum;
-using CI = LeanCloud;
+using LeanCloud;
 
 /// <summary>
 /// A message between players, built locally or read from a LeanCloud object.
@@ -39,7 +38,7 @@ public class News
 	/// <summary>
 	/// Fields missing on the object stay null or at the default enum value.
 	/// </summary>
-	public News( CI.AVObject parseObj )
+	public News( AVObject parseObj )
 	{
 		if( parseObj.ContainsKey( "fromUserId" ) )
 		{

@@ -132,7 +132,7 @@ public class NotificationManager : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-        this.ResetBudge();
+        this.ResetBadge();
 	}
     void OnEnable()
     {
@@ -149,7 +149,7 @@ public class NotificationManager : MonoBehaviour
     void OnApplicationPause(bool pauseStatus)
     {
         if (pauseStatus)
-            this.RefreshHungeryNotification();
+            this.RefreshHungryNotification();
         else
             this.CancelAllNotification();
     }
@@ -183,7 +183,7 @@ public class NotificationManager : MonoBehaviour
     /// Cancels first so that calling this again replaces the reminders instead of stacking
     /// duplicates.
     /// </summary>
-    public void RefreshHungeryNotification()
+    public void RefreshHungryNotification()
     {
         this.CancelAllNotification();
         // Delays are in seconds: 45 * 60 = 2700 (45 min); 24 * 60 * 60 = 86400 per day, so the
@@ -221,7 +221,7 @@ public class NotificationManager : MonoBehaviour
     /// <summary>
     /// A notification firing now with badge number -1 clears the app icon's badge.
     /// </summary>
-    void ResetBudge()
+    void ResetBadge()
     {
         LocalNotification notification = new LocalNotification();
         notification.fireDate = DateTime.Now;

@@ -303,7 +303,7 @@ public class PlayData : MonoBehaviour
     {
         Debug.Log("SaveLocalData()");
 
-        string str = Application.persistentDataPath + fileName;
+        string path = Application.persistentDataPath + fileName;
 
         FileStream fs = null;
         BinaryWriter writer = null;
@@ -311,7 +311,7 @@ public class PlayData : MonoBehaviour
         try
         {
             // FileMode.Create truncates any existing save before the new data is written.
-            fs = new FileStream(str, FileMode.Create);
+            fs = new FileStream(path, FileMode.Create);
 
             writer = new BinaryWriter(fs);
 
@@ -343,9 +343,9 @@ public class PlayData : MonoBehaviour
     public void LoadData()
     {
         Debug.Log("LoadLocalData()");
-        string str = Application.persistentDataPath + fileName;
+        string path = Application.persistentDataPath + fileName;
 
-        FileInfo info = new FileInfo(str);
+        FileInfo info = new FileInfo(path);
 
         if (!info.Exists)
         {
@@ -361,7 +361,7 @@ public class PlayData : MonoBehaviour
 
         try
         {
-            fs = new FileStream(str, FileMode.Open);
+            fs = new FileStream(path, FileMode.Open);
 
             reader = new BinaryReader(fs);
 
@@ -394,13 +394,13 @@ public class PlayData : MonoBehaviour
 
 	public static void ClearLocalSave()
 	{
-		string str = Application.persistentDataPath + fileName;
+		string path = Application.persistentDataPath + fileName;
 
-		FileInfo info = new FileInfo(str);
+		FileInfo info = new FileInfo(path);
 
 		if (info.Exists)
 		{
-			System.IO.File.Delete(str);
+			System.IO.File.Delete(path);
 			Debug.Log("Clear Save Success");
 		}
 		else
@@ -519,8 +519,7 @@ public class PlayData : MonoBehaviour
         {
             fsData serializeData = fsJsonParser.Parse(data);
             object deserialized = null;
-            fsResult r = _serializer.TryDeserialize(serializeData, typeof(SaveData), ref deserialized);
-            r.AssertSuccessWithoutWarnings();
+            _serializer.TryDeserialize(serializeData, typeof(SaveData), ref deserialized).AssertSuccessWithoutWarnings();
 
             SaveData saveData = (SaveData)deserialized;
 
@@ -754,69 +753,60 @@ public class PlayData : MonoBehaviour
         string taskBuildingJson = userNetData.Get<string>("taskbuildingindex");
         string taskTechJson = userNetData.Get<string>("tasktechindex");
 		string achievementJson = userNetData.Get<string>("achievementindex");
-        fsSerializer s = new fsSerializer();
+        fsSerializer serializer = new fsSerializer();
 
         // Each cloud field holds its own JSON string. AssertSuccessWithoutWarnings throws on a
         // failed parse and also on one that only has warnings.
         fsData serializedData = fsJsonParser.Parse(buildingJson);
-        object deserialized1 = null;
-        object deserialized2 = null;
-        object deserialized3 = null;
-        object deserialized4 = null;
-        object deserialized5 = null;
-        object deserialized6 = null;
-        object deserialized7 = null;
-        object deserialized8 = null;
-        object deserialized9 = null;
+        object buildingData = null;
+        object teamData = null;
+        object factoryData = null;
+        object levelData = null;
+        object techData = null;
+        object rewardData = null;
+        object taskBuildingData = null;
+        object taskTechData = null;
+        object achievementData = null;
 
-        fsResult r = s.TryDeserialize(serializedData, typeof(Dictionary<string, BuildingSaveData>), ref deserialized1);
-        r.AssertSuccessWithoutWarnings();
+        serializer.TryDeserialize(serializedData, typeof(Dictionary<string, BuildingSaveData>), ref buildingData).AssertSuccessWithoutWarnings();
 
         serializedData = fsJsonParser.Parse(teamJson);
-        fsResult t = s.TryDeserialize(serializedData, typeof(Dictionary<string, TeamSaveData>), ref deserialized2);
-        t.AssertSuccessWithoutWarnings();
+        serializer.TryDeserialize(serializedData, typeof(Dictionary<string, TeamSaveData>), ref teamData).AssertSuccessWithoutWarnings();
 
 		serializedData = fsJsonParser.Parse(factoryJson);
-		fsResult w = s.TryDeserialize(serializedData, typeof(Dictionary<string, FactoryData>), ref deserialized3);
-		w.AssertSuccessWithoutWarnings();
+		serializer.TryDeserialize(serializedData, typeof(Dictionary<string, FactoryData>), ref factoryData).AssertSuccessWithoutWarnings();
 
 		serializedData = fsJsonParser.Parse(levelJson);
-		fsResult x = s.TryDeserialize(serializedData, typeof(Dictionary<string, int[]>), ref deserialized4);
-		x.AssertSuccessWithoutWarnings();
+		serializer.TryDeserialize(serializedData, typeof(Dictionary<string, int[]>), ref levelData).AssertSuccessWithoutWarnings();
 
 		serializedData = fsJsonParser.Parse(techJson);
-		fsResult y = s.TryDeserialize(serializedData, typeof(Dictionary<string, TechSaveData>), ref deserialized5);
-		y.AssertSuccessWithoutWarnings();
+		serializer.TryDeserialize(serializedData, typeof(Dictionary<string, TechSaveData>), ref techData).AssertSuccessWithoutWarnings();
 
 		serializedData = fsJsonParser.Parse(rewardJson);
-		fsResult z = s.TryDeserialize(serializedData, typeof(Dictionary<string, int>), ref deserialized6);
-		z.AssertSuccessWithoutWarnings();
+		serializer.TryDeserialize(serializedData, typeof(Dictionary<string, int>), ref rewardData).AssertSuccessWithoutWarnings();
 
         serializedData = fsJsonParser.Parse(taskBuildingJson);
-        fsResult u = s.TryDeserialize(serializedData, typeof(Dictionary<string, int>), ref deserialized7);
-        u.AssertSuccessWithoutWarnings();
+        serializer.TryDeserialize(serializedData, typeof(Dictionary<string, int>), ref taskBuildingData).AssertSuccessWithoutWarnings();
 
         serializedData = fsJsonParser.Parse(taskTechJson);
-        fsResult v = s.TryDeserialize(serializedData, typeof(Dictionary<string, int>), ref deserialized8);
-        v.AssertSuccessWithoutWarnings();
+        serializer.TryDeserialize(serializedData, typeof(Dictionary<string, int>), ref taskTechData).AssertSuccessWithoutWarnings();
 
 		serializedData = fsJsonParser.Parse(achievementJson);
-		fsResult aa = s.TryDeserialize(serializedData, typeof(Dictionary<string, bool>), ref deserialized9);
-		aa.AssertSuccessWithoutWarnings();
+		serializer.TryDeserialize(serializedData, typeof(Dictionary<string, bool>), ref achievementData).AssertSuccessWithoutWarnings();
 
 
         // Nothing is assigned until all nine payloads have parsed. A failed assert throws before
         // this point, so the dictionaries stay as they were, but the scalar fields set above are
         // already overwritten.
-        GameController.Data.buildingDataDict = (Dictionary<string, BuildingSaveData>)deserialized1;
-        GameController.Data.teamDataDict = (Dictionary<string, TeamSaveData>)deserialized2;
-		GameController.Data.factoryDataDict = (Dictionary<string, FactoryData>)deserialized3;
-		GameController.Data.levelSaveDataDict = (Dictionary<string, int[]>)deserialized4;
-		GameController.Data.techSaveDataDict = (Dictionary<string, TechSaveData>)deserialized5;
-		GameController.Data.chapterRewardDict = (Dictionary<string, int>)deserialized6;
-        GameController.Data.TaskBuildingIndex = (Dictionary<string, int>)deserialized7;
-        GameController.Data.TaskTechIndex = (Dictionary<string, int>)deserialized8;
-		GameController.Data.AchievementIndex = (Dictionary<string, bool>)deserialized9;
+        GameController.Data.buildingDataDict = (Dictionary<string, BuildingSaveData>)buildingData;
+        GameController.Data.teamDataDict = (Dictionary<string, TeamSaveData>)teamData;
+		GameController.Data.factoryDataDict = (Dictionary<string, FactoryData>)factoryData;
+		GameController.Data.levelSaveDataDict = (Dictionary<string, int[]>)levelData;
+		GameController.Data.techSaveDataDict = (Dictionary<string, TechSaveData>)techData;
+		GameController.Data.chapterRewardDict = (Dictionary<string, int>)rewardData;
+        GameController.Data.TaskBuildingIndex = (Dictionary<string, int>)taskBuildingData;
+        GameController.Data.TaskTechIndex = (Dictionary<string, int>)taskTechData;
+		GameController.Data.AchievementIndex = (Dictionary<string, bool>)achievementData;
         // The tasks were picked from the local save at start; the top bar reads them from now on.
         GameController.Task.RefreshNewTask();
     }
@@ -833,11 +823,11 @@ public class PlayData : MonoBehaviour
         }
 
         var lastSaveTime = GameController.Data.lastSaveTime;
-        var tsp = DateTime.Now.Date.Subtract(lastSaveTime.Date);
+        var sinceLastSave = DateTime.Now.Date.Subtract(lastSaveTime.Date);
 
-        // tsp.Days counts calendar days since the last save: saved at 23:00 and reopened at 01:00
-        // gives Days = 1. Any save, including the one on pause, moves this reference time.
-        if (tsp.Days > 0 || m_LoginDays == 0)
+        // sinceLastSave.Days counts calendar days since the last save: saved at 23:00 and reopened at
+        // 01:00 gives Days = 1. Any save, including the one on pause, moves this reference time.
+        if (sinceLastSave.Days > 0 || m_LoginDays == 0)
         {
             m_LoginDays++;
 

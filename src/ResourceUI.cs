@@ -88,7 +88,7 @@ public class ResourceUI : MonoBehaviour
     void DoCollect()
     {
         // 收礦
-        int collectVal = m_saveData.GetCollecVal();
+        int collectVal = m_saveData.GetCollectVal();
         // Collection is reset before the animation runs, so a fast second tap cannot collect the
         // same fuel twice.
         m_saveData.RefreshCollect();

@@ -23,12 +23,12 @@ public class TaskBuilding : BaseTask
 
     public override bool CheckCurrentTaskDone()
     {
-        int targetBuildLevel = GameController.Building.GetBuildingLevel(BUILDING_CODE[m_TaskIndex]);
+        int currentLevel = GameController.Building.GetBuildingLevel(BUILDING_CODE[m_TaskIndex]);
         // The target is one level above the last rewarded level. A stored value of 2 needs the
         // building at level 3.
-        int curBuildLevel = GameController.Data.TaskBuildingIndex[BUILDING_CODE[m_TaskIndex]] + 1;
+        int targetLevel = GameController.Data.TaskBuildingIndex[BUILDING_CODE[m_TaskIndex]] + 1;
         bool isDone = false;
-        if (targetBuildLevel >= curBuildLevel)
+        if (currentLevel >= targetLevel)
         {
             isDone = true;
         }
@@ -62,10 +62,9 @@ public class TaskBuilding : BaseTask
     public override bool IsAllTaskComplete()
     {
         bool isComplete = true;
-        Dictionary<string, int>.KeyCollection key = GameController.Data.TaskBuildingIndex.Keys;
-        foreach(string i in key)
+        foreach(string buildingCode in GameController.Data.TaskBuildingIndex.Keys)
         {
-            if(GameController.Data.TaskBuildingIndex[i] < Constant.MAX_BUILDING_LEVEL)
+            if(GameController.Data.TaskBuildingIndex[buildingCode] < Constant.MAX_BUILDING_LEVEL)
             {
                 isComplete = false;
                 break;

@@ -34,15 +34,15 @@ public class TaskDayVS : BaseTask{
 
     public override bool CheckCurrentTaskDone()
     {
-        bool bResult = false;
+        bool isDone = false;
 
         // Needs two matches this session, and the last completion time must lie strictly in the
         // past.
-        if (GameController.Task.NowVSTimes >= 2)
+        if (GameController.Task.NowVSTimes >= targetTimes)
             if (System.DateTime.Now.Subtract(GameController.Data.TDayVSCompleteTime).TotalDays > 0)
-                bResult = true;
-        Debug.Log("Player Task Done " + bResult);
-        return bResult;
+                isDone = true;
+        Debug.Log("Player Task Done " + isDone);
+        return isDone;
     }
 
     public override GameReward[] GetTaskReward()

@@ -19,18 +19,18 @@ public class TaskMedal : BaseTask{
 
     public override bool CheckCurrentTaskDone()
     {
-        bool bResult = false;
+        bool isDone = false;
         // The target is the rank the title names, one above the stored index.
         if ((int)PlayData.Medal > GameController.Data.TaskMedalIndex)
         {
-            bResult = true;
+            isDone = true;
         }
         else
         {
-            bResult = false;
+            isDone = false;
         }
-        Debug.Log("Player Medal Done " + bResult);
-        return bResult;
+        Debug.Log("Player Medal Done " + isDone);
+        return isDone;
     }
 
     public override GameReward[] GetTaskReward()

@@ -23,19 +23,19 @@ public class TaskMission : BaseTask{
         // Once every chapter has been targeted the task can never report done again.
         if (GameController.Data.TaskMissionIndex == Constant.MAX_CHAPTER)
             return false;
-        bool bResult = false;
+        bool isDone = false;
         // The index counts cleared chapters; chapter keys are one-based, so index 2 checks
         // "CHAPTER3".
         if (GameController.Data.IsChapterComplete("CHAPTER" + (GameController.Data.TaskMissionIndex + 1)))
         {
-            bResult = true;
+            isDone = true;
         }
         else
         {
-            bResult = false;
+            isDone = false;
         }
-        Debug.Log("Mission Task Done " + bResult);
-        return bResult;
+        Debug.Log("Mission Task Done " + isDone);
+        return isDone;
     }
 
     public override GameReward[] GetTaskReward()

@@ -26,13 +26,13 @@ public class TaskPlayer : BaseTask {
 
     public override bool CheckCurrentTaskDone()
     {
-        bool bResult = false;
+        bool isDone = false;
         if (PlayData.Level >= levels[GameController.Data.TaskPlayerIndex])
-        { bResult = true; }
+        { isDone = true; }
         else
-        { bResult = false; }
-        Debug.Log("Player Task Done " + bResult);
-        return bResult;
+        { isDone = false; }
+        Debug.Log("Player Task Done " + isDone);
+        return isDone;
     }
 
     public override GameReward[] GetTaskReward()

@@ -41,22 +41,22 @@ public class TaskTech : BaseTask {
     {
         int levelTechCurrent = GameController.Tech.GetTechLevel(TECH_CODE[this.m_TaskIndex]);
         int levelTarget = GameController.Data.TaskTechIndex[TECH_CODE[this.m_TaskIndex]];
-        bool bResult = false;
+        bool isDone = false;
         if (levelTechCurrent >= levelTarget)
-        { bResult = true; }
+        { isDone = true; }
         else
-        { bResult = false; }
-        return bResult;
+        { isDone = false; }
+        return isDone;
     }
 
     public override GameReward[] GetTaskReward()
     {
-        // Rewards scale with the next level: at current level 2, t = 3 gives 30 fuel, 15 gold and
+        // Rewards scale with the next level: at current level 2, nextLevel = 3 gives 30 fuel, 15 gold and
         // 45 exp.
-        int t = GameController.Tech.GetTechLevel(TECH_CODE[this.m_TaskIndex])+1;
-        this.taskReward[0].amount = 10 * t;
-        this.taskReward[1].amount = 5 * t;
-        this.taskReward[2].amount = 15 * t;
+        int nextLevel = GameController.Tech.GetTechLevel(TECH_CODE[this.m_TaskIndex])+1;
+        this.taskReward[0].amount = 10 * nextLevel;
+        this.taskReward[1].amount = 5 * nextLevel;
+        this.taskReward[2].amount = 15 * nextLevel;
         return taskReward;
     }
 
@@ -70,13 +70,13 @@ public class TaskTech : BaseTask {
 
     public override bool IsAllTaskComplete()
     {
-        bool bResult = true;
+        bool isComplete = true;
         foreach (string code in GameController.Data.TaskTechIndex.Keys)
         {
             if (GameController.Data.TaskTechIndex[code] < Constant.MAX_TECH_LEVEL)
-            { bResult = false; break; }
+            { isComplete = false; break; }
         }
-        return bResult;
+        return isComplete;
     }
 
     public override void TaskComplete()
@@ -102,9 +102,9 @@ public class TaskTech : BaseTask {
     public int GetCurrentTaskIndex()
     {
         int techIndex = 0;
-        // Starting at the building cap, a tech whose target already equals the cap is never
+        // Starting at the tech cap, a tech whose target already equals the cap is never
         // picked; if all are there, index 0 is returned.
-        int minLevel=Constant.MAX_BUILDING_LEVEL;
+        int minLevel=Constant.MAX_TECH_LEVEL;
         for (int i = 0; i < TECH_CODE.Length; i++)
         {
             if (GameController.Data.TaskTechIndex[TECH_CODE[i]] < minLevel)

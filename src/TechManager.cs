@@ -12,29 +12,7 @@ public class TechManager : MonoBehaviour {
 	public int maxBuildingCount = 1;
 	
 	/// Tech Upgrade Complete !!!
-	private static Action<TechSaveData> ta;
-	/// <summary>
-	/// Add and remove swap the delegate with CompareExchange and retry until no other thread
-	/// changed it in between, so concurrent subscriptions are never lost.
-	/// </summary>
-	public static event Action<TechSaveData> OnTechUpgradeComplete {
-		add {
-			Action<TechSaveData> action = ta;
-			Action<TechSaveData> action2;
-			do	{
-				action2 = action;
-				 action = System.Threading.Interlocked.CompareExchange(ref ta, (Action<TechSaveData>)System.Delegate.Combine(action2, value), action);
-			} while((object)action != (object)action2);	
-		}
-		remove {
-			Action<TechSaveData> action = ta;
-			Action<TechSaveData> action2;
-			do	{
-				action2 = action;
-				 action = System.Threading.Interlocked.CompareExchange(ref ta, (Action<TechSaveData>)System.Delegate.Remove(action2, value), action);
-			} while((object)action != (object)action2);	
-		}
-	}
+	public static event Action<TechSaveData> OnTechUpgradeComplete;
 	
 	void Start()
 	{
@@ -60,9 +38,9 @@ public class TechManager : MonoBehaviour {
 
 	public void InitTechData()
 	{
-		foreach(var x in GameController.Data.techSaveDataDict.Values)
+		foreach(var saveData in GameController.Data.techSaveDataDict.Values)
 		{
-			x.RefreshTech();
+			saveData.RefreshTech();
 		}
 	}
 	
@@ -101,17 +79,17 @@ public class TechManager : MonoBehaviour {
 		
 		Debug.Log(saveData.techCode + " Upgraded!!");
 		
-		if(ta!=null)
-			ta(saveData);
+		if(OnTechUpgradeComplete!=null)
+			OnTechUpgradeComplete(saveData);
 		
 	}
 	
 	public int GetUpgradingCount()
 	{
 		int cnt = 0;
-		foreach(var x in GameController.Data.techSaveDataDict.Values)
+		foreach(var saveData in GameController.Data.techSaveDataDict.Values)
 		{
-			if (x.IsBuilding()) cnt++;
+			if (saveData.IsBuilding()) cnt++;
 		} 
 		return cnt;
 	}
@@ -133,9 +111,9 @@ public class TechManager : MonoBehaviour {
 	
 	public TechSaveData GetUpgradingTech()
 	{
-		foreach(var x in GameController.Data.techSaveDataDict.Values)
+		foreach(var saveData in GameController.Data.techSaveDataDict.Values)
 		{
-			if (x.IsBuilding()) return x;
+			if (saveData.IsBuilding()) return saveData;
 		}
 		return null;
 	}
@@ -230,7 +208,7 @@ public class TechManager : MonoBehaviour {
 	public int GetHealthAdd(string armyCode)
 	{
 		ArmyData data = GameController.Data.GetArmyTemplate(armyCode);
-		int initATK = data.initHealth;
+		int initHealth = data.initHealth;
 		int techLvl = 0;
 		
 		string initial = armyCode.Substring(0,1);
@@ -249,6 +227,6 @@ public class TechManager : MonoBehaviour {
 			if (GameController.Data.techSaveDataDict.ContainsKey("TE3"))
 				techLvl = GameController.Data.techSaveDataDict["TE3"].techLevel;
 		}
-		return Mathf.RoundToInt(initATK * techLvl*0.02f);
+		return Mathf.RoundToInt(initHealth * techLvl*0.02f);
 	}
 }

@@ -11,16 +11,16 @@ public class TechSaveData {
     public int secondsTotal; //-1 for not upgrading.
     public DateTime startTime;
 
-    public TechSaveData(string _armyCode) {
-        techCode = _armyCode;
+    public TechSaveData(string _techCode) {
+        techCode = _techCode;
         secondsTotal = -1;
     }
 
     /// <summary>
     /// totalSeconds is ignored, so the new entry always starts idle at level 0.
     /// </summary>
-    public TechSaveData(string _armyCode, DateTime _startTime, int totalSeconds) {
-        techCode = _armyCode;
+    public TechSaveData(string _techCode, DateTime _startTime, int totalSeconds) {
+        techCode = _techCode;
         startTime = _startTime;
         secondsTotal = -1;
         techLevel = 0;

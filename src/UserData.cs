@@ -75,29 +75,26 @@ public class UserData  {
         string serBuild  = user["buildingdata"].ToString();
         string serTeam   = user["teamdata"].ToString();
 
-        fsSerializer s = new fsSerializer();
-        fsData baseData = fsJsonParser.Parse(serBuild);
-        object object2 = null;
-        object object3 = null;
-        object object4 = null;
+        fsSerializer serializer = new fsSerializer();
+        fsData json = fsJsonParser.Parse(serBuild);
+        object techData = null;
+        object buildingData = null;
+        object teamData = null;
 
-        fsResult result1 = s.TryDeserialize(baseData, typeof(Dictionary<string, BuildingSaveData>), ref object3);
         // A failed or warning-bearing deserialize throws here, so the constructor throws too and
         // no half-filled object is returned.
-        result1.AssertSuccessWithoutWarnings();
+        serializer.TryDeserialize(json, typeof(Dictionary<string, BuildingSaveData>), ref buildingData).AssertSuccessWithoutWarnings();
 
-        baseData = fsJsonParser.Parse(serTech);
-        fsResult result2 = s.TryDeserialize(baseData, typeof(Dictionary<string, TechSaveData>), ref object2);
-        result2.AssertSuccessWithoutWarnings();
+        json = fsJsonParser.Parse(serTech);
+        serializer.TryDeserialize(json, typeof(Dictionary<string, TechSaveData>), ref techData).AssertSuccessWithoutWarnings();
 
-        baseData = fsJsonParser.Parse(serTeam);
+        json = fsJsonParser.Parse(serTeam);
 
-        fsResult result3 = s.TryDeserialize(baseData, typeof(Dictionary<string, TeamSaveData>), ref object4);
-        result3.AssertSuccessWithoutWarnings();
+        serializer.TryDeserialize(json, typeof(Dictionary<string, TeamSaveData>), ref teamData).AssertSuccessWithoutWarnings();
 
-        this.buildingDataDict = (Dictionary<string, BuildingSaveData>)object3;
-        this.techSaveDataDict = (Dictionary<string, TechSaveData>)object2;
-        this.teamDataDict     = (Dictionary<string, TeamSaveData>)object4;
+        this.buildingDataDict = (Dictionary<string, BuildingSaveData>)buildingData;
+        this.techSaveDataDict = (Dictionary<string, TechSaveData>)techData;
+        this.teamDataDict     = (Dictionary<string, TeamSaveData>)teamData;
 
         // The dictionary source holds no creation time, so the load time is used instead.
         this.createTime = DateTime.Now;
@@ -150,27 +147,24 @@ public class UserData  {
         string serBuild  = user["buildingdata"].ToString();
         string serTeam   = user["teamdata"].ToString();
 
-        fsSerializer s = new fsSerializer();
-        fsData baseData = fsJsonParser.Parse(serBuild);
-        object object2 = null;
-        object object3 = null;
-        object object4 = null;
+        fsSerializer serializer = new fsSerializer();
+        fsData json = fsJsonParser.Parse(serBuild);
+        object techData = null;
+        object buildingData = null;
+        object teamData = null;
 
-        fsResult result1 = s.TryDeserialize(baseData, typeof(Dictionary<string, BuildingSaveData>), ref object3);
-        result1.AssertSuccessWithoutWarnings();
+        serializer.TryDeserialize(json, typeof(Dictionary<string, BuildingSaveData>), ref buildingData).AssertSuccessWithoutWarnings();
 
-        baseData = fsJsonParser.Parse(serTech);
-        fsResult result2 = s.TryDeserialize(baseData, typeof(Dictionary<string, TechSaveData>), ref object2);
-        result2.AssertSuccessWithoutWarnings();
+        json = fsJsonParser.Parse(serTech);
+        serializer.TryDeserialize(json, typeof(Dictionary<string, TechSaveData>), ref techData).AssertSuccessWithoutWarnings();
 
-        baseData = fsJsonParser.Parse(serTeam);
+        json = fsJsonParser.Parse(serTeam);
 
-        fsResult result3 = s.TryDeserialize(baseData, typeof(Dictionary<string, TeamSaveData>), ref object4);
-        result3.AssertSuccessWithoutWarnings();
+        serializer.TryDeserialize(json, typeof(Dictionary<string, TeamSaveData>), ref teamData).AssertSuccessWithoutWarnings();
 
-        this.buildingDataDict = (Dictionary<string, BuildingSaveData>)object3;
-        this.techSaveDataDict = (Dictionary<string, TechSaveData>)object2;
-        this.teamDataDict     = (Dictionary<string, TeamSaveData>)object4;
+        this.buildingDataDict = (Dictionary<string, BuildingSaveData>)buildingData;
+        this.techSaveDataDict = (Dictionary<string, TechSaveData>)techData;
+        this.teamDataDict     = (Dictionary<string, TeamSaveData>)teamData;
 
         // CreatedAt.Value throws for a user that has not been saved yet.
         this.createTime = user.CreatedAt.Value;

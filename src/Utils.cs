@@ -112,124 +112,124 @@ public class Utils
 
     public static int GetChapterLevelWinExp(string chapterCode,int level,bool[] ifComplete)
     {
-        int val = 0;
+        int exp = 0;
         if (chapterCode == "CHAPTER1")
         {
-			val += 25 * level + 80;
+			exp += 25 * level + 80;
         }
         else if (chapterCode == "CHAPTER2")
         {
-			val += 30 * level + 250;
+			exp += 30 * level + 250;
         }
         else if (chapterCode == "CHAPTER3")
         {
-			val += 40 * level + 450;
+			exp += 40 * level + 450;
         }
         else if (chapterCode == "CHAPTER4")
         {
-			val += 25 * level + 100;
+			exp += 25 * level + 100;
         }
         else if (chapterCode == "CHAPTER5")
         {
-			val += 35 * level + 300;
+			exp += 35 * level + 300;
         }
         else if (chapterCode == "CHAPTER6")
         {
-			val += 45 * level + 500;
+			exp += 45 * level + 500;
         }
 		
-		int val2 = val;
+		int baseExp = exp;
 		if(ifComplete!=null)
 		{
 			for(int i=0;i<ifComplete.Length;i++)
 			{
 				if(ifComplete[i])
 				{
-					val +=Mathf.RoundToInt(val2*0.25f);
+					exp +=Mathf.RoundToInt(baseExp*0.25f);
 				}
 			}
 		}
 		
 		if(level == 0)
 		{
-			val += 100;
+			exp += 100;
 		}
 		
-		return val;
+		return exp;
     }
     
     public static int GetChapterLevelWinGold(string chapterCode,int level,bool[] ifComplete)
     {
-		int val = 0;
+		int gold = 0;
 		if (chapterCode == "CHAPTER1")
 		{
-			val += 3 * level + 10;
+			gold += 3 * level + 10;
 		}
 		else if (chapterCode == "CHAPTER2")
 		{
-			val += 4 * level + 15;
+			gold += 4 * level + 15;
 		}
 		else if (chapterCode == "CHAPTER3")
 		{
-			val += 5 * level + 15;
+			gold += 5 * level + 15;
 		}
 		else if (chapterCode == "CHAPTER4")
 		{
-			val += 4 * level + 15;
+			gold += 4 * level + 15;
 		}
 		else if (chapterCode == "CHAPTER5")
 		{
-			val += 5 * level + 15;
+			gold += 5 * level + 15;
 		}
 		else if (chapterCode == "CHAPTER6")
 		{
-			val += 6 * level + 15;
+			gold += 6 * level + 15;
 		}
 		
-		int val2 = val;
+		int baseGold = gold;
 		if(ifComplete!=null)
 		{
 			for(int i=0;i<ifComplete.Length;i++)
 			{
 				if(ifComplete[i])
 				{
-					val +=Mathf.RoundToInt(val2*0.12f);
+					gold +=Mathf.RoundToInt(baseGold*0.12f);
 				}
 			}
 		}
 
-		return val; 
+		return gold; 
     }
     
     public static int GetChapterLevelWinPetrol(string chapterCode,int level)
     {
-		int val = 0;
+		int petrol = 0;
         if (chapterCode == "CHAPTER1")
         {
-			val += 8 * level + 12;
+			petrol += 8 * level + 12;
 		}
         else if (chapterCode == "CHAPTER2")
         {
-			val += 10 * level + 18;
+			petrol += 10 * level + 18;
 		}
         else if (chapterCode == "CHAPTER3")
         {
-			val += 12 * level + 20;
+			petrol += 12 * level + 20;
 		}
         else if (chapterCode == "CHAPTER4")
         {
-			val += 8 * level + 16;
+			petrol += 8 * level + 16;
 		}
         else if (chapterCode == "CHAPTER5")
         {
-			val += 10 * level + 20;
+			petrol += 10 * level + 20;
 		}
         else if (chapterCode == "CHAPTER6")
         {
-			val += 12 * level + 24;             
+			petrol += 12 * level + 24;             
 		}     
         
-        return val*5; 
+        return petrol*5; 
     }
 
     public static int GetVSWinLeadership(int playerMedal,int enermyMedal)
@@ -254,14 +254,14 @@ public class Utils
 
     public static int GetKillEnermyExp()
     {
-		int val = 0;
-		foreach(string name in GameController.Game.armyKilled.Keys)
+		int killedValue = 0;
+		foreach(string armyCode in GameController.Game.armyKilled.Keys)
 		{
-			Price prc = GameController.Data.GetArmyTemplate(name).buyPrice;
-			val += (prc.Petrol + prc.Gold * 50) * GameController.Game.armyKilled[name];
+			Price price = GameController.Data.GetArmyTemplate(armyCode).buyPrice;
+			killedValue += (price.Petrol + price.Gold * 50) * GameController.Game.armyKilled[armyCode];
 		}
 		
-		return Mathf.RoundToInt(val*0.02f);
+		return Mathf.RoundToInt(killedValue*0.02f);
     }
 
     public static float GetExpProgress(int level, int exp)
@@ -271,11 +271,11 @@ public class Utils
 		return (float)(exp - min) / (max - min);
     }
 
-    public static float GetMedalProgress(int medal, int leadship)
+    public static float GetMedalProgress(int medal, int leadership)
     {
 		int min = GetMaxLeadership(medal - 1);
 		int max = GetMaxLeadership(medal);
-		return (float)(leadship - min) / (max - min);
+		return (float)(leadership - min) / (max - min);
     }
 
     public static int GetArmyLevelByExp(int exp)

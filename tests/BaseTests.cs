@@ -107,16 +107,16 @@ public class BaseTests
     {
         BuildingSaveData well = new BuildingSaveData("B3-1");
         well.lastCollectTime = DateTime.Now.AddSeconds(-40);
-        Assert.Equal(40, well.GetCollecVal());
+        Assert.Equal(40, well.GetCollectVal());
         Assert.False(well.CanCollect());
         Assert.Equal(18, well.GetCollectGems());
         well.buildingLevel = 3;
         well.lastCollectTime = DateTime.Now.AddSeconds(-100);
-        Assert.Equal(Mathf.RoundToInt(100 * 1.65f), well.GetCollecVal());
+        Assert.Equal(Mathf.RoundToInt(100 * 1.65f), well.GetCollectVal());
         Assert.Equal(120 + 3 * 45 - 165, well.GetCollectLeft());
         Assert.Equal(12, well.GetCollectGems());
         well.FillCollect();
-        Assert.Equal(255, well.GetCollecVal());
+        Assert.Equal(255, well.GetCollectVal());
         well.upgradeTimeLeft = 60;
         Assert.False(well.CanCollect());
     }

@@ -3,7 +3,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue: buildings, troop factory and tech research. Their timers run on the wall clock, so a
+/// <summary>Buildings, troop factory and tech research. Their timers run on the wall clock, so a
 /// test moves a start time back where time has to pass.</summary>
 public class BuildingTests
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.iOS;
 using Xunit;
 
-/// <summary>Issue: the game boots, loads and saves (local save, cloud save and restore, reminders).</summary>
+/// <summary>The game boots, loads and saves (local save, cloud save and restore, reminders).</summary>
 public class SaveTests
 {
     static void Progress()

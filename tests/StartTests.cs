@@ -3,7 +3,7 @@ using LeanCloud;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue: the game boots, loads and saves.</summary>
+/// <summary>The game boots, loads and saves.</summary>
 public class StartTests
 {
     [Fact]

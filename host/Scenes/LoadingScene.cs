@@ -64,7 +64,7 @@ namespace Host
         {
             asset.avatarSmall = Numbered("avatarSmall", 6);
             asset.avatarLarge = Numbered("avatarLarge", 6);
-            asset.spriteMedal = Array.ConvertAll((string[])Enum.GetNames(typeof(MEDAL)), n => Host.Build.Sprite("medal_" + n));
+            asset.spriteMedal = Array.ConvertAll(Enum.GetNames(typeof(MEDAL)), n => Host.Build.Sprite("medal_" + n));
             asset.armySprites = Host.Build.Sprites(ArmyCodes);
             asset.buildingSprites = Host.Build.Sprites("B1", "B2", "B3-1", "B3-2", "B3-3", "B4", "B5", "B6", "B7");
             asset.techSprites = Host.Build.Sprites(TechCodes);

@@ -80,7 +80,7 @@ namespace DG.Tweening
                 Call(m_OnStart);
                 if (!m_Active) return;
             }
-            float tt = Math.Max(0f, t - m_Delay);
+            float afterDelay = Math.Max(0f, t - m_Delay);
             bool complete = false;
             int loop;
             float local;
@@ -92,14 +92,14 @@ namespace DG.Tweening
             }
             else
             {
-                loop = (int)Math.Floor(tt / m_Duration);
+                loop = (int)Math.Floor(afterDelay / m_Duration);
                 if (m_Loops >= 0 && loop >= m_Loops)
                 {
                     loop = m_Loops - 1;
                     complete = true;
                     local = 1f;
                 }
-                else local = (tt - loop * m_Duration) / m_Duration;
+                else local = (afterDelay - loop * m_Duration) / m_Duration;
             }
             bool backwards = m_LoopType == LoopType.Yoyo && (loop % 2) == 1;
             float p = backwards ? 1f - local : local;
@@ -184,12 +184,12 @@ namespace DG.Tweening
         internal override void Apply(float t)
         {
             float time = t * m_Duration;
-            foreach (Item i in m_Items.ToArray())
+            foreach (Item item in m_Items.ToArray())
             {
                 if (!m_Active) return;
-                Tween tw = i.tween;
+                Tween tw = item.tween;
                 if (TargetGone(tw.target)) continue;
-                float local = time - i.start;
+                float local = time - item.start;
                 if (local < 0f)
                 {
                     if (tw.m_Started && tw.m_Complete) { tw.m_Complete = false; tw.GotoTime(tw.m_Delay); }
@@ -203,8 +203,8 @@ namespace DG.Tweening
 
         internal void KillChildren()
         {
-            foreach (Item i in m_Items)
-                { i.tween.m_Active = false; if (i.tween is Sequence) ((Sequence)i.tween).KillChildren(); }
+            foreach (Item item in m_Items)
+                { item.tween.m_Active = false; if (item.tween is Sequence) ((Sequence)item.tween).KillChildren(); }
         }
     }
 

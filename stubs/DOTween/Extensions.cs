@@ -32,29 +32,29 @@ namespace DG.Tweening
     {
         // ---- builders ----
 
-        internal static Tweener V3(object target, DOGetter<Vector3> g, DOSetter<Vector3> s, Vector3 end, float d, bool snapping = false)
+        internal static Tweener Vector3Tween(object target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 end, float duration, bool snapping = false)
         {
-            DOSetter<Vector3> set = snapping ? (v => s(new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z)))) : s;
-            return DOTween.Value(target, g, set, end, d, Vector3.LerpUnclamped, Vector3.Distance);
+            DOSetter<Vector3> set = snapping ? (v => setter(new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z)))) : setter;
+            return DOTween.Value(target, getter, set, end, duration, Vector3.LerpUnclamped, Vector3.Distance);
         }
-        internal static Tweener V2(object target, DOGetter<Vector2> g, DOSetter<Vector2> s, Vector2 end, float d, bool snapping = false)
+        internal static Tweener Vector2Tween(object target, DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 end, float duration, bool snapping = false)
         {
-            DOSetter<Vector2> set = snapping ? (v => s(new Vector2(Mathf.Round(v.x), Mathf.Round(v.y)))) : s;
-            return DOTween.Value(target, g, set, end, d, Vector2.LerpUnclamped, Vector2.Distance);
+            DOSetter<Vector2> set = snapping ? (v => setter(new Vector2(Mathf.Round(v.x), Mathf.Round(v.y)))) : setter;
+            return DOTween.Value(target, getter, set, end, duration, Vector2.LerpUnclamped, Vector2.Distance);
         }
-        internal static Tweener F(object target, DOGetter<float> g, DOSetter<float> s, float end, float d, bool snapping = false)
+        internal static Tweener FloatTween(object target, DOGetter<float> getter, DOSetter<float> setter, float end, float duration, bool snapping = false)
         {
-            DOSetter<float> set = snapping ? (v => s(Mathf.Round(v))) : s;
-            return DOTween.Value(target, g, set, end, d, DOTween.Lerp, (a, b) => Math.Abs(b - a));
+            DOSetter<float> set = snapping ? (v => setter(Mathf.Round(v))) : setter;
+            return DOTween.Value(target, getter, set, end, duration, DOTween.Lerp, (a, b) => Math.Abs(b - a));
         }
-        internal static Tweener C(object target, DOGetter<Color> g, DOSetter<Color> s, Color end, float d)
+        internal static Tweener ColorTween(object target, DOGetter<Color> getter, DOSetter<Color> setter, Color end, float duration)
         {
-            return DOTween.Value(target, g, s, end, d, Color.LerpUnclamped,
+            return DOTween.Value(target, getter, setter, end, duration, Color.LerpUnclamped,
                 (a, b) => Math.Abs(a.r - b.r) + Math.Abs(a.g - b.g) + Math.Abs(a.b - b.b) + Math.Abs(a.a - b.a));
         }
-        internal static Tweener Alpha(object target, DOGetter<Color> g, DOSetter<Color> s, float end, float d)
+        internal static Tweener AlphaTween(object target, DOGetter<Color> getter, DOSetter<Color> setter, float end, float duration)
         {
-            return F(target, () => g().a, a => { Color c = g(); c.a = a; s(c); }, end, d);
+            return FloatTween(target, () => getter().a, a => { Color c = getter(); c.a = a; setter(c); }, end, duration);
         }
 
         static Tweener Rotate(object target, DOGetter<Quaternion> g, DOSetter<Quaternion> s, Vector3 end, float d, RotateMode mode)
@@ -85,32 +85,32 @@ namespace DG.Tweening
                 });
         }
 
-        internal static Tweener PunchT(object target, DOGetter<Vector3> g, DOSetter<Vector3> s, Vector3 punch, float d, int vibrato, float elasticity)
+        internal static Tweener PunchTween(object target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 punch, float duration, int vibrato, float elasticity)
         {
             Vector3 start = Vector3.zero;
             int v = Math.Max(1, vibrato);
-            Tweener tw = DOTween.Make(target, d, () => start = g(),
+            Tweener tw = DOTween.Make(target, duration, () => start = getter(),
                 t =>
                 {
-                    if (t >= 1f) { s(start); return true; }
+                    if (t >= 1f) { setter(start); return true; }
                     float decay = (float)Math.Pow(1f - t, Math.Max(0.1f, elasticity));
-                    s(start + punch * ((float)Math.Sin(t * Math.PI * v) * decay));
+                    setter(start + punch * ((float)Math.Sin(t * Math.PI * v) * decay));
                     return true;
                 }, () => punch.magnitude);
             tw.m_Ease = Ease.Linear;
             return tw;
         }
 
-        internal static Tweener ShakeT(object target, DOGetter<Vector3> g, DOSetter<Vector3> s, float d, Vector3 strength, int vibrato, bool fadeOut)
+        internal static Tweener ShakeTween(object target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, float duration, Vector3 strength, int vibrato, bool fadeOut)
         {
             Vector3 start = Vector3.zero;
-            Tweener tw = DOTween.Make(target, d, () => start = g(),
+            Tweener tw = DOTween.Make(target, duration, () => start = getter(),
                 t =>
                 {
-                    if (t >= 1f) { s(start); return true; }
+                    if (t >= 1f) { setter(start); return true; }
                     float k = fadeOut ? 1f - t : 1f;
                     Vector2 r = UnityEngine.Random.insideUnitCircle;
-                    s(start + new Vector3(r.x * strength.x, r.y * strength.y, 0f) * k);
+                    setter(start + new Vector3(r.x * strength.x, r.y * strength.y, 0f) * k);
                     return true;
                 }, () => strength.magnitude);
             tw.m_Ease = Ease.Linear;
@@ -122,8 +122,7 @@ namespace DG.Tweening
             List<Vector3> samples = new List<Vector3>();
             List<float> lengths = new List<float>();
             float total = 0f;
-            Tweener tw = null;
-            tw = DOTween.Make(target, d,
+            return DOTween.Make(target, d,
                 () =>
                 {
                     List<Vector3> pts = new List<Vector3> { g() };
@@ -156,7 +155,6 @@ namespace DG.Tweening
                     return true;
                 },
                 () => total);
-            return tw;
         }
 
         static Vector3 CatmullRom(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
@@ -193,23 +191,23 @@ namespace DG.Tweening
 
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         {
-            return V3(t, () => t.position, v => t.position = v, endValue, duration, snapping);
+            return Vector3Tween(t, () => t.position, v => t.position = v, endValue, duration, snapping);
         }
         public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.position.y, v => { Vector3 p = t.position; p.y = v; t.position = p; }, endValue, duration, snapping);
+            return FloatTween(t, () => t.position.y, v => { Vector3 p = t.position; p.y = v; t.position = p; }, endValue, duration, snapping);
         }
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         {
-            return V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, snapping);
+            return Vector3Tween(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, snapping);
         }
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.localPosition.y, v => { Vector3 p = t.localPosition; p.y = v; t.localPosition = p; }, endValue, duration, snapping);
+            return FloatTween(t, () => t.localPosition.y, v => { Vector3 p = t.localPosition; p.y = v; t.localPosition = p; }, endValue, duration, snapping);
         }
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
         {
-            return V3(t, () => t.localScale, v => t.localScale = v, endValue, duration);
+            return Vector3Tween(t, () => t.localScale, v => t.localScale = v, endValue, duration);
         }
         public static Tweener DOScale(this Transform t, float endValue, float duration) { return DOScale(t, new Vector3(endValue, endValue, endValue), duration); }
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -222,15 +220,15 @@ namespace DG.Tweening
         }
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
         {
-            return PunchT(t, () => t.localScale, v => t.localScale = v, punch, duration, vibrato, elasticity);
+            return PunchTween(t, () => t.localScale, v => t.localScale = v, punch, duration, vibrato, elasticity);
         }
         public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
         {
-            return ShakeT(t, () => t.localPosition, v => t.localPosition = v, duration, new Vector3(strength, strength, 0), vibrato, fadeOut);
+            return ShakeTween(t, () => t.localPosition, v => t.localPosition = v, duration, new Vector3(strength, strength, 0), vibrato, fadeOut);
         }
         public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
         {
-            return ShakeT(t, () => t.localScale, v => t.localScale = v, duration, new Vector3(strength, strength, 0), vibrato, fadeOut);
+            return ShakeTween(t, () => t.localScale, v => t.localScale = v, duration, new Vector3(strength, strength, 0), vibrato, fadeOut);
         }
         public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D,
                                      int resolution = 10, Color? gizmoColor = null)
@@ -242,21 +240,21 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
         {
-            return V2(t, () => t.anchoredPosition, v => t.anchoredPosition = v, endValue, duration, snapping);
+            return Vector2Tween(t, () => t.anchoredPosition, v => t.anchoredPosition = v, endValue, duration, snapping);
         }
         public static Tweener DOAnchorPosY(this RectTransform t, float endValue, float duration, bool snapping = false)
         {
-            return F(t, () => t.anchoredPosition.y, v => t.anchoredPosition = new Vector2(t.anchoredPosition.x, v), endValue, duration, snapping);
+            return FloatTween(t, () => t.anchoredPosition.y, v => t.anchoredPosition = new Vector2(t.anchoredPosition.x, v), endValue, duration, snapping);
         }
 
         // ---- renderers, UI, material, camera, audio ----
 
-        public static Tweener DOColor(this SpriteRenderer r, Color endValue, float duration) { return C(r, () => r.color, c => r.color = c, endValue, duration); }
-        public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration) { return Alpha(r, () => r.color, c => r.color = c, endValue, duration); }
-        public static Tweener DOColor(this Image g, Color endValue, float duration) { return C(g, () => g.color, c => g.color = c, endValue, duration); }
-        public static Tweener DOFade(this Image g, float endValue, float duration) { return Alpha(g, () => g.color, c => g.color = c, endValue, duration); }
-        public static Tweener DOColor(this Text g, Color endValue, float duration) { return C(g, () => g.color, c => g.color = c, endValue, duration); }
-        public static Tweener DOFade(this Text g, float endValue, float duration) { return Alpha(g, () => g.color, c => g.color = c, endValue, duration); }
+        public static Tweener DOColor(this SpriteRenderer r, Color endValue, float duration) { return ColorTween(r, () => r.color, c => r.color = c, endValue, duration); }
+        public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration) { return AlphaTween(r, () => r.color, c => r.color = c, endValue, duration); }
+        public static Tweener DOColor(this Image g, Color endValue, float duration) { return ColorTween(g, () => g.color, c => g.color = c, endValue, duration); }
+        public static Tweener DOFade(this Image g, float endValue, float duration) { return AlphaTween(g, () => g.color, c => g.color = c, endValue, duration); }
+        public static Tweener DOColor(this Text g, Color endValue, float duration) { return ColorTween(g, () => g.color, c => g.color = c, endValue, duration); }
+        public static Tweener DOFade(this Text g, float endValue, float duration) { return AlphaTween(g, () => g.color, c => g.color = c, endValue, duration); }
         public static Tweener DOText(this Text t, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
         {
             return Text(t, () => t.text, v => t.text = v, endValue, duration, richTextEnabled, scrambleMode, scrambleChars);

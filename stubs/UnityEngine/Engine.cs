@@ -311,8 +311,7 @@ namespace UnityEngine
             ProcessDestroys();
             s_Objects.RemoveAll(g => g.m_Destroyed);
             foreach (InvokeEntry e in s_Invokes.ToArray()) if (e.m_Owner.m_Destroyed) s_Invokes.Remove(e);
-            Scene scene = new Scene(s_NextSceneHandle++, name);
-            s_ActiveScene = scene;
+            s_ActiveScene = new Scene(s_NextSceneHandle++, name);
             Safe(s_Scenes[index].Value);
         }
 
@@ -658,10 +657,10 @@ namespace UnityEngine
                 return;
             }
             GameObject go = t.m_GameObject;
-            bool was = go.IsLive;
-            Vector3 wp = t.position;
-            Quaternion wr = t.rotation;
-            Vector3 ws = t.lossyScale;
+            bool wasLive = go.IsLive;
+            Vector3 worldPosition = t.position;
+            Quaternion worldRotation = t.rotation;
+            Vector3 worldScale = t.lossyScale;
             if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t);
             t.m_Parent = p;
             if (p != null)
@@ -672,16 +671,16 @@ namespace UnityEngine
             }
             if (worldPositionStays)
             {
-                t.position = wp;
-                t.rotation = wr;
+                t.position = worldPosition;
+                t.rotation = worldRotation;
                 if (p != null)
                 {
-                    Vector3 ps = p.lossyScale;
-                    t.m_LocalScale = new Vector3(ps.x != 0 ? ws.x / ps.x : 0, ps.y != 0 ? ws.y / ps.y : 0, ps.z != 0 ? ws.z / ps.z : 0);
+                    Vector3 parentScale = p.lossyScale;
+                    t.m_LocalScale = new Vector3(parentScale.x != 0 ? worldScale.x / parentScale.x : 0, parentScale.y != 0 ? worldScale.y / parentScale.y : 0, parentScale.z != 0 ? worldScale.z / parentScale.z : 0);
                 }
-                else t.m_LocalScale = ws;
+                else t.m_LocalScale = worldScale;
             }
-            ActiveChanged(go, was);
+            ActiveChanged(go, wasLive);
         }
 
         static void MakeAsset(GameObject go)

@@ -267,7 +267,7 @@ namespace UnityEngine
             foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
                 if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map);
             root.name = srcGo.name + "(Clone)";
-            if (parent != null) SetParent(root.m_Transform, parent, position.HasValue ? true : worldPositionStays);
+            if (parent != null) SetParent(root.m_Transform, parent, position.HasValue || worldPositionStays);
             if (position.HasValue) root.m_Transform.position = position.Value;
             if (rotation.HasValue) root.m_Transform.rotation = rotation.Value;
             root.m_ActiveSelf = activeSelf;

@@ -56,9 +56,9 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value || m_Destroyed) return;
-            bool was = IsLive;
+            bool wasLive = IsLive;
             m_ActiveSelf = value;
-            Engine.ActiveChanged(this, was);
+            Engine.ActiveChanged(this, wasLive);
         }
 
         public Component AddComponent(Type type) { return Engine.AddComponent(this, type, true); }

@@ -164,8 +164,7 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            float dt = Time.deltaTime;
-            Simulate(dt);
+            Simulate(Time.deltaTime);
         }
 
         public static bool Simulate(float dt)
@@ -200,8 +199,7 @@ namespace UnityEngine
             Transform t = rb.transform;
             if (rb.bodyType == RigidbodyType2D.Dynamic)
             {
-                Vector2 acc = gravity;
-                rb.velocity += acc * dt;
+                rb.velocity += gravity * dt;
             }
             if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity = new Vector2(0, rb.velocity.y);
             if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity = new Vector2(rb.velocity.x, 0);
@@ -299,15 +297,15 @@ namespace UnityEngine
                     int j = order[oj];
                     if (boxes[j].minX > boxes[i].maxX + eps) break;
                     Collider2D a = live[i], b = live[j];
-                    Rigidbody2D ra = bodyOf[a], rbb = bodyOf[b];
-                    if (ra != null && ra == rbb) continue;
-                    if (ra == null && rbb == null) continue;
+                    Rigidbody2D bodyA = bodyOf[a], bodyB = bodyOf[b];
+                    if (bodyA != null && bodyA == bodyB) continue;
+                    if (bodyA == null && bodyB == null) continue;
                     if (!Collides(a, b)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger)
                     {
-                        bool dynA = ra != null && ra.bodyType == RigidbodyType2D.Dynamic;
-                        bool dynB = rbb != null && rbb.bodyType == RigidbodyType2D.Dynamic;
+                        bool dynA = bodyA != null && bodyA.bodyType == RigidbodyType2D.Dynamic;
+                        bool dynB = bodyB != null && bodyB.bodyType == RigidbodyType2D.Dynamic;
                         if (!dynA && !dynB) continue;
                     }
                     if (!Touching(a, b, trigger ? 0f : eps)) continue;

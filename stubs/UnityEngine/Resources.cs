@@ -83,7 +83,7 @@ namespace UnityEngine
             Object o = null;
             string name = Path.GetFileNameWithoutExtension(file);
             if (wantsText || ext == ".txt" || ext == ".bytes" || ext == ".xml" || ext == ".csv") o = new TextAsset(File.ReadAllBytes(file));
-            else if (ext == ".json" || ext == ".asset") o = LoadAsset(file) ?? (Object)new TextAsset(File.ReadAllBytes(file));
+            else if (ext == ".json" || ext == ".asset") o = LoadAsset(file) ?? new TextAsset(File.ReadAllBytes(file));
             else if (ext == ".png" || ext == ".jpg") o = Sprite.Placeholder(name);
             else o = new AudioClip();
             o.name = name;
