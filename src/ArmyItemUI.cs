@@ -46,18 +46,7 @@ public class ArmyItemUI : MonoBehaviour {
     /// <summary>
     /// Static, so subscribers hear completions from every slot without holding a reference to one.
     /// </summary>
-    static Action<string> _onArmyItemComplete;
-    public static event Action<string> OnArmyItemComplete
-    {
-        add
-        {
-            _onArmyItemComplete += value;
-        }
-        remove
-        {
-            _onArmyItemComplete -= value;
-        }
-    }
+    public static event Action<string> OnArmyItemComplete;
 
     /// <summary>
     /// Must be called before the slot is shown; every later lookup uses itemCode.
@@ -85,9 +74,9 @@ public class ArmyItemUI : MonoBehaviour {
         ArmyData armyData = GameController.Data.GetArmyTemplate(itemCode);
 
         // A unit unlocks once the level of building "B2" reaches the template's unlockLevel.
-        int unlockLevel = GameController.Building.GetBuildSaveData("B2").buildingLevel;
+        int buildingLevel = GameController.Building.GetBuildSaveData(Constant.BUILDING_ARMY).buildingLevel;
 
-        if(unlockLevel >= armyData.unlockLevel)
+        if(buildingLevel >= armyData.unlockLevel)
         {
             textLevelRequired.enabled = false;
             buildButtonObj.SetActive(true);
@@ -104,7 +93,7 @@ public class ArmyItemUI : MonoBehaviour {
         else
         {
             textLevelRequired.enabled = true;
-            textLevelRequired.text = string.Format(LocalizationManager.GetTermTranslation("UNLOCK_BUILD"), LocalizationManager.GetTermTranslation("B2"), armyData.unlockLevel);
+            textLevelRequired.text = string.Format(LocalizationManager.GetTermTranslation("UNLOCK_BUILD"), LocalizationManager.GetTermTranslation(Constant.BUILDING_ARMY), armyData.unlockLevel);
             buildButtonObj.SetActive(false);
             textLevel.transform.parent.gameObject.SetActive(false);
             textInfo1.enabled = false;
@@ -236,7 +225,7 @@ public class ArmyItemUI : MonoBehaviour {
 
         SoundManager.Instance.playSound( Resources.Load("Sound/1_Build/Complete") as AudioClip);
 
-        if (_onArmyItemComplete != null) _onArmyItemComplete(itemCode);
+        if (OnArmyItemComplete != null) OnArmyItemComplete(itemCode);
 
         // factoryData was read before removal, so the time left is the value at completion. It is
         // 0 or less when the timer ran out.

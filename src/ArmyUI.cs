@@ -59,26 +59,26 @@ public class ArmyUI : BaseUI
     {
         this.ClearUI();
 
-        List<string> armyCode = new List<string>();
+        List<string> armyCodes = new List<string>();
 
         for (int i = 0; i < GameController.Data.armyDataTemplate.Length; i++)
         {
             // C1 and D1 are never offered for building.
             if (GameController.Data.armyDataTemplate[i].armyCode != "C1" && GameController.Data.armyDataTemplate[i].armyCode != "D1")
             {
-                armyCode.Add(GameController.Data.armyDataTemplate[i].armyCode);
+                armyCodes.Add(GameController.Data.armyDataTemplate[i].armyCode);
             }
         }
-        // Items are created in template order, so m_armyList[i] matches armyCode[i]; the
+        // Items are created in template order, so m_armyList[i] matches armyCodes[i]; the
         // reordering below depends on that.
-        for (int i = 0; i < armyCode.Count; i++)
+        for (int i = 0; i < armyCodes.Count; i++)
         {
-            GameObject obj = ObjectPoolManager.createPooled(ArmyItemPref);
-            obj.transform.SetParent(this.gridRect);
-            obj.GetComponent<RectTransform>().localScale = Vector3.one;
-            Utils.SetPositionZ(obj.GetComponent<RectTransform>(), 0f);
-            obj.GetComponent<ArmyItemUI>().Init(armyCode[i], this.isBuildMode);
-            m_armyList.Add(obj);
+            GameObject itemObj = ObjectPoolManager.createPooled(ArmyItemPref);
+            itemObj.transform.SetParent(this.gridRect);
+            itemObj.GetComponent<RectTransform>().localScale = Vector3.one;
+            Utils.SetPositionZ(itemObj.GetComponent<RectTransform>(), 0f);
+            itemObj.GetComponent<ArmyItemUI>().Init(armyCodes[i], this.isBuildMode);
+            m_armyList.Add(itemObj);
         }
 
         int availableSiblingIndex = 0;
@@ -88,9 +88,9 @@ public class ArmyUI : BaseUI
         // Moves unlocked troops to the front of the grid in template order, leaving the locked
         // ones after them. Only sibling order changes, not m_armyList, so GetArmyItem indexes
         // follow template order.
-        for (int i = 0; i < armyCode.Count; i++)
+        for (int i = 0; i < armyCodes.Count; i++)
         {
-            ArmyData data = GameController.Data.GetArmyTemplate(armyCode[i]);
+            ArmyData data = GameController.Data.GetArmyTemplate(armyCodes[i]);
             // A troop is unlocked when its unlock level is at or below the army building's level.
             if (data.unlockLevel <= buildingLevel)
             {
@@ -111,22 +111,22 @@ public class ArmyUI : BaseUI
     {
         this.ClearUI();
 
-        int index = 0;
+        int shownCount = 0;
         foreach (FactoryData facData in GameController.Data.factoryDataDict.Values)
         {
             if (facData.totalCount > 0)
             {
-                GameObject obj = ObjectPoolManager.createPooled(ArmyItemPref);
-                obj.transform.SetParent(this.gridRect);
-                obj.GetComponent<RectTransform>().localScale = Vector3.one;
-                Utils.SetPositionZ(obj.GetComponent<RectTransform>(), 0f);
-                obj.GetComponent<ArmyItemUI>().Init(facData.armyCode, this.isBuildMode);
-                m_armyList.Add(obj);
-                index++;
+                GameObject itemObj = ObjectPoolManager.createPooled(ArmyItemPref);
+                itemObj.transform.SetParent(this.gridRect);
+                itemObj.GetComponent<RectTransform>().localScale = Vector3.one;
+                Utils.SetPositionZ(itemObj.GetComponent<RectTransform>(), 0f);
+                itemObj.GetComponent<ArmyItemUI>().Init(facData.armyCode, this.isBuildMode);
+                m_armyList.Add(itemObj);
+                shownCount++;
             }
         }
 
-        if (index <= 0)
+        if (shownCount <= 0)
         {
             this.emptyObj.SetActive(true);
         }

@@ -73,11 +73,11 @@ public class BuildBarUI : MonoBehaviour
         OutGameUIManager.OnPanelBringIn -= OutGameUIManager_OnPanelBringIn;
     }
 
-    public void ShowUI(Transform selected, TYPE[] type)
+    public void ShowUI(Transform selected, TYPE[] types)
     {
         // m_Selected must be set before UpdateButtons, which reads its name to find the save data.
         m_Selected = selected;
-        UpdateButtons(type);
+        UpdateButtons(types);
         // The bar sits one world unit below the selected building.
         transform.position = m_Selected.position - Vector3.up;
         gameObject.SetActive(true);
@@ -122,8 +122,8 @@ public class BuildBarUI : MonoBehaviour
 
     public void OnTapSpeedBuild()
     {
-        string name = m_Selected.gameObject.name;
-        BuildingSaveData buildSaveData = GameController.Building.GetBuildSaveData(name);
+        string buildingCode = m_Selected.gameObject.name;
+        BuildingSaveData buildSaveData = GameController.Building.GetBuildSaveData(buildingCode);
         int cost = buildSaveData.GetSpeedUpGems();
         if (PlayData.IsGemsEnough(cost))
         {
@@ -145,7 +145,7 @@ public class BuildBarUI : MonoBehaviour
             if (buildSaveData.IsBuilding())
             {
                 PlayData.AddGems(-cost);
-                GameController.Building.StartUpgradeGems(name);
+                GameController.Building.StartUpgradeGems(buildingCode);
             }
         }
         else
@@ -196,11 +196,11 @@ public class BuildBarUI : MonoBehaviour
         OnTapBuildBar?.Invoke(rankButtonObj);
     }
 
-    private void UpdateButtons(TYPE[] type)
+    private void UpdateButtons(TYPE[] types)
     {
         // Every button is hidden first so none from the previous selection stays visible; only the
         // requested ones are turned back on.
-        List<GameObject> sortedList = new List<GameObject>();
+        List<GameObject> shownButtons = new List<GameObject>();
         infoButtonObj.SetActive(false);
         upgradeButtonObj.SetActive(false);
         speedCollectButtonObj.SetActive(false);
@@ -211,74 +211,74 @@ public class BuildBarUI : MonoBehaviour
         rankButtonObj.SetActive(false);
 
         BuildingSaveData buildSaveData = GameController.Building.GetBuildSaveData(m_Selected.gameObject.name);
-        bool building = buildSaveData.IsBuilding();
+        bool isBuilding = buildSaveData.IsBuilding();
         // A duplicate entry in the type array adds the same button twice: it counts twice toward
         // the spacing and ends at the later position.
-        for (int i = 0; i < type.Length; ++i)
+        for (int i = 0; i < types.Length; ++i)
         {
-            if (type[i] == TYPE.INFO)
+            if (types[i] == TYPE.INFO)
             {
-                sortedList.Add(infoButtonObj);
+                shownButtons.Add(infoButtonObj);
                 infoButtonObj.SetActive(true);
             }
-            else if ((type[i] == TYPE.UPGRADE) && !building)
+            else if ((types[i] == TYPE.UPGRADE) && !isBuilding)
             {
-                sortedList.Add(upgradeButtonObj);
+                shownButtons.Add(upgradeButtonObj);
                 upgradeButtonObj.SetActive(true);
             }
-            else if (type[i] == TYPE.ARMY)
+            else if (types[i] == TYPE.ARMY)
             {
-                sortedList.Add(armyButtonObj);
+                shownButtons.Add(armyButtonObj);
                 armyButtonObj.SetActive(true);
             }
-            else if ((type[i] == TYPE.SPEED_COLLECT) && !building)
+            else if ((types[i] == TYPE.SPEED_COLLECT) && !isBuilding)
             {
-                sortedList.Add(speedCollectButtonObj);
+                shownButtons.Add(speedCollectButtonObj);
                 speedCollectButtonObj.SetActive(true);
             }
-            else if ((type[i] == TYPE.SPEED_BUILD) && building && GameController.Building.CanUpgrade(m_Selected.gameObject.name))
+            else if ((types[i] == TYPE.SPEED_BUILD) && isBuilding && GameController.Building.CanUpgrade(m_Selected.gameObject.name))
             {
-                sortedList.Add(speedBuildButtonObj);
+                shownButtons.Add(speedBuildButtonObj);
                 speedBuildButtonObj.SetActive(true);
             }
-            else if (type[i] == TYPE.TECH)
+            else if (types[i] == TYPE.TECH)
             {
-                sortedList.Add(techButtonObj);
+                shownButtons.Add(techButtonObj);
                 techButtonObj.SetActive(true);
-            } else if (type[i] == TYPE.VS)
+            } else if (types[i] == TYPE.VS)
             {
-                sortedList.Add(vsButtonObj);
+                shownButtons.Add(vsButtonObj);
                 vsButtonObj.SetActive(true);
             }
-            else if (type[i] == TYPE.RANK)
+            else if (types[i] == TYPE.RANK)
             {
-                sortedList.Add(rankButtonObj);
+                shownButtons.Add(rankButtonObj);
                 rankButtonObj.SetActive(true);
             }
         }
-        for (int i = 0; i < sortedList.Count; ++i)
+        for (int i = 0; i < shownButtons.Count; ++i)
         {
-            if ((sortedList.Count % 2) == 1)
+            if ((shownButtons.Count % 2) == 1)
             {
                 // Buttons sit one unit apart in the order of the type array. Odd count n=3 gives x
                 // = -1.35, -0.35, 0.65; even count n=4 adds 0.45 to give -1.35, -0.35, 0.65, 1.65.
-                sortedList[i].transform.localPosition = Vector3.right * (i - 0.45f * sortedList.Count);
+                shownButtons[i].transform.localPosition = Vector3.right * (i - 0.45f * shownButtons.Count);
             }
             else
             {
-                sortedList[i].transform.localPosition = Vector3.right * ((i - 0.45f * sortedList.Count) + 0.45f);
+                shownButtons[i].transform.localPosition = Vector3.right * ((i - 0.45f * shownButtons.Count) + 0.45f);
             }
             // Each button starts at zero scale and grows over 0.1s, starting 0.1s after the
             // previous one, so with four buttons the last finishes at 0.4s.
-            sortedList[i].transform.localScale = Vector3.zero;
-            sortedList[i].transform.DOScale(Vector3.one, 0.1f).SetDelay(i * 0.1f);
+            shownButtons[i].transform.localScale = Vector3.zero;
+            shownButtons[i].transform.DOScale(Vector3.one, 0.1f).SetDelay(i * 0.1f);
         }
     }
 
-    private void OutGameUIManager_OnPanelBringIn(BaseUI obj)
+    private void OutGameUIManager_OnPanelBringIn(BaseUI panel)
     {
         // Only the return of the main panel closes the bar; other panels leave it alone.
-        if (obj == OutGameUIManager.Instance.mainUI)
+        if (panel == OutGameUIManager.Instance.mainUI)
         {
             HideUI();
         }

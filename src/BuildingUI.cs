@@ -24,31 +24,7 @@ public class BuildingUI : MonoBehaviour {
 	public GameObject progressBarPref;
 	public TextMeshPro[] texts;
 
-	static Action<Transform> tp;
-	public static event System.Action<Transform> OnTapBuildingButton {
-		add {
-			Action<Transform> tempHandler = tp;
-			Action<Transform> newHandler;
-			do {
-				newHandler = tempHandler;
-				// Lock-free add: retry until no other thread replaced the handler between the read
-				// and the swap, so a concurrent subscribe is never lost.
-				tempHandler = System.Threading.Interlocked.CompareExchange (ref tp, (Action<Transform>)Delegate.Combine (newHandler, value), newHandler);
-	
-			} while((object)tempHandler != (object)newHandler);
-		}
-		remove {
-			Action<Transform> tempHandler = tp;
-			Action<Transform> newHandler;
-			do {
-				newHandler = tempHandler;
-				// Same compare-and-swap loop as add; removing a handler that was never added
-				// leaves the delegate unchanged.
-				tempHandler = System.Threading.Interlocked.CompareExchange (ref tp, (Action<Transform>)Delegate.Remove (newHandler, value), newHandler);
-	
-			} while((object)tempHandler != (object)newHandler);
-		}
-	}
+	public static event System.Action<Transform> OnTapBuildingButton;
 
 	List<GameObject> progressList = new List<GameObject> ();
 	
@@ -60,7 +36,7 @@ public class BuildingUI : MonoBehaviour {
 		HedgehogTeam.EasyTouch.EasyTouch.On_SimpleTap += EasyTouch_On_SimpleTap;
 		OutGameUIManager.OnPanelBringIn += OutGameUIManager_OnPanelBringIn;
 		ProgressBarUI.OnBuildingProgressComplete += ProgressBarUI_OnBuildingProgressComplete;
-		FactoryManager.OnFactoryComplete += ProgressBarUI_OnFactoryProgressComplete;
+		FactoryManager.OnFactoryComplete += FactoryManager_OnFactoryComplete;
 		// Range(0, 100) returns 0 to 99, so values above 50 pick path 1 for 49 out of 100 starts.
 		if (UnityEngine.Random.Range (0, 100) > 50) {
 			StartCoroutine (NextPath (true));
@@ -70,11 +46,11 @@ public class BuildingUI : MonoBehaviour {
 		StartCoroutine (DoMovePlane ());
 	}
 
-	void ProgressBarUI_OnFactoryProgressComplete(string obj) {
+	void FactoryManager_OnFactoryComplete(string armyCode) {
 		UpdateUI ();
 	}
 
-	void ProgressBarUI_OnBuildingProgressComplete (string obj) {
+	void ProgressBarUI_OnBuildingProgressComplete (string buildingCode) {
 		UpdateBuildingNameUI ();
 	}
 
@@ -82,7 +58,7 @@ public class BuildingUI : MonoBehaviour {
 		HedgehogTeam.EasyTouch.EasyTouch.On_SimpleTap -= EasyTouch_On_SimpleTap;
 		OutGameUIManager.OnPanelBringIn -= OutGameUIManager_OnPanelBringIn;
 		ProgressBarUI.OnBuildingProgressComplete -= ProgressBarUI_OnBuildingProgressComplete;
-		FactoryManager.OnFactoryComplete -= ProgressBarUI_OnFactoryProgressComplete;
+		FactoryManager.OnFactoryComplete -= FactoryManager_OnFactoryComplete;
 		// The running car and plane moves stop with their loops; OnEnable starts both loops again.
 		carTrans.DOKill ();
 		planeTrans.DOKill ();
@@ -93,25 +69,25 @@ public class BuildingUI : MonoBehaviour {
 		// from piling up on repeated calls.
 		ClearUI ();
 
-		foreach (var bgd in GameController.Data.buildingDataDict.Values) {
-			if (bgd.IsBuilding ()) {
+		foreach (var buildingData in GameController.Data.buildingDataDict.Values) {
+			if (buildingData.IsBuilding ()) {
 				GameObject go = ObjectPoolManager.createPooled (progressBarPref);
 				// Places the bar under the child whose name equals the building code; a code with
 				// no matching child passes null.
-				go.GetComponent<ProgressBarUI> ().Init (GetBuildTransByCode (bgd.buildingCode), bgd);
+				go.GetComponent<ProgressBarUI> ().Init (GetBuildTransByCode (buildingData.buildingCode), buildingData);
 				this.progressList.Add (go);
 			}
 		}
 
-		Debug.Log (GameController.Factory.GetBuildingCount () + " - " + GameController.Building.IsUpgrading ("B2"));
+		Debug.Log (GameController.Factory.GetBuildingCount () + " - " + GameController.Building.IsUpgrading (Constant.BUILDING_ARMY));
 		// The army bar is skipped while the army building itself upgrades, so that building never
 		// gets two progress bars.
 		if (GameController.Factory.GetBuildingCount () > 0 && !GameController.Building.IsUpgrading(Constant.BUILDING_ARMY)) {
-			foreach (var fd in GameController.Data.factoryDataDict.Values) {
-				Debug.Log (fd.armyCode + " - " + fd.IsBuilding ());
-				if (fd.IsBuilding ()) {
+			foreach (var factoryData in GameController.Data.factoryDataDict.Values) {
+				Debug.Log (factoryData.armyCode + " - " + factoryData.IsBuilding ());
+				if (factoryData.IsBuilding ()) {
 					GameObject go = ObjectPoolManager.createPooled (progressBarPref);
-					go.GetComponent<ProgressBarUI> ().Init (transArmy, fd);
+					go.GetComponent<ProgressBarUI> ().Init (transArmy, factoryData);
 					this.progressList.Add (go);
 					// Only the first producing factory entry gets a bar; a second concurrent one
 					// would be hidden.
@@ -122,10 +98,10 @@ public class BuildingUI : MonoBehaviour {
 
 		// Same rule as the army bar: no tech bar while the science building is being upgraded.
 		if (GameController.Tech.GetUpgradingCount () > 0 && !GameController.Building.IsUpgrading(Constant.BUILDING_TECH)) {
-			foreach (var ts in GameController.Data.techSaveDataDict.Values) {
-				if (ts.IsBuilding ()) {
+			foreach (var techData in GameController.Data.techSaveDataDict.Values) {
+				if (techData.IsBuilding ()) {
 					GameObject go = ObjectPoolManager.createPooled (progressBarPref);
-					go.GetComponent<ProgressBarUI> ().Init (transScience, ts);
+					go.GetComponent<ProgressBarUI> ().Init (transScience, techData);
 					this.progressList.Add (go);
 					break;
 				}
@@ -152,7 +128,7 @@ public class BuildingUI : MonoBehaviour {
 
 	void ClearUI() {
 		for (int i = 0; i < progressList.Count; i++) {
-			 ObjectPoolManager.destroyPooled (progressList[i].gameObject);
+			 ObjectPoolManager.destroyPooled (progressList[i]);
 		}
 		progressList.Clear ();
 	}
@@ -173,8 +149,8 @@ public class BuildingUI : MonoBehaviour {
 		textTrans.GetComponentInChildren<TextMeshPro> ().transform.DOPunchScale (Vector3.one * 0.105f, 0.4f, 2, 1);
 		
 		// Listeners get the tapped building's transform after the action menu is shown.
-		if(tp != null) {
-			tp(transCenter);
+		if(OnTapBuildingButton != null) {
+			OnTapBuildingButton(transCenter);
 		}
 	}
 
@@ -269,8 +245,8 @@ public class BuildingUI : MonoBehaviour {
 		textTrans.DOKill (true);
 		textTrans.GetComponentInChildren<TextMeshPro> ().transform.DOPunchScale (Vector3.one * 0.105f, 0.4f, 2, 1);
 		
-		if(tp != null) {
-			tp(transScience);
+		if(OnTapBuildingButton != null) {
+			OnTapBuildingButton(transScience);
 		}
 	}
 
@@ -285,8 +261,8 @@ public class BuildingUI : MonoBehaviour {
 		textTrans.DOKill (true);
 		textTrans.GetComponentInChildren<TextMeshPro> ().transform.DOPunchScale (Vector3.one * 0.105f, 0.4f, 2, 1);
 		
-		if(tp != null) {
-			tp(transArmy);
+		if(OnTapBuildingButton != null) {
+			OnTapBuildingButton(transArmy);
 		}
 	}
 
@@ -298,8 +274,8 @@ public class BuildingUI : MonoBehaviour {
 		textTrans.DOKill (true);
 		textTrans.GetComponentInChildren<TextMeshPro> ().transform.DOPunchScale (Vector3.one * 0.105f, 0.4f, 2, 1);
 
-		if(tp != null) {
-			tp(transResource1);
+		if(OnTapBuildingButton != null) {
+			OnTapBuildingButton(transResource1);
 		}
 	}
 
@@ -310,8 +286,8 @@ public class BuildingUI : MonoBehaviour {
 		textTrans.DOKill (true);
 		textTrans.GetComponentInChildren<TextMeshPro> ().transform.DOPunchScale (Vector3.one * 0.105f, 0.4f, 2, 1);
 		
-		if(tp != null) {
-			tp(transResource2);
+		if(OnTapBuildingButton != null) {
+			OnTapBuildingButton(transResource2);
 		}
 	}
 
@@ -322,8 +298,8 @@ public class BuildingUI : MonoBehaviour {
 		textTrans.DOKill (true);
 		textTrans.GetComponentInChildren<TextMeshPro> ().transform.DOPunchScale (Vector3.one * 0.105f, 0.4f, 2, 1);
 		
-		if(tp != null) {
-			tp(transResource3);
+		if(OnTapBuildingButton != null) {
+			OnTapBuildingButton(transResource3);
 		}
 	}
 
@@ -338,8 +314,8 @@ public class BuildingUI : MonoBehaviour {
 		textTrans.DOKill (true);
 		textTrans.GetComponentInChildren<TextMeshPro> ().transform.DOPunchScale (Vector3.one * 0.105f, 0.4f, 2, 1);
 
-		if(tp != null) {
-			tp(transWarehouse);
+		if(OnTapBuildingButton != null) {
+			OnTapBuildingButton(transWarehouse);
 		}
 	}
 
@@ -354,8 +330,8 @@ public class BuildingUI : MonoBehaviour {
 		textTrans.DOKill (true);
 		textTrans.GetComponentInChildren<TextMeshPro> ().transform.DOPunchScale (Vector3.one * 0.105f, 0.4f, 2, 1);
 
-		if(tp != null) {
-			tp(transBasecamp);
+		if(OnTapBuildingButton != null) {
+			OnTapBuildingButton(transBasecamp);
 		}
 	}
 
@@ -368,8 +344,8 @@ public class BuildingUI : MonoBehaviour {
 		textTrans.DOKill (true);
 		textTrans.GetComponentInChildren<TextMeshPro> ().transform.DOPunchScale (Vector3.one * 0.105f, 0.4f, 2, 1);
 		
-		if(tp != null) {
-			tp(transRank);
+		if(OnTapBuildingButton != null) {
+			OnTapBuildingButton(transRank);
 		}
 	}
 
@@ -387,7 +363,7 @@ public class BuildingUI : MonoBehaviour {
 	void EasyTouch_On_SimpleTap (Gesture gesture)
 	{
 		// An empty-space tap closes the action menu only once the tutorial index reaches 70.
-		if (gesture.pickedObject == null && GameController.Data.TutorialIndex >= 70) {
+		if (gesture.pickedObject == null && GameController.Data.TutorialIndex >= (int)OutGameTutorialUI.TUTORIAL.TUT_PLAY_LEVEL4) {
 			buildBarUI.HideUI ();
 		}
 	}

@@ -120,7 +120,7 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
         mActiveChannel = SERVER_CHANNEL;
         // Each connect starts the server buffer afresh; other channel buffers are kept.
         mChannelsText[SERVER_CHANNEL] = string.Empty;
-        chatListArea.gameObject.SetActive(false);
+        chatListArea.SetActive(false);
         inputArea.SetActive(false);
         // Creating IRC & starting connection
         mIrc = new IrcClient();
@@ -166,7 +166,7 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
     }
 
     void OnConnected() {
-        chatListArea.gameObject.SetActive(true);
+        chatListArea.SetActive(true);
         // A reconnect keeps the channel buttons of the earlier session.
         if (chatListNode.transform.childCount == 0)
             AddChannelButton(SERVER_CHANNEL);
@@ -194,7 +194,7 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
         // ones, lands in the server buffer.
         string msgChannel = (!string.IsNullOrEmpty(e.Data.Channel) && e.Data.Type == ReceiveType.ChannelMessage)
             ? e.Data.Channel : SERVER_CHANNEL;
-        string msgNick = !string.IsNullOrEmpty(e.Data.Nick)
+        string msgLine = !string.IsNullOrEmpty(e.Data.Nick)
             ? string.Format("<{0}> {1}", e.Data.Nick, e.Data.Message)
             : "* " + e.Data.Message;
         // A new buffer gets no leading line break; later entries are separated by "\r\n".
@@ -205,7 +205,7 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
             // Append with spacing after first entry
             mChannelsText[msgChannel] += "\r\n";
         }
-        mChannelsText[msgChannel] += msgNick;
+        mChannelsText[msgChannel] += msgLine;
         if (msgChannel == mActiveChannel)
             mScrollUpdateCountdown = SKIP_UPDATE_FRAMES;
     }
@@ -220,8 +220,7 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
             // Append with spacing after first entry
             mChannelsText[e.Data.Nick] += "\r\n";
         }
-        string msgNickText = string.Format("<{0}> {1}", e.Data.Nick, e.Data.Message);
-        mChannelsText[e.Data.Nick] += msgNickText;
+        mChannelsText[e.Data.Nick] += string.Format("<{0}> {1}", e.Data.Nick, e.Data.Message);
         if (e.Data.Nick == mActiveChannel)
             mScrollUpdateCountdown = SKIP_UPDATE_FRAMES;
     }
@@ -268,14 +267,12 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
             inputArea.SetActive(true);
 
             // List all channel users
-            List<string> chList = new List<string>();
-            chList.AddRange(mIrc.GetChannels());
             // Private-chat nicks are not joined channels, so this is expected to be null for them.
-            var channel = mIrc.GetChannel(mActiveChannel);
-            if (channel != null) {
-                if (channel.Users.Values.Count > 0) {
+            var channelInfo = mIrc.GetChannel(mActiveChannel);
+            if (channelInfo != null) {
+                if (channelInfo.Users.Values.Count > 0) {
                     userListArea.SetActive(true);
-                    foreach (var user in channel.Users.Values) {
+                    foreach (var user in channelInfo.Users.Values) {
                         AddUserButton(user.Nick);
                     }
                 }
@@ -308,7 +305,7 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
         }
     }
 
-    GameObject AddChannelButton(string name) {
+    GameObject AddChannelButton(string channelName) {
         // Creating and filling channel button prefab
         GameObject button = GameObject.Instantiate(buttonPrefab);
         // SetParent keeps the world transform, so local position and scale are reset after it.
@@ -316,20 +313,20 @@ public class CanvasChat : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo> {
         button.transform.localPosition = Vector3.zero;
         button.transform.localScale = Vector3.one;
         Text text = button.GetComponentInChildren<Text>();
-        text.text = name;
+        text.text = channelName;
         Button buttonComp = button.GetComponentInChildren<Button>();
         // The lambda captures this button, so the click handler reads this button's own label.
         buttonComp.onClick.AddListener(() => { ChannelClickAction(button); });
         return button;
     }
 
-    void AddUserButton(string name) {
+    void AddUserButton(string nick) {
         GameObject button = GameObject.Instantiate(buttonPrefab);
         button.transform.SetParent(userListNode.transform);
         button.transform.localPosition = Vector3.zero;
         button.transform.localScale = Vector3.one;
         Text text = button.GetComponentInChildren<Text>();
-        text.text = name;
+        text.text = nick;
         Button buttonComp = button.GetComponentInChildren<Button>();
         buttonComp.onClick.AddListener(() => { UserClickAction(button); });
     }

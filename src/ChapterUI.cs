@@ -107,11 +107,11 @@ public class ChapterUI : BaseUI
 
         // Remaining versus plays, e.g. a daily max of 5 with 2 played gives 3; the badge also
         // requires player level 3 or higher.
-        int count3 = Constant.MAX_VS_TODAY - PlayData.TodayVSTimes;
-        if (count3 > 0 && PlayData.Level >= 3)
+        int vsPlaysLeft = Constant.MAX_VS_TODAY - PlayData.TodayVSTimes;
+        if (vsPlaysLeft > 0 && PlayData.Level >= 3)
         {
             this.vsCountObj.SetActive(true);
-            this.vsCountObj.GetComponentInChildren<Text>().text = count3.ToString();
+            this.vsCountObj.GetComponentInChildren<Text>().text = vsPlaysLeft.ToString();
         }
         else
         {

@@ -29,9 +29,9 @@ public class LevelNodeUI : MonoBehaviour {
 			}
 
 			// The sibling "Path" image under the same parent is greyed along with the node.
-			var pathImage = transform.parent.FindChild ("Path");
-			if (pathImage != null) {
-				pathImage.GetComponent<Image> ().color = Color.grey;
+			var pathTrans = transform.parent.FindChild ("Path");
+			if (pathTrans != null) {
+				pathTrans.GetComponent<Image> ().color = Color.grey;
 			}
 		}
 		else{
@@ -43,9 +43,9 @@ public class LevelNodeUI : MonoBehaviour {
 			}
 			GetComponent<Button> ().enabled = true;
 
-			var pathImage = transform.parent.FindChild ("Path");
-			if (pathImage != null) {
-				pathImage.GetComponent<Image> ().color = Color.white;
+			var pathTrans = transform.parent.FindChild ("Path");
+			if (pathTrans != null) {
+				pathTrans.GetComponent<Image> ().color = Color.white;
 			}
 		}
 

@@ -105,7 +105,7 @@ public class LevelUI : BaseUI
 
         // Default marker parent is the first node, so the marker still has a parent when every
         // level is locked.
-        targetTrans.SetParent(nodes [0].rectTransform());
+        targetTrans.SetParent(nodes [0]);
 
         for (int i = 0; i < nodes.Length; i++)
         {
@@ -128,7 +128,7 @@ public class LevelUI : BaseUI
             // unlocked level.
             if (!node.GetComponent<LevelNodeUI>().IsLocked())
             {
-                targetTrans.SetParent(nodes [i].rectTransform());
+                targetTrans.SetParent(nodes [i]);
             }
         }
 
@@ -159,21 +159,21 @@ public class LevelUI : BaseUI
         textStarsTotal.text = string.Format ("{0}/{1}", starsTotal, Constant.MAX_CHAPTER_LEVELS * 3);
         levelPopup.OnDismiss();
 
-        int rewardData = GameController.Data.GetChapterReward(chapterCode);
+        int rewardsClaimed = GameController.Data.GetChapterReward(chapterCode);
         for (int i = 0; i < 3; i++)
         {            
             // Box i needs MAX_CHAPTER_LEVELS*(i+1) stars; with 15 levels that is 15, 30 and 45.
             textBoxStars [i].text = (Constant.MAX_CHAPTER_LEVELS * (i + 1)).ToString();
-            // rewardData counts boxes already claimed, so box i is claimed when rewardData > i;
+            // rewardsClaimed counts boxes already claimed, so box i is claimed when rewardsClaimed > i;
             // claimed boxes are grey, claimable ones white.
-            if (rewardData > i)
+            if (rewardsClaimed > i)
             {
                 textBoxStars[i].transform.parent.GetComponent<Image>().sprite = spriteBoxReady;
                 textBoxStars[i].transform.parent.GetComponent<Image>().color = Color.grey;
             }
             else
             {
-                if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * (i + 1) && rewardData == i) {
+                if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * (i + 1) && rewardsClaimed == i) {
                     textBoxStars [i].transform.parent.GetComponent<Image>().sprite = spriteBoxReady;
                     textBoxStars[i].transform.parent.GetComponent<Image>().color = Color.white;
                 } else {
@@ -252,7 +252,7 @@ public class LevelUI : BaseUI
     public void OnTapReward1()
     {
         // The same star tally is rebuilt on each tap so the popup reflects current save data.
-        int rewardData = GameController.Data.GetChapterReward(chapterCode);
+        int rewardsClaimed = GameController.Data.GetChapterReward(chapterCode);
         int starsTotal = 0;
         for (int i = 1; i <= Constant.MAX_CHAPTER_LEVELS; i++)
         {
@@ -260,7 +260,7 @@ public class LevelUI : BaseUI
         }
 
         RewardPopup.REWARD_STATE state;
-        if (rewardData >= 1)
+        if (rewardsClaimed >= 1)
         {
             state = RewardPopup.REWARD_STATE.ALREADY_GET;
         }
@@ -277,7 +277,7 @@ public class LevelUI : BaseUI
         }
 
         OutGameUIManager.Instance.PopupRewardUI(LocalizationManager.GetTermTranslation("LOC_GET_REWARD"),
-            string.Format(LocalizationManager.GetTermTranslation("REWARD_STAR"), 15),
+            string.Format(LocalizationManager.GetTermTranslation("REWARD_STAR"), Constant.MAX_CHAPTER_LEVELS),
             OutGameUIManager.Instance.chapterUI.GetChapterItemByCode(chapterCode).reward1,
             state,
             OnGetReward1
@@ -286,7 +286,7 @@ public class LevelUI : BaseUI
 
     public void OnTapReward2()
     {
-        int rewardData = GameController.Data.GetChapterReward(chapterCode);
+        int rewardsClaimed = GameController.Data.GetChapterReward(chapterCode);
         int starsTotal = 0;
         for (int i = 1; i <= Constant.MAX_CHAPTER_LEVELS; i++)
         {
@@ -294,13 +294,13 @@ public class LevelUI : BaseUI
         }
 
         RewardPopup.REWARD_STATE state;
-        if (rewardData >= 2)
+        if (rewardsClaimed >= 2)
         {
             state = RewardPopup.REWARD_STATE.ALREADY_GET;
         }
         else
         {
-            if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * 2 && rewardData == 1)
+            if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * 2 && rewardsClaimed == 1)
             {
                 state = RewardPopup.REWARD_STATE.READY;
             }
@@ -319,7 +319,7 @@ public class LevelUI : BaseUI
 
     public void OnTapReward3()
     {
-        int rewardData = GameController.Data.GetChapterReward(chapterCode);
+        int rewardsClaimed = GameController.Data.GetChapterReward(chapterCode);
         int starsTotal = 0;
         for (int i = 1; i <= Constant.MAX_CHAPTER_LEVELS; i++)
         {
@@ -327,13 +327,13 @@ public class LevelUI : BaseUI
         }
 
         RewardPopup.REWARD_STATE state;
-        if (rewardData >= 3)
+        if (rewardsClaimed >= 3)
         {
             state = RewardPopup.REWARD_STATE.ALREADY_GET;
         }
         else
         {
-            if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * 3 && rewardData == 2)
+            if (starsTotal >= Constant.MAX_CHAPTER_LEVELS * 3 && rewardsClaimed == 2)
             {
                 state = RewardPopup.REWARD_STATE.READY;
             }

@@ -75,7 +75,7 @@ public class MessageUI : BaseUI {
     {
         // Closing counts every feed as read and refreshes the top bar badge.
         NetdataManager.NewFeedsCount = 0;
-        OutGameUIManager.Instance.mainUI.topUI.UpdateMesssageCount();
+        OutGameUIManager.Instance.mainUI.topUI.UpdateMessageCount();
         ClearUI();
         this.gameObject.SetActive(false);
     }
@@ -101,9 +101,9 @@ public class MessageUI : BaseUI {
             GameObject itemObj = ObjectPoolManager.createPooled(pkItemPref);
             itemObj.transform.SetParent(vertLayout.transform);
             itemObj.transform.localScale = Vector3.one;
-            Vector3 posTemp = itemObj.transform.position;
-            posTemp.z = this.transform.position.z;
-            itemObj.transform.position = posTemp;
+            Vector3 itemPos = itemObj.transform.position;
+            itemPos.z = this.transform.position.z;
+            itemObj.transform.position = itemPos;
 
             itemObj.GetComponent<UIPKItem>().UpdateUI(NetdataManager.newsfeedList[i]);
             dataObjList.Add(itemObj);

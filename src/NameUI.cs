@@ -17,22 +17,9 @@ public class NameUI : BaseUI {
 	}
 
 	/// <summary>
-	/// Static backing field: subscribers stay attached across instances until they remove
-	/// themselves.
+	/// Static: subscribers stay attached across instances until they remove themselves.
 	/// </summary>
-	private static System.Action OnNameUpdatedAction;
-
-	public static event System.Action OnNameUpdated
-	{
-		add
-		{
-			OnNameUpdatedAction += value;
-		}
-		remove
-		{
-			OnNameUpdatedAction -= value;
-		}
-	}
+	public static event System.Action OnNameUpdated;
 
 	public override void OnBringIn ()
 	{
@@ -77,7 +64,7 @@ public class NameUI : BaseUI {
             OutGameUIManager.Instance.mainUI.topUI.UpdateName();
             OnDismiss();
             OutGameUIManager.Instance.GotoMainUI();
-            if (OnNameUpdatedAction != null) OnNameUpdatedAction();
+            if (OnNameUpdated != null) OnNameUpdated();
         }
 
 	}

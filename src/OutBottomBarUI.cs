@@ -29,7 +29,7 @@ public class OutBottomBarUI : MonoBehaviour {
         FactoryManager.OnFactoryComplete += FactoryManager_OnFactoryComplete;
     }
 
-    private void FactoryManager_OnFactoryComplete(string obj)
+    private void FactoryManager_OnFactoryComplete(string armyCode)
     {
         UpdateUI();
     }
@@ -44,30 +44,29 @@ public class OutBottomBarUI : MonoBehaviour {
     public void UpdateUI() {
         ClearUI();
         int totalCount = 0;
-        int index = 0;
         // The item dictionary is keyed by armyCode, so a second team entry with the same code
         // reuses the first icon, and its count text is overwritten by the later entry. The total
         // still adds both.
-        foreach (TeamSaveData tempData in GameController.Data.teamDataDict.Values)
+        foreach (TeamSaveData teamData in GameController.Data.teamDataDict.Values)
         {
-            if (!armyCountItemDict.ContainsKey(tempData.armyCode))
+            if (!armyCountItemDict.ContainsKey(teamData.armyCode))
             { 
-                GameObject tempObj = ObjectPoolManager.createPooled(armyCountItemPref);
-                tempObj.transform.SetParent(gridRect);
-                tempObj.transform.localScale = Vector3.one;
-                tempObj.transform.localPosition = Vector3.zero;
-                tempObj.SetActive(true);
-                tempObj.GetComponent<Image>().sprite = GameController.Asset.GetArmyByCode(tempData.armyCode);
+                GameObject itemObj = ObjectPoolManager.createPooled(armyCountItemPref);
+                itemObj.transform.SetParent(gridRect);
+                itemObj.transform.localScale = Vector3.one;
+                itemObj.transform.localPosition = Vector3.zero;
+                itemObj.SetActive(true);
+                itemObj.GetComponent<Image>().sprite = GameController.Asset.GetArmyByCode(teamData.armyCode);
 
-                Image levelImage = tempObj.transform.FindChild("Image").GetComponent<Image>();
-                int tempLevel = tempData.GetLevel();
+                Image levelImage = itemObj.transform.FindChild("Image").GetComponent<Image>();
+                int level = teamData.GetLevel();
                 // Level 1 shows no badge. Odd levels above 1 use the level colour and even levels
                 // use white.
-                if (tempLevel > 1)
+                if (level > 1)
                 {
                     levelImage.enabled = true;
-                    levelImage.sprite= GameController.Army.GetLevelSprite(tempLevel);
-                    if(tempLevel % 2 == 1)
+                    levelImage.sprite= GameController.Army.GetLevelSprite(level);
+                    if(level % 2 == 1)
                     {
                         levelImage.color = Constant.levelColor;
                     }
@@ -81,28 +80,27 @@ public class OutBottomBarUI : MonoBehaviour {
                     levelImage.enabled = false;
                 }
 
-                armyCountItemDict.Add(tempData.armyCode, tempObj);
+                armyCountItemDict.Add(teamData.armyCode, itemObj);
             }
 
-            totalCount += tempData.teamCount;
-            Text tempText = armyCountItemDict[tempData.armyCode].GetComponentInChildren<Text>(true);
-            tempText.text = "x" + tempData.teamCount;
+            totalCount += teamData.teamCount;
+            Text countText = armyCountItemDict[teamData.armyCode].GetComponentInChildren<Text>(true);
+            countText.text = "x" + teamData.teamCount;
 
             // Count colour: red at or below ARMY_LESS_COUNT, yellow at or below ARMY_MEDIUM_COUNT,
             // green above.
-            if (tempData.teamCount <= Constant.ARMY_LESS_COUNT)
+            if (teamData.teamCount <= Constant.ARMY_LESS_COUNT)
             {
-                tempText.color = Color.red;
+                countText.color = Color.red;
             }
-            else if(tempData.teamCount <= Constant.ARMY_MEDIUM_COUNT)
+            else if(teamData.teamCount <= Constant.ARMY_MEDIUM_COUNT)
             {
-                tempText.color = Color.yellow;
+                countText.color = Color.yellow;
             }
             else
             {
-                tempText.color = Color.green;
+                countText.color = Color.green;
             }
-            index++;
         }
         HideArmyBar(true, false);
 
@@ -110,9 +108,9 @@ public class OutBottomBarUI : MonoBehaviour {
 
         // 100 px per army type, capped at 700; for example, 3 types gives a bar 300 wide with
         // content 250 wide.
-        int maxCount = Mathf.Clamp(armyCountItemDict.Count * 100, 0,700);
-        imageArmyBarRect.sizeDelta = new Vector2(maxCount, 100);
-        armyContentRect.sizeDelta = new Vector2(maxCount - 50, 100);
+        int barWidth = Mathf.Clamp(armyCountItemDict.Count * 100, 0,700);
+        imageArmyBarRect.sizeDelta = new Vector2(barWidth, 100);
+        armyContentRect.sizeDelta = new Vector2(barWidth - 50, 100);
     }
 
     private void ClearUI()

@@ -657,40 +657,40 @@ public class OutGameTutorialUI : MonoBehaviour
 	/// Same transArmy tap means different steps depending on the index, so checks must stay tied to
 	/// the current step.
 	/// </summary>
-	private void BuildingUI_OnTapBuildingButton(Transform obj)
+	private void BuildingUI_OnTapBuildingButton(Transform buildingTrans)
 	{
-		Debug.Log ("BuildingUI_OnTapBuildingButton : " + obj + " -- " + toturialIndex);
+		Debug.Log ("BuildingUI_OnTapBuildingButton : " + buildingTrans + " -- " + toturialIndex);
 
-		if(obj == OutGameUIManager.Instance.buildingUI.transResource2 && toturialIndex == TUTORIAL.TUT_GET_PETROL2)
+		if(buildingTrans == OutGameUIManager.Instance.buildingUI.transResource2 && toturialIndex == TUTORIAL.TUT_GET_PETROL2)
 			TUT_GET_PETROL3();
-		else if(obj == OutGameUIManager.Instance.buildingUI.transArmy && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY1)
+		else if(buildingTrans == OutGameUIManager.Instance.buildingUI.transArmy && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY1)
 			TUT_UPGRADE_ARMY2();
-		else if(obj == OutGameUIManager.Instance.buildingUI.transArmy && toturialIndex == TUTORIAL.TUT_BUILDING_ARMY1)
+		else if(buildingTrans == OutGameUIManager.Instance.buildingUI.transArmy && toturialIndex == TUTORIAL.TUT_BUILDING_ARMY1)
 			TUT_BUILDING_ARMY2();
-		else if(obj == OutGameUIManager.Instance.buildingUI.transArmy && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY4)
+		else if(buildingTrans == OutGameUIManager.Instance.buildingUI.transArmy && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY4)
 			TUT_UPGRADE_ARMY5();
 	}
 	
-	private void BuildBarUI_OnTapBuildBar(GameObject obj)
+	private void BuildBarUI_OnTapBuildBar(GameObject buttonObj)
 	{
-		Debug.Log ("BuildBarUI_OnTapBuildBar : " + obj + " -- " + toturialIndex);
+		Debug.Log ("BuildBarUI_OnTapBuildBar : " + buttonObj + " -- " + toturialIndex);
 
-		if(obj == OutGameUIManager.Instance.buildingUI.buildBarUI.speedCollectButtonObj && toturialIndex == TUTORIAL.TUT_GET_PETROL3)
+		if(buttonObj == OutGameUIManager.Instance.buildingUI.buildBarUI.speedCollectButtonObj && toturialIndex == TUTORIAL.TUT_GET_PETROL3)
 			TUT_UPGRADE_ARMY1();
-		else if(obj == OutGameUIManager.Instance.buildingUI.buildBarUI.upgradeButtonObj && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY2)
+		else if(buttonObj == OutGameUIManager.Instance.buildingUI.buildBarUI.upgradeButtonObj && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY2)
 			TUT_UPGRADE_ARMY3();
-		else if(obj == OutGameUIManager.Instance.buildingUI.buildBarUI.armyButtonObj && toturialIndex == TUTORIAL.TUT_BUILDING_ARMY2)
+		else if(buttonObj == OutGameUIManager.Instance.buildingUI.buildBarUI.armyButtonObj && toturialIndex == TUTORIAL.TUT_BUILDING_ARMY2)
 			TUT_BUILDING_ARMY3();
-		else if(obj == OutGameUIManager.Instance.buildingUI.buildBarUI.speedBuildButtonObj && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY5)
+		else if(buttonObj == OutGameUIManager.Instance.buildingUI.buildBarUI.speedBuildButtonObj && toturialIndex == TUTORIAL.TUT_UPGRADE_ARMY5)
 		{
 			arrowMask.SetMaskTrans(OutGameUIManager.Instance.buildingUI.transArmy);
 			arrowMask.HideArrow();
 		}
 	}
 
-	private void ResourceUI_OnPetrolCollected(Transform obj)
+	private void ResourceUI_OnPetrolCollected(Transform resourceTrans)
 	{
-		if(obj == OutGameUIManager.Instance.buildingUI.transResource2 && toturialIndex == TUTORIAL.TUT_GET_PETROL1)
+		if(resourceTrans == OutGameUIManager.Instance.buildingUI.transResource2 && toturialIndex == TUTORIAL.TUT_GET_PETROL1)
 			TUT_GET_PETROL2();
 	}
 

@@ -61,7 +61,7 @@ public class OutGameUIManager : MonoBehaviour
     {
         GotoMainUI();
         // The base tutorial runs until it saves TutorialIndex 70.
-        tutorialUI.gameObject.SetActive(GameController.Data.TutorialIndex < 70);
+        tutorialUI.gameObject.SetActive(GameController.Data.TutorialIndex < (int)OutGameTutorialUI.TUTORIAL.TUT_PLAY_LEVEL4);
         if (OnUIInited != null)
         {
             OnUIInited();
@@ -191,7 +191,7 @@ public class OutGameUIManager : MonoBehaviour
         nameUI.OnBringIn();
     }
 
-    public void PopupAvartarUI()
+    public void PopupAvatarUI()
     {
         avatarPopup.OnBringIn();
     }

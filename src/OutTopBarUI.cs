@@ -34,7 +34,7 @@ public class OutTopBarUI : MonoBehaviour {
     {
         UpdateName();
         UpdateTaskCount();
-        UpdateMesssageCount();
+        UpdateMessageCount();
 
         // Subscribed in Start and removed in OnDestroy, so resource changes keep animating the
         // text while the bar is disabled.
@@ -109,31 +109,31 @@ public class OutTopBarUI : MonoBehaviour {
 
         // Strips each <...> tag from the task title, working from the last one back. Example: "Get
         // <b>5</b> gold" becomes "Get 5 gold".
-        int scharpCount = 0;
+        int tagOpenCount = 0;
         for (int ind = 0; ind < taskContent.Length; ind++)
         {
             if (taskContent[ind] == '<')
             {
-                scharpCount++;
+                tagOpenCount++;
             }
         }
-        for (int ind = 0; ind < scharpCount; ind++)
+        for (int ind = 0; ind < tagOpenCount; ind++)
         {
             // The tag is the last '>' and the nearest '<' before it; a '<' with no '>' after it is
             // plain text and stays.
-            int tempEnd = taskContent.LastIndexOf('>');
-            int tempStart = tempEnd < 0 ? -1 : taskContent.LastIndexOf('<', tempEnd);
+            int tagEnd = taskContent.LastIndexOf('>');
+            int tagStart = tagEnd < 0 ? -1 : taskContent.LastIndexOf('<', tagEnd);
 
             // No '>' left, or no '<' before it: no tag is left, so the loop stops.
-            if (tempStart < 0)
+            if (tagStart < 0)
             {
                 break;
             }
 
-            // The '>' is removed first so tempStart stays valid; then the span from '<' up to the
+            // The '>' is removed first so tagStart stays valid; then the span from '<' up to the
             // old '>' is removed.
-            taskContent = taskContent.Remove(tempEnd, 1);
-            taskContent = taskContent.Remove(tempStart, tempEnd - tempStart);
+            taskContent = taskContent.Remove(tagEnd, 1);
+            taskContent = taskContent.Remove(tagStart, tagEnd - tagStart);
         }
         textTask.text = taskContent;
 
@@ -153,7 +153,7 @@ public class OutTopBarUI : MonoBehaviour {
         }
     }
 
-    public void UpdateMesssageCount()
+    public void UpdateMessageCount()
     {
         if (NetdataManager.NewFeedsCount > 0)
         {
@@ -167,18 +167,18 @@ public class OutTopBarUI : MonoBehaviour {
     }
 
     #region On Data Change
-    private void PlayData_OnPetrolAdd(int petrol, int arg2)
+    private void PlayData_OnPetrolAdd(int petrol, int added)
     {
         // The new total scrambles into place over 1 second using digits only.
         textPetrol.DOText(petrol.ToString(), 1, false, ScrambleMode.Numerals);
     }
 
-    private void PlayData_OnGemsAdd(int gems, int arg2)
+    private void PlayData_OnGemsAdd(int gems, int added)
     {
         textGems.DOText(gems.ToString(), 1, false, ScrambleMode.Numerals);
     }
 
-    private void PlayData_OnGoldAdd(int gold, int arg2)
+    private void PlayData_OnGoldAdd(int gold, int added)
     {
         textGold.DOText(gold.ToString(), 1, false, ScrambleMode.Numerals);
     }

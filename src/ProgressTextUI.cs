@@ -11,7 +11,7 @@ public class ProgressTextUI : MonoBehaviour
     public static event Action<string> OnProgressComplete;
 
     public Text text;
-    private string m_buildCode;
+    private string m_jobCode;
     private BuildingSaveData m_BuildingSaveData;
     private TechSaveData m_TechSaveData;
     private FactoryData m_FactoryData;
@@ -90,7 +90,7 @@ public class ProgressTextUI : MonoBehaviour
         m_BuildingSaveData = saveData;
         m_TechSaveData = null;
         m_FactoryData = null;
-        m_buildCode = saveData.buildingCode;
+        m_jobCode = saveData.buildingCode;
         // Activating the object fires OnEnable, which starts RefreshUI. The data must therefore be
         // set before this line.
         gameObject.SetActive(true);
@@ -101,7 +101,7 @@ public class ProgressTextUI : MonoBehaviour
         m_TechSaveData = saveData;
         m_BuildingSaveData = null;
         m_FactoryData = null;
-        m_buildCode = saveData.techCode;
+        m_jobCode = saveData.techCode;
         gameObject.SetActive(true);
     }
 
@@ -110,7 +110,7 @@ public class ProgressTextUI : MonoBehaviour
         this.m_FactoryData = saveData;
         m_TechSaveData = null;
         m_BuildingSaveData = null;
-        m_buildCode = saveData.armyCode;
+        m_jobCode = saveData.armyCode;
         gameObject.SetActive(true);
 
     }
@@ -123,7 +123,7 @@ public class ProgressTextUI : MonoBehaviour
 
         if (OnProgressComplete != null)
         {
-            OnProgressComplete(m_buildCode);
+            OnProgressComplete(m_jobCode);
         }
         gameObject.SetActive(false);
     }

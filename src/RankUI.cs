@@ -172,9 +172,9 @@ public class RankUI : BaseUI
             // A pooled row keeps its old place among the rows, so it is moved to the end.
             itemObj.transform.SetAsLastSibling();
             itemObj.transform.localScale = Vector3.one;
-            Vector3 posTemp = itemObj.transform.position;
-            posTemp.z = this.transform.position.z;
-            itemObj.transform.position = posTemp;
+            Vector3 itemPos = itemObj.transform.position;
+            itemPos.z = this.transform.position.z;
+            itemObj.transform.position = itemPos;
 
             // Rank numbers start at 1 in list order, so the lists are shown in the order they were
             // received.

@@ -25,12 +25,12 @@ public class ResourceUI : MonoBehaviour
 
     void OnEnable()
     {
-        OutGameUIManager.OnPanelBringIn += new System.Action<BaseUI>(OutGameUIManager_OnPanelBringIn);
+        OutGameUIManager.OnPanelBringIn += OutGameUIManager_OnPanelBringIn;
     }
 
     void OnDisable()
     {
-        OutGameUIManager.OnPanelBringIn -= new System.Action<BaseUI>(OutGameUIManager_OnPanelBringIn);
+        OutGameUIManager.OnPanelBringIn -= OutGameUIManager_OnPanelBringIn;
         CancelInvoke("RefreshUI");
     }
 
@@ -154,8 +154,7 @@ public class ResourceUI : MonoBehaviour
 
     public bool IsGemsEnoughForCollect()
     {
-        var gems = m_saveData.GetCollectGems();
-        return PlayData.IsGemsEnough(gems);
+        return PlayData.IsGemsEnough(m_saveData.GetCollectGems());
     }
 
     public int GetGemsCost()
@@ -195,10 +194,10 @@ public class ResourceUI : MonoBehaviour
     /// Ownership is polled once per second only while the main UI is the panel in front. Any other
     /// panel stops it.
     /// </summary>
-    void OutGameUIManager_OnPanelBringIn(BaseUI obj)
+    void OutGameUIManager_OnPanelBringIn(BaseUI panel)
     {
         CancelInvoke("RefreshUI");
-        if (obj == OutGameUIManager.Instance.mainUI)
+        if (panel == OutGameUIManager.Instance.mainUI)
         {
             InvokeRepeating("RefreshUI", 0f, 1f);
         }

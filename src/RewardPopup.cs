@@ -49,8 +49,8 @@ public class RewardPopup : BaseUI
         foreach (GameReward reward in rewards)
         {
             // Troop rewards are named by their army code, the others by their type.
-            string name = reward.rewardCode != null ? reward.rewardCode : reward.rewardType.ToString();
-            lines += LocalizationManager.GetTermTranslation(name) + " +" + reward.amount + "\n";
+            string term = reward.rewardCode != null ? reward.rewardCode : reward.rewardType.ToString();
+            lines += LocalizationManager.GetTermTranslation(term) + " +" + reward.amount + "\n";
         }
         textRewards.text = lines;
 

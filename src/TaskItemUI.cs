@@ -36,9 +36,9 @@ public class TaskItemUI : MonoBehaviour
     {
     }
 
-    public void Init(BaseTask _baseTask)
+    public void Init(BaseTask baseTask)
     {
-        task = _baseTask;
+        task = baseTask;
         UpdateUI();
     }
 

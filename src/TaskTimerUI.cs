@@ -45,9 +45,9 @@ public class TaskTimerUI : MonoBehaviour
 
     void RefreshUI()
     {
-        var time = toTime.Subtract(DateTime.Now);
+        var timeLeft = toTime.Subtract(DateTime.Now);
 
         // Only hours, minutes and seconds are used. The gap is under one day, so no days are lost.
-        text.text = string.Format(LocalizationManager.GetTermTranslation("END_IN"), time.Hours, time.Minutes, time.Seconds);
+        text.text = string.Format(LocalizationManager.GetTermTranslation("END_IN"), timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
     }
 }

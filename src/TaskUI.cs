@@ -35,7 +35,7 @@ public class TaskUI : BaseUI {
         SoundManager.Instance.playSound(Resources.Load("Sound/11_UI/Open") as AudioClip);
     }
 
-    private void PlayData_OnLevelUp(int obj)
+    private void PlayData_OnLevelUp(int level)
     {
         // The tab sprite doubles as the selected-tab state, so a level-up rebuilds the list only
         // while the main tab is showing; the daily list is left as is.
@@ -65,30 +65,30 @@ public class TaskUI : BaseUI {
     void UpdateMainUI()
     {
         ClearUI();
-        List<BaseTask> tList = new List<BaseTask>();
+        List<BaseTask> tasks = new List<BaseTask>();
 
         if (!GameController.Task.TBuilding.IsAllTaskComplete())
         {
-            tList.Add(GameController.Task.TBuilding);
+            tasks.Add(GameController.Task.TBuilding);
         }
         if (!GameController.Task.TTech.IsAllTaskComplete())
         {
-            tList.Add(GameController.Task.TTech);
+            tasks.Add(GameController.Task.TTech);
         }
         if (!GameController.Task.TPlayer.IsAllTaskComplete())
         {
-            tList.Add(GameController.Task.TPlayer);
+            tasks.Add(GameController.Task.TPlayer);
         }
         if (!GameController.Task.TMission.IsAllTaskComplete())
         {
-            tList.Add(GameController.Task.TMission);
+            tasks.Add(GameController.Task.TMission);
         }
         if (!GameController.Task.TMedal.IsAllTaskComplete())
         {
-            tList.Add(GameController.Task.TMedal);
+            tasks.Add(GameController.Task.TMedal);
         }
 
-        for (int i = 0; i < tList.Count; i++)
+        for (int i = 0; i < tasks.Count; i++)
         {
             GameObject go = ObjectPoolManager.createPooled(TaskItemPref);
             go.transform.SetParent(gridRect);
@@ -96,10 +96,10 @@ public class TaskUI : BaseUI {
             // before the row is initialised.
             go.GetComponent<RectTransform>().localScale = Vector3.one;
             Utils.SetPositionZ(go.GetComponent<RectTransform>(), 0f);
-            go.GetComponent<TaskItemUI>().Init(tList[i]);
+            go.GetComponent<TaskItemUI>().Init(tasks[i]);
             m_taskList.Add(go);
         }
-        tList.Clear();
+        tasks.Clear();
     }
 
     /// <summary>
@@ -108,45 +108,45 @@ public class TaskUI : BaseUI {
     void UpdateDailyUI()
     {
         ClearUI();
-        List<BaseTask> tList = new List<BaseTask>();
-        tList.Add(GameController.Task.TDayCollect);
-        tList.Add(GameController.Task.TDayMission);
-        tList.Add(GameController.Task.TDayGems);
-        tList.Add(GameController.Task.TDayVS);
-        tList.Add(GameController.Task.TDaySlots);
+        List<BaseTask> tasks = new List<BaseTask>();
+        tasks.Add(GameController.Task.TDayCollect);
+        tasks.Add(GameController.Task.TDayMission);
+        tasks.Add(GameController.Task.TDayGems);
+        tasks.Add(GameController.Task.TDayVS);
+        tasks.Add(GameController.Task.TDaySlots);
 
-        for (int i = 0; i < tList.Count; i++)
+        for (int i = 0; i < tasks.Count; i++)
         {
             GameObject go = ObjectPoolManager.createPooled(TaskItemPref);
             go.transform.SetParent(gridRect);
             go.GetComponent<RectTransform>().localScale = Vector3.one;
             Utils.SetPositionZ(go.GetComponent<RectTransform>(), 0f);
-            go.GetComponent<TaskItemUI>().Init(tList[i]);
+            go.GetComponent<TaskItemUI>().Init(tasks[i]);
             m_taskList.Add(go);
         }
-        tList.Clear();
+        tasks.Clear();
     }
 
     public void UpdateTaskCountUI()
     {
-        int cMain = GameController.Task.GetMainDoneCount();
-        int cDaily = GameController.Task.GetDailyDoneCount();
+        int mainDoneCount = GameController.Task.GetMainDoneCount();
+        int dailyDoneCount = GameController.Task.GetDailyDoneCount();
 
         // A zero count hides the badge instead of showing "0".
-        if (cMain > 0)
+        if (mainDoneCount > 0)
         {
             mainCountObj.SetActive(true);
-            textMainCount.text = cMain.ToString();
+            textMainCount.text = mainDoneCount.ToString();
         }
         else
         {
             mainCountObj.SetActive(false);
         }
 
-        if (cDaily > 0)
+        if (dailyDoneCount > 0)
         {
             dailyCountObj.SetActive(true);
-            textDailyCount.text = cDaily.ToString();
+            textDailyCount.text = dailyDoneCount.ToString();
         }
         else
         {

@@ -54,12 +54,12 @@ public class TechItemUI : MonoBehaviour {
 		buildingObj.SetActive (false);
 
 		// Init Data display
-		TechData t = GameController.Tech.GetTechData(itemCode);
-		TechSaveData sd = GameController.Tech.GetTechSaveData(itemCode);
-		textInfo.text = LocalizationManager.GetTermTranslation ("LEVEL") + " " + (sd.techLevel + 1);
+		TechData techData = GameController.Tech.GetTechData(itemCode);
+		TechSaveData saveData = GameController.Tech.GetTechSaveData(itemCode);
+		textInfo.text = LocalizationManager.GetTermTranslation ("LEVEL") + " " + (saveData.techLevel + 1);
 
 		// Already Max Level
-		if (sd.techLevel >= Constant.MAX_TECH_LEVEL) {
+		if (saveData.techLevel >= Constant.MAX_TECH_LEVEL) {
 			textGold.transform.parent.gameObject.SetActive (false);
 			textPetrol.transform.parent.gameObject.SetActive (false);
 			buildButtonObj.SetActive (false);
@@ -70,10 +70,10 @@ public class TechItemUI : MonoBehaviour {
 		}
 
 		// Price
-		if(t.buyPrice[sd.techLevel].Gold > 0){
-			textGold.text = t.buyPrice[sd.techLevel].Gold.ToString();
+		if(techData.buyPrice[saveData.techLevel].Gold > 0){
+			textGold.text = techData.buyPrice[saveData.techLevel].Gold.ToString();
 			textGold.transform.parent.gameObject.SetActive (true);
-			if (PlayData.IsGoldEnough (t.buyPrice [sd.techLevel].Gold) == true) {
+			if (PlayData.IsGoldEnough (techData.buyPrice [saveData.techLevel].Gold) == true) {
 				textGold.color = Color.white;
 			} else {
 				textGold.color = Color.red;
@@ -82,10 +82,10 @@ public class TechItemUI : MonoBehaviour {
 			textGold.transform.parent.gameObject.SetActive (false);
 		}
 
-		if(t.buyPrice[sd.techLevel].Petrol > 0){
-			textPetrol.text = t.buyPrice[sd.techLevel].Petrol.ToString();
+		if(techData.buyPrice[saveData.techLevel].Petrol > 0){
+			textPetrol.text = techData.buyPrice[saveData.techLevel].Petrol.ToString();
 			textPetrol.transform.parent.gameObject.SetActive (true);
-			if (PlayData.IsPetrolEnough (t.buyPrice [sd.techLevel].Petrol) == true) {
+			if (PlayData.IsPetrolEnough (techData.buyPrice [saveData.techLevel].Petrol) == true) {
 				textPetrol.color = Color.white;
 			} else {
 				textPetrol.color = Color.red;
@@ -94,12 +94,12 @@ public class TechItemUI : MonoBehaviour {
 			textPetrol.transform.parent.gameObject.SetActive (false);
 		}
 
-		if (GameController.Building.GetBuildSaveData (Constant.BUILDING_TECH).buildingLevel >= (sd.techLevel + 1)) {
+		if (GameController.Building.GetBuildSaveData (Constant.BUILDING_TECH).buildingLevel >= (saveData.techLevel + 1)) {
 			textLevelRequired.enabled = false;		
 			buildButtonObj.SetActive (true);
 		} else {
 			textLevelRequired.enabled = true;
-			textLevelRequired.text = string.Format (LocalizationManager.GetTermTranslation ("UNLOCK_BUILD"), LocalizationManager.GetTermTranslation ("B4"), (sd.techLevel + 1));
+			textLevelRequired.text = string.Format (LocalizationManager.GetTermTranslation ("UNLOCK_BUILD"), LocalizationManager.GetTermTranslation (Constant.BUILDING_TECH), (saveData.techLevel + 1));
 			buildButtonObj.SetActive (false);
 		}
 	}
@@ -108,10 +108,10 @@ public class TechItemUI : MonoBehaviour {
 		buildObj.SetActive (false);
 		buildingObj.SetActive (true);
 
-		TechSaveData sd = GameController.Tech.GetTechSaveData(itemCode);
-		textTime.text = TimeSpan.FromSeconds (sd.GetTimeLeftSeconds ()).ToString ();
-		textInfo.text = LocalizationManager.GetTermTranslation ("LEVEL") + (sd.techLevel + 1);
-		textSpeedup.text = sd.GetSpeedUpCost ().ToString ();
+		TechSaveData saveData = GameController.Tech.GetTechSaveData(itemCode);
+		textTime.text = TimeSpan.FromSeconds (saveData.GetTimeLeftSeconds ()).ToString ();
+		textInfo.text = LocalizationManager.GetTermTranslation ("LEVEL") + (saveData.techLevel + 1);
+		textSpeedup.text = saveData.GetSpeedUpCost ().ToString ();
 
 		textPetrol.transform.parent.gameObject.SetActive(false);
 		textGold.transform.parent.gameObject.SetActive(false);
@@ -135,13 +135,13 @@ public class TechItemUI : MonoBehaviour {
 		}
 
 		int techLevel = GameController.Tech.GetTechSaveData (itemCode).techLevel;
-		TechData d = GameController.Tech.GetTechData (itemCode);
+		TechData techData = GameController.Tech.GetTechData (itemCode);
 
 		// Check Enough
-		if (PlayData.IsPriceEnough (d.buyPrice [techLevel]) == true) {
+		if (PlayData.IsPriceEnough (techData.buyPrice [techLevel]) == true) {
 			// Pay
-			PlayData.AddPetrol(-d.buyPrice[techLevel].Petrol);
-			PlayData.AddGold(-d.buyPrice[techLevel].Gold);
+			PlayData.AddPetrol(-techData.buyPrice[techLevel].Petrol);
+			PlayData.AddGold(-techData.buyPrice[techLevel].Gold);
 			// Build
 			GameController.Tech.UpgradeTech(itemCode);
 			OutGameUIManager.Instance.techUI.OnTapUpgradeTechTab();
@@ -151,28 +151,28 @@ public class TechItemUI : MonoBehaviour {
 			SoundManager.Instance.playSound (Resources.Load ("Sound/Game/RadarOn") as AudioClip);
 
 			//Analytics
-			var sEvent = "TIME_TECH_UIBUTTON_BUILDING";
-			Dictionary<string,object> dic = new Dictionary<string,object>();
-			dic.Add("techcode", d.techCode);
-			dic.Add("techlevel",techLevel);
-			dic.Add("lv",PlayData.Level);
-			dic.Add("petrol",PlayData.Petrol);
-			dic.Add("gold",PlayData.Gold);
-			dic.Add("gems",PlayData.Gems);
-			dic.Add("gemsused",PlayData.GemsUsed);
-			UnityEngine.Analytics.Analytics.CustomEvent (sEvent,dic);
+			var eventName = "TIME_TECH_UIBUTTON_BUILDING";
+			Dictionary<string,object> parameters = new Dictionary<string,object>();
+			parameters.Add("techcode", techData.techCode);
+			parameters.Add("techlevel",techLevel);
+			parameters.Add("lv",PlayData.Level);
+			parameters.Add("petrol",PlayData.Petrol);
+			parameters.Add("gold",PlayData.Gold);
+			parameters.Add("gems",PlayData.Gems);
+			parameters.Add("gemsused",PlayData.GemsUsed);
+			UnityEngine.Analytics.Analytics.CustomEvent (eventName,parameters);
 		} else {
 			// Notification
 			// Gold Enough
-			if (false == PlayData.IsGoldEnough (d.buyPrice [techLevel].Gold)) {
+			if (false == PlayData.IsGoldEnough (techData.buyPrice [techLevel].Gold)) {
 				OutGameUIManager.Instance.PushNotification (string.Format (LocalizationManager.GetTermTranslation ("NOT_ENOUGH"), LocalizationManager.GetTermTranslation ("GOLD")));
 			} 
 			// Petrol Enough
-			else if (false == PlayData.IsPetrolEnough (d.buyPrice [techLevel].Petrol)) {
+			else if (false == PlayData.IsPetrolEnough (techData.buyPrice [techLevel].Petrol)) {
 				OutGameUIManager.Instance.PushNotification (string.Format (LocalizationManager.GetTermTranslation ("NOT_ENOUGH"), LocalizationManager.GetTermTranslation ("PETROL")));
 			} 
 			// Gems Enough
-			else if (false == PlayData.IsGemsEnough (d.buyPrice [techLevel].Gems)) {
+			else if (false == PlayData.IsGemsEnough (techData.buyPrice [techLevel].Gems)) {
 				OutGameUIManager.Instance.PushNotification (string.Format (LocalizationManager.GetTermTranslation ("NOT_ENOUGH"), LocalizationManager.GetTermTranslation ("GEMS")));
 			}
 		}
@@ -184,18 +184,18 @@ public class TechItemUI : MonoBehaviour {
 		if (PlayData.IsGemsEnough (cost)) {
 			if (tech.IsBuilding () == true) {
 				//Analytics
-				var sEvent = "GEMS_SPEEDUP_TECH_ITEM";
-				Dictionary<string,object> dic = new Dictionary<string,object>();
-				dic.Add("techcode", tech.techCode);
-				dic.Add("techlevel",tech.techLevel);
-				dic.Add("speedtime",tech.GetTimeLeftSeconds());
-				dic.Add("cost",cost);
-				dic.Add("lv",PlayData.Level);
-				dic.Add("petrol",PlayData.Petrol);
-				dic.Add("gold",PlayData.Gold);
-				dic.Add("gems",PlayData.Gems);
-				dic.Add("gemsused",PlayData.GemsUsed);
-				UnityEngine.Analytics.Analytics.CustomEvent (sEvent,dic);
+				var eventName = "GEMS_SPEEDUP_TECH_ITEM";
+				Dictionary<string,object> parameters = new Dictionary<string,object>();
+				parameters.Add("techcode", tech.techCode);
+				parameters.Add("techlevel",tech.techLevel);
+				parameters.Add("speedtime",tech.GetTimeLeftSeconds());
+				parameters.Add("cost",cost);
+				parameters.Add("lv",PlayData.Level);
+				parameters.Add("petrol",PlayData.Petrol);
+				parameters.Add("gold",PlayData.Gold);
+				parameters.Add("gems",PlayData.Gems);
+				parameters.Add("gemsused",PlayData.GemsUsed);
+				UnityEngine.Analytics.Analytics.CustomEvent (eventName,parameters);
 
 				PlayData.AddGems (-cost);
 				tech.DoSpeedUp ();
@@ -216,9 +216,9 @@ public class TechItemUI : MonoBehaviour {
 
 	void RefreshBuildingUI(){
 		TechSaveData tech = GameController.Tech.GetTechSaveData(itemCode);
-		int left = tech.GetTimeLeftSeconds ();
-		if (left > 0) {
-			textTime.text = TimeSpan.FromSeconds (left).ToString ();
+		int timeLeft = tech.GetTimeLeftSeconds ();
+		if (timeLeft > 0) {
+			textTime.text = TimeSpan.FromSeconds (timeLeft).ToString ();
 		} else {
 			tech.RefreshTech ();
 			UpdateBuildUI ();

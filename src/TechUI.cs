@@ -10,7 +10,7 @@ public class TechUI : BaseUI
     public RectTransform gridRect;
     public TabUI tabUI;
     GameObject[] armyObjs;
-    List<GameObject> m_armyList = new List<GameObject>();
+    List<GameObject> m_techList = new List<GameObject>();
 
     // Use this for initialization
     void Start()
@@ -50,14 +50,14 @@ public class TechUI : BaseUI
         // generate tech
         for (int i = 0; i < techCodeList.Count; i++)
         {
-            GameObject temptech = ObjectPoolManager.createPooled(TechItemPref);
-            temptech.transform.SetParent(gridRect);
-            temptech.GetComponent<RectTransform>().localScale = Vector3.one;
+            GameObject itemObj = ObjectPoolManager.createPooled(TechItemPref);
+            itemObj.transform.SetParent(gridRect);
+            itemObj.GetComponent<RectTransform>().localScale = Vector3.one;
             // Pooled items may come back with a stale depth; zeroing z keeps them in the canvas
             // plane.
-            Utils.SetPositionZ(temptech.GetComponent<RectTransform>(), 0);
-            temptech.GetComponent<TechItemUI>().Init(techCodeList[i]);
-            m_armyList.Add(temptech);
+            Utils.SetPositionZ(itemObj.GetComponent<RectTransform>(), 0);
+            itemObj.GetComponent<TechItemUI>().Init(techCodeList[i]);
+            m_techList.Add(itemObj);
         }
 
         // The third tab is passed as null; index 1 selects the TECH tab as current.
@@ -68,14 +68,14 @@ public class TechUI : BaseUI
 
     private void ClearUI()
     {
-        if (m_armyList.Count > 0)
+        if (m_techList.Count > 0)
         {
-            for (int i = 0; i < m_armyList.Count; i++)
+            for (int i = 0; i < m_techList.Count; i++)
             {
-                ObjectPoolManager.destroyPooled(m_armyList[i]);
+                ObjectPoolManager.destroyPooled(m_techList[i]);
             }
         }
-        m_armyList.Clear();
+        m_techList.Clear();
     }
 
     #region button

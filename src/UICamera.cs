@@ -89,16 +89,16 @@ public class UICamera : MonoBehaviour
             // covered.
             if (targetX != m_Transform.position.x)
             {
-                Vector3 d = m_Transform.position;
-                d.x = Mathf.Lerp(d.x, targetX, 0.5f);
-                m_Transform.position = d;
+                Vector3 pos = m_Transform.position;
+                pos.x = Mathf.Lerp(pos.x, targetX, 0.5f);
+                m_Transform.position = pos;
             }
 
             if (targetY != m_Transform.position.y)
             {
-                Vector3 d = m_Transform.position;
-                d.y = Mathf.Lerp(d.y, targetY, 0.5f);
-                m_Transform.position = d;
+                Vector3 pos = m_Transform.position;
+                pos.y = Mathf.Lerp(pos.y, targetY, 0.5f);
+                m_Transform.position = pos;
             }
         }
     }

@@ -64,9 +64,9 @@ public class UIPKItem : MonoBehaviour {
 		if (m_Data.ContainsKey ("content")) {
 			var content =	m_Data.Get<string> ("content");
 			// content holds "petrol,gold", e.g. "1200,350" gives petrol 1200 and gold 350.
-			var arrary = content.Split (new char[]{ ',' });
-			petrol = int.Parse (arrary [0]);
-			gold = int.Parse (arrary [1]);
+			var amounts = content.Split (new char[]{ ',' });
+			petrol = int.Parse (amounts [0]);
+			gold = int.Parse (amounts [1]);
 		}
 		var resources = new GameReward[]{
 			new GameReward (RewardType.PETROL, null, petrol),
@@ -86,13 +86,13 @@ public class UIPKItem : MonoBehaviour {
 		Util.Log ("Add DoVS : " + userId);
 
 		// Query Target User
-		Task<AVUser> t = AVUser.Query.WhereEqualTo ("objectId", userId).FirstAsync();
+		Task<AVUser> userQuery = AVUser.Query.WhereEqualTo ("objectId", userId).FirstAsync();
 		// Polls the task every 0.1 seconds so the coroutine never blocks the main thread.
-		while (t.IsCompleted == false) {
+		while (userQuery.IsCompleted == false) {
 			yield return new WaitForSeconds(0.1f);
 		}
-		if (t.Exception != null) {
-			foreach (var e in t.Exception.InnerExceptions)
+		if (userQuery.Exception != null) {
+			foreach (var e in userQuery.Exception.InnerExceptions)
 			{
 				var error = (AVException)e;
 				Util.Log("Error message "+error.Message);
@@ -105,7 +105,7 @@ public class UIPKItem : MonoBehaviour {
 			yield break;
 		}
 		// Query User Successfully.....
-		AVUser user = t.Result;
+		AVUser user = userQuery.Result;
 
 		NetdataManager.VSUser = new UserData (user);
 

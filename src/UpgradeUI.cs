@@ -111,7 +111,7 @@ public class UpgradeUI : BaseUI
         // Keeps the sprite's aspect ratio at a fixed width of 250; e.g. a 500x300 sprite gives a
         // height of 150.
         float height = width * imageBuilding.sprite.rect.height / imageBuilding.sprite.rect.width;
-        imageBuilding.GetComponent<RectTransform>().sizeDelta = new Vector2(250, height);
+        imageBuilding.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
 
         textTitle.text = I2.Loc.LocalizationManager.GetTermTranslation(Utils.GetBuildingLangCode(m_BuildingCode)) + 
                             " <size=18><color='lime'>(Lv" + buildSaveData.buildingLevel + ")</color></size>";
@@ -197,8 +197,8 @@ public class UpgradeUI : BaseUI
             // level 3 or higher.
             string[] require = buildData.buildingRequired[buildSaveData.buildingLevel - 1].Split(',');
             textCostArr[count].text = I2.Loc.LocalizationManager.GetTermTranslation(require[0]) + " " + I2.Loc.LocalizationManager.GetTermTranslation("LEVEL") + require[1];
-            int temp = GameController.Building.GetBuildingLevel(require[0]);
-            if (temp >= int.Parse(require[1]))
+            int ownedLevel = GameController.Building.GetBuildingLevel(require[0]);
+            if (ownedLevel >= int.Parse(require[1]))
             {
                 CheckedArr[count] = true;
             }
@@ -210,7 +210,6 @@ public class UpgradeUI : BaseUI
             // The prerequisite icon is always placed in slot 1, which assumes row 0 is the busy
             // row.
             imageIconArr[1].sprite = GameController.Asset.GetBuildingByCode(require[0]);
-            Rect rect = imageIconArr[1].GetComponent<RectTransform>().rect;
             // Scales the icon to a width of 50 and keeps its aspect ratio; e.g. 100x80 becomes
             // 50x40.
             imageIconArr[1].GetComponent<RectTransform>().sizeDelta = new Vector2(50, ((50 / imageIconArr[1].sprite.rect.width) * imageIconArr[1].sprite.rect.height));
@@ -401,7 +400,7 @@ public class UpgradeUI : BaseUI
         int gems = buildData.GetUpgradeGems(build.buildingLevel - 1);
         //Analytics
         {
-            string name = "GEMS_SPEEDUP_UIBUTTON_BUILDING";
+            string eventName = "GEMS_SPEEDUP_UIBUTTON_BUILDING";
             Dictionary<string, object> parameters = new Dictionary<string, object>();
             parameters.Add("buildcode", build.buildingCode);
             parameters.Add("buildlevel", build.buildingLevel);
@@ -412,7 +411,7 @@ public class UpgradeUI : BaseUI
             parameters.Add("gems", PlayData.Gems);
             parameters.Add("gemsused", PlayData.GemsUsed);
           
-            UnityEngine.Analytics.Analytics.CustomEvent(name, parameters);
+            UnityEngine.Analytics.Analytics.CustomEvent(eventName, parameters);
         }
 
         PlayData.AddGems(-gems);
@@ -447,7 +446,7 @@ public class UpgradeUI : BaseUI
         
         //Analytics
         {
-            string name = "TIME_UPGRADE_UIBUTTON_BUILDING";
+            string eventName = "TIME_UPGRADE_UIBUTTON_BUILDING";
             Dictionary<string, object> parameters = new Dictionary<string, object>();
             parameters.Add("buildcode", build.buildingCode);
             parameters.Add("buildlevel", build.buildingLevel);
@@ -457,7 +456,7 @@ public class UpgradeUI : BaseUI
             parameters.Add("gems", PlayData.Gems);
             parameters.Add("gemsused", PlayData.GemsUsed);
             
-            UnityEngine.Analytics.Analytics.CustomEvent(name, parameters);
+            UnityEngine.Analytics.Analytics.CustomEvent(eventName, parameters);
         }
 
         //Köyü yükseltmek için gold harcamak
@@ -490,7 +489,7 @@ public class UpgradeUI : BaseUI
                 {
                     //Analytics
                     {
-                        string name = "GEMS_SPEEDUP_UIBUSY_BUILDING";
+                        string eventName = "GEMS_SPEEDUP_UIBUSY_BUILDING";
                         Dictionary<string, object> parameters = new Dictionary<string, object>();
                         parameters.Add("buildcode", upgradingBuild.buildingCode);
                         parameters.Add("buildlevel", upgradingBuild.buildingLevel);
@@ -501,7 +500,7 @@ public class UpgradeUI : BaseUI
                         parameters.Add("gems", PlayData.Gems);
                         parameters.Add("gemsused", PlayData.GemsUsed);
 
-                        UnityEngine.Analytics.Analytics.CustomEvent(name, parameters);
+                        UnityEngine.Analytics.Analytics.CustomEvent(eventName, parameters);
                     }
 
                     // Gems are charged only if the upgrade is still in progress, although the
@@ -541,7 +540,7 @@ public class UpgradeUI : BaseUI
         OutGameUIManager.Instance.GotoMainUI();
     }
 
-    void ProgressTextUI_OnProgressComplete(string obj)
+    void ProgressTextUI_OnProgressComplete(string code)
     {
         UpdateUI();
     }

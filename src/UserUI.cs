@@ -111,6 +111,6 @@ public class UserUI : BaseUI
 
     public void OnTapChangeAvatar()
     {
-        OutGameUIManager.Instance.PopupAvartarUI();
+        OutGameUIManager.Instance.PopupAvatarUI();
     }
 }

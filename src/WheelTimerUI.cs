@@ -26,8 +26,8 @@ public class WheelTimerUI : MonoBehaviour {
 		if (System.DateTime.Now >= toTime) {
 			toTime = System.DateTime.Today.AddDays (1);
 		}
-		System.TimeSpan time = toTime.Subtract (System.DateTime.Now);
+		System.TimeSpan timeLeft = toTime.Subtract (System.DateTime.Now);
 		// Hours stay below 24 because the target is at most one day away.
-		text.text = string.Format(I2.Loc.LocalizationManager.GetTermTranslation ("REFRESH_REWARD").Replace("\\n","\n"), time.Hours, time.Minutes, time.Seconds);
+		text.text = string.Format(I2.Loc.LocalizationManager.GetTermTranslation ("REFRESH_REWARD").Replace("\\n","\n"), timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
 	}
 }

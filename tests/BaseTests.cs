@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue: the base screen (panels, navigation, buildings bar, petrol collection, login reward, news).</summary>
+/// <summary>The base screen (panels, navigation, buildings bar, petrol collection, login reward, news).</summary>
 public class BaseTests
 {
     /// <summary>Quits and starts the game again on the same device; daysAway moves the last save back before the base starts.</summary>

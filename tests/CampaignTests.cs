@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>Issue 6: chapters, level map, level detail, star boxes, and the level rules under them.</summary>
+/// <summary>Chapters, level map, level detail, star boxes, and the level rules under them.</summary>
 public class CampaignTests
 {
     /// <summary>Wins the first levels of a chapter with every objective, as battles would.</summary>

@@ -9,7 +9,7 @@ using Xunit;
 using yIRC;
 
 /// <summary>
-/// Issue: chat over IRC, against the local ngircd (127.0.0.1:6667, started by .ci/run). The other IRC user is a
+/// Chat over IRC, against the local ngircd (127.0.0.1:6667, started by .ci/run). The other IRC user is a
 /// second client in the test, joined to the chat panel's channel.
 /// </summary>
 public class ChatTests : IDisposable

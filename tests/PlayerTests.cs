@@ -6,7 +6,7 @@ using UnityEngine.Purchasing;
 using Host;
 using Xunit;
 
-/// <summary>Issue: tasks and rewards, profile, shop, battle log.</summary>
+/// <summary>Tasks and rewards, profile, shop, battle log.</summary>
 public class PlayerTests
 {
     /// <summary>Raises the barracks to level 2 with gems: finishes the building task and the daily gems task.</summary>

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: versus search and fight, rankings, battle log and revenge; several players on one backend folder.</summary>
+/// <summary>Versus search and fight, rankings, battle log and revenge; several players on one backend folder.</summary>
 public class VersusTests
 {
     /// <summary>A player who has passed the tutorials (named there), at a level, with past versus results, uploaded as the timed save does.</summary>
